@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace DraraVo.NativeAd
+{
+	internal class NativeAdPlugin
+	{
+		private AndroidJavaObject nativeAd;
+				
+		/// <summary>
+		/// Hands the current Unity activity and a callback proxy to the Java ad object. This works
+		/// only in an Android player, not in the editor.
+		/// </summary>
+		public NativeAdPlugin(INativeAdEventCallbackListener listener) {
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			this.nativeAd = new AndroidJavaObject ("com.igaworks.displayad.nativead.unity.SolmemexNativeAdUnity", jo, new NativeAdEventCallbackListener(listener));
+		}
+
+		public void create(string spotkey)
+		{
+			// The spot key is sent once, here. Later calls on this object pass no key.
+			this.nativeAd.Call ("create", spotkey);
+		}
+
+		public void loadAd()
+		{
+			this.nativeAd.Call ("loadAd");
+		}
+
+		public void destroyAd()
+		{
+			this.nativeAd.Call ("destroyAd");
+		}
+
+		public string getNativeAdContents()
+		{
+			string tempResult = this.nativeAd.Call<string> ("getNativeAdContents");
+			return tempResult;
+		}
+			     
+		public string getNativeAdImpressionURL()
+		{
+			string tempResult = this.nativeAd.Call<string> ("getNativeAdImpressionURL");
+			return tempResult;
+		}
+
+		public string getNativeAdClickURL()
+		{
+			string tempResult = this.nativeAd.Call<string> ("getNativeAdClickURL");
+			return tempResult;
+		}
+
+		public void impressionAction()
+		{
+			this.nativeAd.Call ("impressionAction");
+		}
+
+		public void clickAction()
+		{
+			this.nativeAd.Call ("clickAction");
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using DraraVo.Common;
+
+namespace DraraVo.PopupAd
+{
+	internal class PopupAdPlugin
+	{
+		private AndroidJavaObject popupAd;
+
+		/// <summary>
+		/// Binds the current Unity activity and a callback proxy to the Java popup object. Needs an
+		/// Android player.
+		/// </summary>
+		public PopupAdPlugin (IEventCallbackListener listener)
+		{
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			this.popupAd = new AndroidJavaObject ("com.igaworks.displayad.common.unity.DraraVoUnityPopupAd", jo, new PopupAdEventCallbackListener(listener));
+		}
+		public void showPopupAd(string spotkey) 
+		{
+			this.popupAd.Call ("showPopupAd", spotkey);
+		}
+	}
+}
