@@ -231,7 +231,7 @@ public class GameHost
             if (!xChild.activeSelf) continue;
             UILabel xLabel = xChild.GetComponent<UILabel>();
             UIButton xButton = xChild.GetComponent<UIButton>();
-            if (xButton != null && xButton.isEnabled) sb.AppendLine("  [" + xChild.name + "]");
+            if (xButton != null && xButton.enabled) sb.AppendLine("  [" + xChild.name + "]");
             if (xLabel != null) sb.AppendLine("  " + xChild.name + ": " + xLabel.text.Replace("\n", "\\n"));
             ShowTree(xChild, sb);
         }
