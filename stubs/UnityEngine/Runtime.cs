@@ -82,6 +82,8 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isLoadingLevel { get { return false; } }
+        /// <summary>The application's package / bundle id (store receipts carry it).</summary>
+        public static string identifier { get; set; } = "com.example.game";
         public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
 
         /// <summary>No browser here: the URL is logged.</summary>
