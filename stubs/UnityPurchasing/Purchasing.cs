@@ -213,7 +213,8 @@ namespace UnityEngine.Purchasing
             else
             {
                 strStore = "GooglePlay";
-                product.transactionID = string.Format("GPA.{0}-{1}-{2}-{3}", strToken.Substring(0, 4), strToken.Substring(4, 4), strToken.Substring(8, 4), strToken.Substring(12, 5));
+                string strOrder = Guid.NewGuid().ToString("N");
+                product.transactionID = string.Format("GPA.{0}-{1}-{2}-{3}", strOrder.Substring(0, 4), strOrder.Substring(4, 4), strOrder.Substring(8, 4), strOrder.Substring(12, 5));
                 string strPurchaseJson = JsonConvert.SerializeObject(new Dictionary<string, object>
                 {
                     { "packageName", Application.identifier },
