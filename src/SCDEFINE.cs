@@ -102,6 +102,79 @@ public class SCDEFINE
 		GUEST,
 		GAMECENTER
 	}
+	public enum ACCOUNTBINDINGTYPE
+	{
+		TYPE_NONE,
+		TYPE_FACEBOOK,
+		TYPE_GOOGLE,
+		TYPE_GUEST,
+		TYPE_GAMECENTER
+	}
+	public enum E_PROD_TYPE
+	{
+		GOLD = 2,
+		GEM
+	}
+	public enum E_SHOP_TYPE
+	{
+		GOLD = 4
+	}
+	public enum LANGUAGE
+	{
+		LANGUAGE_KOREAN,
+		LANGUAGE_ENGLISH,
+		LANGUAGE_JAPANESE,
+		LANGUAGE_FRECH,
+		LANGUAGE_GERMAN,
+		LANGUAGE_RUSSIAN,
+		LANGUAGE_SPANISN,
+		LANGUAGE_ITALIAN,
+		LANGUAGE_PORTUGUESE,
+		LANGUAGE_INDONESIAN,
+		LANGUAGE_TURKISH,
+		LANGUAGE_POLISH,
+		LANGUAGE_VIETNAM,
+		MAX
+	}
+	public enum SC_MAX_BUTTON_TYPE
+	{
+		SIX = 6
+	}
+	public enum TUTORIAL_INDEX
+	{
+		PLAY_ENTERLOBBY_STEP = 1
+	}
+	public enum VIBRATE_USE
+	{
+		NOT_USE,
+		USE
+	}
+	/// <summary>
+	/// Event ids for UIManager.SendUIEvent/OnEvent; each equals the SceneMsgID case its payload fits.
+	/// </summary>
+	public static class UI_EVENT
+	{
+		public const uint UI_CLOSE = (uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA;
+		public const uint UI_WEAPONINVEN_CLASS = (uint)SceneMsgID.SCENE_MSG_MOVE_TO_INVEN;
+	}
+	public static class EVENT_ID
+	{
+		public const uint EVENT_WORLD_SELECT = (uint)SceneMsgID.SEND_ENTER_GAME;
+		// Back from the match result. No case opens the stage map, so it goes back to the lobby.
+		public const uint EVENT_WORLD_BACK = (uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA;
+		public const uint EVENT_WEAPON_INVENTORY_OPEN = (uint)SceneMsgID.SCENE_MSG_MOVE_TO_INVEN;
+	}
+	public static class LOBBYEVENT
+	{
+		public const uint DAILY_POPUP = (uint)SceneMsgID.LOBBY_MSG_EVENT_SHOP_OPEN;
+		public const uint ROULETTE_POPUP = (uint)SceneMsgID.SCENE_MSG_MOVE_TO_ROULETTE;
+		public const uint CASINO_POPUP = (uint)SceneMsgID.SCENE_MSG_MOVE_TO_CHALLENGE;
+	}
+	public static class LOGINEVENT
+	{
+		// No case closes the game, so like the id 0 sent after login it is left unhandled.
+		public const uint FOURCE_CLOSE = 0;
+	}
 	public const string IGAWORKS_IOS_APP_KEY = "YOUR_IGAWORKS_IOS_APP_KEY";
 	public const string IGAWORKS_IOS_HASH_KEY = "YOUR_IGAWORKS_IOS_HASH_KEY";
 	public const string ATLAS_PREFAB_PATH = "Atlas/";
@@ -137,6 +210,12 @@ public class SCDEFINE
 	public const int MAX_GAME_ROUND = 5;
 	public const int SHOOTING_PER_DURABILITY = 1;
 	public const int SHOP_PAGE_OBJECT_COUNT = 6;
+	/// <summary>
+	/// Durability of a weapon that never wears out; worn weapons stay below it.
+	/// </summary>
+	public const int MAX_ITEM_DURABILITY = 100000;
+	public const int USER_REVIEW_LEVEL = 3;
+	public const string UI_CLICK_BUTTON = "ui_click_button";
 	public const string GOOGLE_ARCHIEVE_LEVEL_25 = "YOUR_ACHIEVEMENT_ID_LEVEL_25";
 	public const string GOOGLE_ARCHIEVE_LEVEL_40 = "YOUR_ACHIEVEMENT_ID_LEVEL_40";
 	public const string GOOGLE_ARCHIEVE_LEVEL_60 = "YOUR_ACHIEVEMENT_ID_LEVEL_60";

@@ -52,7 +52,8 @@ public class SCGAMEDEFINE
 	{
 		LOSE,
 		WIN,
-		DRAW
+		DRAW,
+		NONE
 	}
 	public enum StageType
 	{

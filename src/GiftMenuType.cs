@@ -1,0 +1,6 @@
+public enum GiftMenuType
+{
+	NONE,
+	SEND,
+	REQUEST
+}

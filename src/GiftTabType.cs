@@ -1,0 +1,5 @@
+public enum GiftTabType
+{
+	GIFT,
+	MESSAGE
+}
