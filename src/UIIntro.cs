@@ -31,7 +31,7 @@ public class UIIntro : UIBase {
 	/// </summary>
 	public void StartPatch()
 	{
-      if (SCSingleton<GameController>.instance._UseAssetBundle == UseAssetBundle.YES) {
+      if (SCSingleton<GameController>.instance._UseAssetBundle == SCDEFINE.UseAssetBundle.YES) {
             SCSingleton<PatchManager>.instance.StartPatch(this); }
         else
         {

@@ -365,7 +365,7 @@ public class UIManager : SCSingleton<UIManager>
     /// <summary>
     /// Always returns false, whatever OnEvent reports.
     /// </summary>
-    public bool SendUIEvent(uint uID, object param1, object param2)
+    public bool SendUIEvent(uint uID, object param1 = null, object param2 = null)
     {
         OnEvent(uID, param1, param2);
         return false;
@@ -381,7 +381,7 @@ public class UIManager : SCSingleton<UIManager>
     /// match, and false only for unknown IDs. Casts on param1 and param2 throw if the sender passes
     /// the wrong type.
     /// </summary>
-    public bool OnEvent(uint uID, object param1, object param2)
+    public bool OnEvent(uint uID, object param1 = null, object param2 = null)
     {
         switch ((SceneMsgID)uID)
         {

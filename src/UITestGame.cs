@@ -299,7 +299,7 @@ public class UITestGame : UIBase
     /// Resets the five per-round scores and the round counter; a null world spec logs and leaves
     /// every earlier state as it was.
     /// </summary>
-    public void InitTestGame(SPEC_SCWORLD specWorld, T_NPC_DATA BattleNpc, bool bIsTutorial)
+    public void InitTestGame(SPEC_SCWORLD specWorld, T_NPC_DATA BattleNpc, bool bIsTutorial = false)
     {
         if (specWorld == null)
         {
