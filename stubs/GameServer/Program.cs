@@ -1,7 +1,6 @@
 // Stand-in for the game's own web server (not part of this repo): a plain stand-in. The console
-// program: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER] [--forever]. It serves
-// http://127.0.0.1:N/ (default 5050) until killed, or until its standard input closes unless
-// --forever is given. Point the game at it with --url http://127.0.0.1:N (no trailing slash).
+// program: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER]. It serves
+// http://127.0.0.1:N/ (default 5050) until it is stopped (Ctrl+C or kill). Point the game at it with --url http://127.0.0.1:N (no trailing slash).
 using System;
 using System.Threading;
 
@@ -14,7 +13,6 @@ namespace StandInServer
             int nPort = 5050;
             int nState = 0;
             string strData = null;
-            bool bForever = false;
             for (int i = 0; i < args.Length; i++)
             {
                 string strArg = args[i];
@@ -22,23 +20,17 @@ namespace StandInServer
                 if (strArg == "--port" && strNext != null) { nPort = int.Parse(strNext); i++; }
                 else if (strArg == "--state" && strNext != null) { nState = int.Parse(strNext); i++; }
                 else if (strArg == "--data" && strNext != null) { strData = strNext; i++; }
-                else if (strArg == "--forever") { bForever = true; }
                 else if (int.TryParse(strArg, out int nValue)) { nPort = nValue; }
                 else
                 {
-                    Console.Error.WriteLine("usage: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER] [--forever]");
+                    Console.Error.WriteLine("usage: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER]");
                     return 2;
                 }
             }
             var xServer = new GameServer(strData) { ServerState = nState };
             xServer.Start(nPort);
             Console.WriteLine("GameServer on {0} (start URL {1}), tables from {2}", xServer.BaseUrl, xServer.BaseUrl.TrimEnd('/'), xServer.Specs.Folder);
-            if (bForever)
-                Thread.Sleep(Timeout.Infinite);
-            while (Console.In.ReadLine() != null)
-            {
-            }
-            xServer.Stop();
+            Thread.Sleep(Timeout.Infinite);
             return 0;
         }
     }
