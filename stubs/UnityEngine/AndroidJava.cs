@@ -31,7 +31,14 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             Debug.Log(string.Format("AndroidJava {0}.{1}", ClassName, fieldName));
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(ClassName + "." + fieldName) : default(T);
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(ClassName + "." + fieldName, true) : default(T);
+        }
+
+        /// <summary>An object the Java side already holds (a static field's value): not logged as made.</summary>
+        private AndroidJavaObject(string className, bool bExisting)
+        {
+            ClassName = className;
+            Arguments = new object[0];
         }
 
         private void Log(string methodName, object[] args)

@@ -1,17 +1,54 @@
+using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using StandInServer;
 
-/// <summary>Starts a host the way the README's start command does, with a fresh data folder.</summary>
+/// <summary>Starts hosts and servers the way the README's start commands do, with fresh data folders.</summary>
 public static class TestHosts
 {
-    public static GameHost Start(string strURL, string strDeviceID = "test-device", string strDataFolder = null)
+    /// <summary>What the game logged since the last Start.</summary>
+    public static StringWriter Log = new StringWriter();
+
+    public static GameHost Start(string strURL, string strDeviceID = "test-device", string strDataFolder = null, string strScene = "MainApp")
     {
         HostSettings xSettings = new HostSettings();
+        xSettings.strScene = strScene;
         xSettings.strStartURL = strURL;
         xSettings.strDeviceID = strDeviceID;
         xSettings.strDataFolder = strDataFolder ?? Directory.CreateTempSubdirectory("game-test-").FullName;
-        UnityEngine.Engine.LogWriter = TextWriter.Null;
+        xSettings.fSpeed = 4f;
+        Log = new StringWriter();
+        UnityEngine.Engine.LogWriter = TextWriter.Synchronized(Log);
         GameHost xHost = new GameHost(xSettings);
         xHost.Boot();
         return xHost;
+    }
+
+    /// <summary>A server stand-in on a free port of this machine.</summary>
+    public static GameServer StartServer()
+    {
+        TcpListener xProbe = new TcpListener(IPAddress.Loopback, 0);
+        xProbe.Start();
+        int nPort = ((IPEndPoint)xProbe.LocalEndpoint).Port;
+        xProbe.Stop();
+        GameServer xServer = new GameServer();
+        xServer.Start(nPort);
+        return xServer;
+    }
+
+    public static string StartURL(GameServer xServer) { return xServer.BaseUrl.TrimEnd('/'); }
+
+    /// <summary>Runs the game until `show` contains strText; fails after fSeconds of game time.</summary>
+    public static string WaitFor(GameHost xHost, string strText, float fSeconds = 20f)
+    {
+        string strShow = string.Empty;
+        for (float fWaited = 0; fWaited < fSeconds; fWaited += 0.25f)
+        {
+            strShow = xHost.Show();
+            if (strShow.Contains(strText)) return strShow;
+            xHost.Wait(0.25f);
+        }
+        throw new Exception("no \"" + strText + "\" on screen after " + fSeconds + " s:\n" + strShow);
     }
 }
