@@ -44,9 +44,11 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the host ends its loop when it sees it.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Drops every object and clears the frame state, so a new boot starts clean.</summary>
+        /// <summary>Destroys every object and clears the frame state, so a new boot starts clean.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in AllObjects())
+                if (go.transform.parent == null) DestroyNow(go);
             s_listObjects.Clear();
             s_listBehaviours.Clear();
             s_listCoroutines.Clear();

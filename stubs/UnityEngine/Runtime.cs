@@ -36,31 +36,34 @@ namespace UnityEngine
 
     public enum KeyCode { None = 0, Backspace = 8, Escape = 27, Return = 13, Mouse0 = 323 }
 
-    /// <summary>Input for the current frame; the host sets it and it is cleared after the frame.</summary>
+    /// <summary>
+    /// Input for the current frame, set by the host. A finger put down with Began stays down: each
+    /// later frame reports it Stationary at its last point until a Moved or Ended touch is given.
+    /// </summary>
     public static class Input
     {
         private static readonly List<Touch> s_listTouches = new List<Touch>();
         private static readonly HashSet<KeyCode> s_setKeysDown = new HashSet<KeyCode>();
         private static Vector2 s_vLastTouch;
-        private static bool s_bMouseHeld;
+        private static bool s_bFingerDown;
         private static bool s_bMouseUp;
 
         public static int touchCount { get { return s_listTouches.Count; } }
         public static Touch GetTouch(int index) { return s_listTouches[index]; }
         public static bool GetKeyDown(KeyCode key) { return s_setKeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_setKeysDown.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && s_bMouseHeld; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_bFingerDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_bMouseUp; }
         public static Vector3 mousePosition { get { return s_vLastTouch; } }
 
-        /// <summary>Sets one touch (finger 0) for the next frame; the mouse button follows it.</summary>
+        /// <summary>Sets finger 0's touch for the next frame; the mouse button follows it.</summary>
         public static void SetTouch(TouchPhase phase, Vector2 position)
         {
             s_listTouches.Clear();
             s_listTouches.Add(new Touch { fingerId = 0, phase = phase, position = position, deltaPosition = position - s_vLastTouch });
             s_vLastTouch = position;
-            s_bMouseHeld = phase != TouchPhase.Ended && phase != TouchPhase.Canceled;
-            s_bMouseUp = !s_bMouseHeld;
+            s_bFingerDown = phase != TouchPhase.Ended && phase != TouchPhase.Canceled;
+            s_bMouseUp = !s_bFingerDown;
         }
 
         /// <summary>A key pressed and released within the next frame.</summary>
@@ -69,10 +72,12 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_listTouches.Clear();
+            if (s_bFingerDown)
+                s_listTouches.Add(new Touch { fingerId = 0, phase = TouchPhase.Stationary, position = s_vLastTouch });
             s_setKeysDown.Clear();
             s_bMouseUp = false;
         }
-        internal static void Reset() { EndFrame(); s_bMouseHeld = false; s_vLastTouch = Vector2.zero; }
+        internal static void Reset() { s_bFingerDown = false; EndFrame(); s_vLastTouch = Vector2.zero; }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
