@@ -123,4 +123,83 @@ public class LoginTests
         }
         finally { xServer.Stop(); }
     }
+
+    [Fact]
+    public void GoogleSignInLogsInWithLoginType2AndGameCenterThroughTheSavedStart()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        string strData = Directory.CreateTempSubdirectory("game-test-").FullName;
+        try
+        {
+            GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), "g-phone", strData);
+            TestHosts.WaitFor(xHost, "[btn_google]");
+            xHost.Execute("click btn_google");
+            TestHosts.WaitFor(xHost, "screen: UITestGame");
+            Assert.Equal(2, User(xServer, "2:" + Social.TestPlayerId).Data.login_type);
+
+            // Game Center has no button on this platform: a device whose saved login is Game Center starts through it.
+            T_SHOOTINGCHAMPION_LOCALDATA xLocal = new T_SHOOTINGCHAMPION_LOCALDATA();
+            xLocal.nLoginType = 4;
+            ES2.Save(xLocal, SCDEFINE.SAVE_DATA_FILE_NAME);
+            xHost = TestHosts.Start(TestHosts.StartURL(xServer), "g-phone", strData);
+            TestHosts.WaitFor(xHost, "[btn_start]");
+            xHost.Execute("click btn_start");
+            TestHosts.WaitFor(xHost, "screen: UITestGame");
+            Assert.Equal(4, User(xServer, "4:" + Social.TestPlayerId).Data.login_type);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void FacebookLoginSendsLoginType1AndTheFriends()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        Facebook.Unity.FB.TestFriends.Add(new System.Collections.Generic.KeyValuePair<string, string>("fb-friend-1", "Ann"));
+        try
+        {
+            GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), "fb-phone");
+            TestHosts.WaitFor(xHost, "[btn_facebook]");
+            xHost.Execute("click btn_facebook");
+            TestHosts.WaitFor(xHost, "screen: UITestGame");
+            xHost.Execute("wait 1");
+
+            Assert.Equal(1, User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.login_type);
+            Assert.Contains("SCGift/SCFacebookFriendAdd", TestHosts.Log.ToString());
+            Assert.Contains(SCSingleton<MainApp>.instance.GAMEDATA.SC_FACEBOOKFRIEND, f => f.strID == "fb-friend-1");
+        }
+        finally
+        {
+            Facebook.Unity.FB.TestFriends.Clear();
+            Facebook.Unity.FB.LogOut();
+            xServer.Stop();
+        }
+    }
+
+    [Fact]
+    public void LocalSettingsLoadAtLoginAndTheLoginTypeIsSaved()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        string strData = Directory.CreateTempSubdirectory("game-test-").FullName;
+        try
+        {
+            UnityEngine.Application.persistentDataPath = strData;
+            T_SHOOTINGCHAMPION_LOCALDATA xLocal = new T_SHOOTINGCHAMPION_LOCALDATA();
+            xLocal.fBgmVolume = 0.25f;
+            xLocal.nLanguage = 1;
+            ES2.Save(xLocal, SCDEFINE.SAVE_DATA_FILE_NAME);
+
+            GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), "s-phone", strData);
+            TestHosts.WaitFor(xHost, "[btn_guest]");
+            Assert.Contains("LiveOps notice", TestHosts.Log.ToString());
+            Assert.Equal(0.25f, SCSingleton<AudioManager>.instance.GetComponents<AudioSource>()[0].volume);
+            Assert.Equal(1, SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLanguage);
+
+            xHost.Execute("click btn_guest");
+            TestHosts.WaitFor(xHost, "screen: UITestGame");
+            T_SHOOTINGCHAMPION_LOCALDATA xSaved = ES2.Load<T_SHOOTINGCHAMPION_LOCALDATA>(SCDEFINE.SAVE_DATA_FILE_NAME);
+            Assert.Equal(3, xSaved.nLoginType);
+            Assert.Equal(0.25f, xSaved.fBgmVolume);
+        }
+        finally { xServer.Stop(); }
+    }
 }
