@@ -84,6 +84,7 @@ public class LoginTests
             Assert.Contains("popup: -", strShow);
             Assert.Contains("[btn_tutorial_championshop]", strShow);
             Assert.Contains("txt_maininfo_nickname: Sharpshooter", strShow);
+            xHost.Execute("wait 1");
             UserState xUser = User(xServer, "3:guest-phone");
             Assert.Equal("Sharpshooter", xUser.Data.nickname);
             Assert.Equal(1, xUser.Data.tutorial_step);
