@@ -48,6 +48,11 @@ namespace StandInServer
             Item(200000014, SHOP_WEAPON, 4, 901000514, 901000604, GOODS_WEAPON, 1204, 1, "shop_draw_sniper_premium", GOODS_GEM, 50, 0),
             Item(200000015, SHOP_PACKAGE, 1, 901000701, 901000702, GOODS_PACKAGE, 200500001, 1, "package_starter", GOODS_GEM, 100, 30),
             Item(200000016, SHOP_DAILY, 1, 901000703, 901000704, GOODS_PACKAGE, 200500002, 1, "package_daily", GOODS_GEM, 20, 50),
+            Item(200000017, SHOP_GOLD, 4, 901000515, 901000601, GOODS_GOLD, 200200001, 25000, "shop_gold_4", GOODS_GEM, 200, 25),
+            Item(200000018, SHOP_GOLD, 5, 901000516, 901000601, GOODS_GOLD, 200200001, 60000, "shop_gold_5", GOODS_GEM, 450, 30),
+            Item(200000019, SHOP_GOLD, 6, 901000517, 901000601, GOODS_GOLD, 200200001, 130000, "shop_gold_6", GOODS_GEM, 900, 40),
+            Item(200000020, SHOP_GOLD, 7, 901000518, 901000601, GOODS_GOLD, 200200001, 300000, "shop_gold_7", GOODS_GEM, 1800, 50),
+            Store(Item(200000021, SHOP_DAILY, 2, 901000701, 901000702, GOODS_PACKAGE, 200500001, 1, "package_starter", PRICE_FREE, 3300, 40), "daily_starter"),
         };
 
         /// <summary>Draws: 1201/1202 rifles, 1203/1204 snipers; the premium ones favour high grades.</summary>
