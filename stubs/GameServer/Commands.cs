@@ -29,11 +29,11 @@ namespace StandInServer
             Add("SCRoulette/SCGetRoulette", 100501, GetRoulette);
             Add("SCRoulette/SCRouletteReward", 100502, RouletteReward);
             Add("SCRoulette/SCReciptToRouletteReward", 100503, ReciptToRouletteReward);
-            Add("SCGift/SCMessageList", 100601, (u, m) => new { user_message = u.Messages.ToArray() });
+            Add("SCGift/SCMessageList", 100601, (u, m) => new { user_message = OrNull(u.Messages.ToArray()) });
             Add("SCGift/SCMessageReceive", 100602, MessageReceive);
             Add("SCGift/SCMessageReceiveAll", 100603, MessageReceiveAll);
-            Add("SCGift/SCSendUserList", 100604, (u, m) => new { gift_user_list = u.Friends.Where(f => f.send_tick + Catalog.GIFT_CYCLE <= Now).ToArray() });
-            Add("SCGift/SCRequestUserList", 100605, (u, m) => new { gift_user_list = u.Friends.Where(f => f.request_tick + Catalog.GIFT_CYCLE <= Now).ToArray() });
+            Add("SCGift/SCSendUserList", 100604, (u, m) => new { gift_user_list = OrNull(u.Friends.Where(f => f.send_tick + Catalog.GIFT_CYCLE <= Now).ToArray()) });
+            Add("SCGift/SCRequestUserList", 100605, (u, m) => new { gift_user_list = OrNull(u.Friends.Where(f => f.request_tick + Catalog.GIFT_CYCLE <= Now).ToArray()) });
             Add("SCGift/SCGiftSend", 100606, (u, m) => GiftSend(u, Int(m, "friend_list_index")));
             Add("SCGift/SCGiftSendAll", 100607, (u, m) => GiftSend(u, 0));
             Add("SCGift/SCGiftRequest", 100608, (u, m) => GiftRequest(u, Int(m, "friend_list_index")));
@@ -313,6 +313,12 @@ namespace StandInServer
         }
 
         // ---- gifts and messages ----
+
+        /// <summary>An empty list goes as null: the gift screen shows its empty text for null.</summary>
+        private static T[] OrNull<T>(T[] arrRows)
+        {
+            return arrRows.Length > 0 ? arrRows : null;
+        }
 
         private object MessageReceive(UserState u, Dictionary<string, string> m)
         {

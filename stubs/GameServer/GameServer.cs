@@ -49,6 +49,7 @@ namespace StandInServer
         private readonly object m_xLock = new object();
         private HttpListener m_xListener;
         private Thread m_xThread;
+        private readonly List<HttpListenerContext> m_listUnanswered = new List<HttpListenerContext>();
         private int m_nNextUserIndex = 1000001;
 
         /// <summary>The spec tables the server reads (ids, prices, rewards).</summary>
@@ -80,6 +81,12 @@ namespace StandInServer
         public int TimeOffset;
         /// <summary>Unix seconds at which the current season ends.</summary>
         public int SeasonEndTick;
+        /// <summary>When set, the fault commands are answered with this body instead (the client's error paths).</summary>
+        public string BadReply;
+        /// <summary>When set, the fault commands get no answer until the server stops.</summary>
+        public bool NoReply;
+        /// <summary>The command ("SCRank/SCGetRank") BadReply and NoReply apply to; null for every command but the error log.</summary>
+        public string FaultCommand;
 
         public GameServer(string strDataFolder = null)
         {
@@ -105,6 +112,9 @@ namespace StandInServer
             if (m_xListener == null)
                 return;
             m_xListener.Stop();
+            lock (m_xLock)
+                foreach (HttpListenerContext xContext in m_listUnanswered)
+                    xContext.Response.Abort();
             m_xListener.Close();
             m_xThread.Join();
             m_xListener = null;
@@ -130,7 +140,14 @@ namespace StandInServer
             int nStatus;
             string strReply;
             lock (m_xLock)
+            {
+                if (NoReply && Faulted(xContext.Request.Url.AbsolutePath))
+                {
+                    m_listUnanswered.Add(xContext);
+                    return;
+                }
                 strReply = Handle(xContext.Request.Url.AbsolutePath, ReadMessage(strBody), out nStatus);
+            }
             byte[] arrBytes = Encoding.UTF8.GetBytes(strReply);
             xContext.Response.StatusCode = nStatus;
             xContext.Response.ContentType = "application/json; charset=utf-8";
@@ -157,6 +174,11 @@ namespace StandInServer
             return new Dictionary<string, string>();
         }
 
+        private bool Faulted(string strPath)
+        {
+            return !strPath.EndsWith("/SCInsertClientErrorLog") && (FaultCommand == null || strPath.EndsWith("/" + FaultCommand));
+        }
+
         private static string Unescape(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
         /// <summary>
@@ -175,6 +197,8 @@ namespace StandInServer
                     ErrorLogs.RemoveAt(0);
                 return string.Empty;
             }
+            if (BadReply != null && Faulted(strPath))
+                return BadReply;
             Command xCommand;
             if (!m_dicCommands.TryGetValue(strName, out xCommand))
             {

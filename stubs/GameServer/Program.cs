@@ -1,5 +1,7 @@
 // Stand-in for the game's own web server (not part of this repo): a plain stand-in. The console
-// program: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER]. It serves
+// program: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER] [--bad-reply BODY] [--no-reply]
+// [--fault-command GROUP/COMMAND]. --bad-reply answers the command (else every command) with BODY,
+// --no-reply answers it not at all: the client's error paths. It serves
 // http://127.0.0.1:N/ (default 5050) until it is stopped (Ctrl+C or kill). Point the game at it with --url http://127.0.0.1:N (no trailing slash).
 using System;
 using System.Threading;
@@ -13,6 +15,9 @@ namespace StandInServer
             int nPort = 5050;
             int nState = 0;
             string strData = null;
+            string strBadReply = null;
+            bool bNoReply = false;
+            string strFaultCommand = null;
             for (int i = 0; i < args.Length; i++)
             {
                 string strArg = args[i];
@@ -20,14 +25,17 @@ namespace StandInServer
                 if (strArg == "--port" && strNext != null) { nPort = int.Parse(strNext); i++; }
                 else if (strArg == "--state" && strNext != null) { nState = int.Parse(strNext); i++; }
                 else if (strArg == "--data" && strNext != null) { strData = strNext; i++; }
+                else if (strArg == "--bad-reply" && strNext != null) { strBadReply = strNext; i++; }
+                else if (strArg == "--no-reply") { bNoReply = true; }
+                else if (strArg == "--fault-command" && strNext != null) { strFaultCommand = strNext; i++; }
                 else if (int.TryParse(strArg, out int nValue)) { nPort = nValue; }
                 else
                 {
-                    Console.Error.WriteLine("usage: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER]");
+                    Console.Error.WriteLine("usage: GameServer [--port N | N] [--state 0|1|2] [--data FOLDER] [--bad-reply BODY] [--no-reply] [--fault-command GROUP/COMMAND]");
                     return 2;
                 }
             }
-            var xServer = new GameServer(strData) { ServerState = nState };
+            var xServer = new GameServer(strData) { ServerState = nState, BadReply = strBadReply, NoReply = bNoReply, FaultCommand = strFaultCommand };
             xServer.Start(nPort);
             Console.WriteLine("GameServer on {0} (start URL {1}), tables from {2}", xServer.BaseUrl, xServer.BaseUrl.TrimEnd('/'), xServer.Specs.Folder);
             Thread.Sleep(Timeout.Infinite);
