@@ -10,8 +10,7 @@ public class BootTests
     public void BootWithNoServerShowsIntroAndNetworkError()
     {
         GameHost xHost = TestHosts.Start("http://127.0.0.1:9");
-        xHost.Execute("wait 1");
-        string strShow = xHost.Show();
+        string strShow = TestHosts.WaitFor(xHost, "txt_background_error_desc: Network error.", 5f);
 
         Assert.Contains("screen: UIIntro", strShow);
         Assert.Contains("label_version: SHOOTINGCHAMPION_LIVE_DORRENIX", strShow);
