@@ -190,7 +190,7 @@ public class GameHost
             .OrderByDescending(g => g.GetComponent<UIPanel>() != null ? g.GetComponent<UIPanel>().depth : 0).ToArray();
     }
 
-    /// <summary>The current screen and popup, then each active UI root's labels and enabled buttons.</summary>
+    /// <summary>The current screen and popup, then each active UI root's labels, enabled buttons (with their sprite), sliders and sprites.</summary>
     public string Show()
     {
         StringBuilder sb = new StringBuilder();
@@ -231,8 +231,12 @@ public class GameHost
             if (!xChild.activeSelf) continue;
             UILabel xLabel = xChild.GetComponent<UILabel>();
             UIButton xButton = xChild.GetComponent<UIButton>();
-            if (xButton != null && xButton.enabled) sb.AppendLine("  [" + xChild.name + "]");
+            UISprite xSprite = xChild.GetComponent<UISprite>();
+            UISlider xSlider = xChild.GetComponent<UISlider>();
+            if (xButton != null && xButton.enabled) sb.AppendLine("  [" + xChild.name + "]" + (xButton.normalSprite.Length > 0 ? " " + xButton.normalSprite : string.Empty));
             if (xLabel != null) sb.AppendLine("  " + xChild.name + ": " + xLabel.text.Replace("\n", "\\n"));
+            else if (xSlider != null) sb.AppendLine("  " + xChild.name + ": " + xSlider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            else if (xSprite != null && xButton == null) sb.AppendLine("  (" + xChild.name + (xSprite.spriteName.Length > 0 ? " " + xSprite.spriteName : string.Empty) + (xSprite.width != 100 ? " width " + xSprite.width : string.Empty) + ")");
             ShowTree(xChild, sb);
         }
     }
