@@ -67,6 +67,7 @@ namespace StandInServer
         {
             { "WELCOME", new[] { GOODS_GOLD, 200200001, 1000 } },
             { "DIAMONDS", new[] { GOODS_GEM, 200300001, 20 } },
+            { "SNIPER", new[] { GOODS_WEAPON, 200100101, 1 } },
         };
 
         public static ShopItem FindShopItem(int nShopIndex)

@@ -78,14 +78,15 @@ public class LobbyTests
             Assert.Contains("(spr_lock)", strShow);
             Assert.DoesNotContain("[btn_looby_dynamicmode]", strShow);
             Assert.DoesNotContain("(img_lobby_minigame_alarm)", strShow);
+            Assert.Contains("(img_maininfo_freegold_new)", strShow);
             Assert.InRange(LiveOpsClient.ScheduledPushes[(int)SCDEFINE.PushEvent.NewSeason].Seconds, 7 * 24 * 3600 - 100, 7 * 24 * 3600);
             Assert.InRange(LiveOpsClient.ScheduledPushes[(int)SCDEFINE.PushEvent.Roulette].Seconds, 3500, 3600);
 
             // A free spin ready: the first lobby of the session opens the roulette; back in the lobby it reads FREE.
             xHost = Lobby(xServer, u => u.Data.roulette_tick = xServer.Now - 10, strWait: "screen: UIRoulette");
             Click(xHost, "btn_maininfo_option", "screen: UIOption");
-            strShow = Click(xHost, "btn_close", "screen: UILobby");
-            Assert.Contains("txt_lobby_minigame: FREE", strShow);
+            Click(xHost, "btn_close", "screen: UILobby");
+            strShow = TestHosts.WaitFor(xHost, "txt_lobby_minigame: FREE");
             Assert.Contains("(img_lobby_minigame_alarm)", strShow);
         }
         finally { xServer.Stop(); }
@@ -173,14 +174,14 @@ public class LobbyTests
         try
         {
             GameHost xHost = Lobby(xServer);
+            // The first rank known shows no arrow.
             Assert.DoesNotContain("(img_ranking_changes_mark", xHost.Show());
-            int nRank = Read(xServer, () => xServer.Users.Count) + 10;
 
             // Wins move the player to the top: the next lobby shows the up arrow and the places gained.
             lock (xServer.SyncRoot) xServer.Users[GUEST].Record.season_win = 1000;
             Click(xHost, "btn_maininfo_option", "screen: UIOption");
-            string strShow = Click(xHost, "btn_close", "screen: UILobby");
-            strShow = TestHosts.WaitFor(xHost, "(img_ranking_changes_mark common_arrow_up)");
+            Click(xHost, "btn_close", "screen: UILobby");
+            string strShow = TestHosts.WaitFor(xHost, "(img_ranking_changes_mark common_arrow_up)");
             Assert.Matches("txt_ranking_changes_count: [1-9]", strShow);
         }
         finally { xServer.Stop(); }
@@ -341,6 +342,7 @@ public class LobbyTests
             Assert.Contains("FB.Mobile.AppInvite", TestHosts.Log.ToString());
             Assert.Equal(nGold + 100, Read(xServer, () => xServer.Users[strKey].Data.user_gold));
 
+            Assert.Contains("(img_maininfo_gift_alarm)", xHost.Show());
             Click(xHost, "btn_maininfo_gift", "screen: UIGift");
         }
         finally
@@ -461,6 +463,14 @@ public class LobbyTests
             TestHosts.WaitFor(xHost, "popup: UIPopupReward");
             Assert.Equal(nGold + 1000, Read(xServer, () => xServer.Users[GUEST].Data.user_gold));
             xHost.Execute("click btn_reward_confirm_ok");
+
+            Click(xHost, "btn_lobby_coupon", "[btn_coupon_enter]");
+            xHost.Execute("type txt_coupon_input SNIPER");
+            xHost.Execute("click btn_coupon_enter");
+            string strShow = TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.Contains("txt_getweapon_name: Hunter Sniper", strShow);
+            Assert.Contains("(img_maininfo_inventory_new)", strShow);
+            xHost.Execute("click btn_getweapon_close");
 
             Click(xHost, "btn_lobby_coupon", "[btn_coupon_enter]");
             xHost.Execute("type txt_coupon_input NOSUCHCODE");
