@@ -209,7 +209,9 @@ public class LobbyTests
             TestHosts.WaitFor(xHost, "screen: UILobby");
 
             strShow = Click(xHost, "btn_looby_dynamicmode", "screen: UIStageSelect");
-            Assert.DoesNotContain("Training Range", strShow);
+            Assert.Contains("label_stage_name_1: Desert Outpost", strShow);
+            Assert.Contains("label_stage_name_2: Snow Ridge", strShow);
+            Assert.DoesNotContain("label_stage_name_3:", strShow);
             xHost.Execute("key backspace");
             TestHosts.WaitFor(xHost, "screen: UILobby");
 
@@ -375,6 +377,7 @@ public class LobbyTests
             Assert.Contains("label_seasonrecord_record: 3W/1L(75%)", strShow);
             Assert.Contains("(spr_user_photo sc_common_title_1)", strShow);
             Assert.Contains("label_weapon: Training Rifle", strShow);
+            Assert.Contains("(spr_weapon_icon weapon_icon_200100001)", strShow);
             Assert.DoesNotContain("[btn_achieve]", strShow);
 
             Click(xHost, "btn_close", "popup: -");
