@@ -104,7 +104,7 @@ namespace StandInServer
         {
             if (m_xListener == null)
                 return;
-            m_xListener.Stop();
+            // Close alone: a Close after Stop registers the port's endpoint again and can throw.
             m_xListener.Close();
             m_xThread.Join();
             m_xListener = null;
