@@ -111,10 +111,10 @@ namespace StandInServer
         {
             if (m_xListener == null)
                 return;
-            m_xListener.Stop();
             lock (m_xLock)
                 foreach (HttpListenerContext xContext in m_listUnanswered)
                     xContext.Response.Abort();
+            // Close alone: a Close after Stop registers the port's endpoint again and can throw.
             m_xListener.Close();
             m_xThread.Join();
             m_xListener = null;
