@@ -310,4 +310,117 @@ public class SingleStageTests
         }
         finally { xServer.Stop(); }
     }
+    [Fact]
+    public void ClearGivesTheGradesGoldAndExpAndTheStageSelectShowsTheMedal()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "clear-phone", u => { });
+            StartStage(xHost, 1);
+            for (int i = 0; i < 4; i++)
+                Shoot(xHost, 37);
+            Shoot(xHost, -10);
+            string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
+
+            Assert.Contains("txt_stageresult_point: 43.6", strShow);
+            Assert.Contains("txt_stageresult_gold: 300", strShow);
+            Assert.Contains("txt_stageresult_exp: 30", strShow);
+            Assert.Equal("single_entry_gold_icon", Find("img_stageresult_grade").GetComponent<UISprite>().spriteName);
+            Assert.DoesNotContain("btn_stageresult_addround", strShow);
+            Assert.DoesNotContain("btn_stageresult_facebook", strShow);
+            WaitUntil(xHost, () => User(xServer, "3:clear-phone").StageClears.ContainsKey(1), "cleared on the server");
+            UserState xUser = User(xServer, "3:clear-phone");
+            Assert.Equal(3, xUser.StageClears[1]);
+            Assert.Equal(10000 + 300, xUser.Data.user_gold);
+            Assert.Equal(30, xUser.Data.user_exp);
+
+            xHost.Execute("click btn_stageresult_gotolobby");
+            strShow = TestHosts.WaitFor(xHost, "screen: UISingleStageSelect");
+            Assert.Contains("[btn_stage_2]", strShow);
+            Assert.Equal("single_gold_icon", Find("img_stage_1_clearlevel").GetComponent<UISprite>().spriteName);
+            Assert.Equal("single_current_stage_icon", Find("btn_stage_2").GetComponent<UIButton>().normalSprite);
+            Assert.Contains("txt_maininfo_gold: 10,300", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void FailBuysGoodsWhenShortThenAddsRoundsThatContinueWithTheScore()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "fail-phone", u => u.Data.user_gold = 100);
+            StartStage(xHost, 1);
+            Shoot(xHost, 37);
+            for (int i = 0; i < 4; i++)
+                Shoot(xHost, -10);
+            string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
+            Assert.Contains("txt_stageresult_point: 10.9", strShow);
+            Assert.Contains("txt_stageresult_addround: 2", strShow);
+            Assert.Contains("txt_stageresult_addroundcost: 300", strShow);
+            Assert.DoesNotContain("btn_stageresult_nextstage", strShow);
+
+            // 100 gold is short of the 300 an extra round costs: the stage goods are offered instead.
+            xHost.Execute("click btn_stageresult_addround");
+            strShow = TestHosts.WaitFor(xHost, "[btn_buy_goods_slot_1]");
+            Assert.Contains("[btn_buy_goods_slot_4]", strShow);
+            Assert.Contains("txt_buy_goods_slot_1: 10", strShow);
+            xHost.Execute("click btn_buy_goods_slot_1");
+            TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            WaitUntil(xHost, () => SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_gold == 1100, "paid the gold pack");
+            xHost.Execute("click btn_reward_confirm_ok");
+            xHost.Execute("click btn_dia_close");
+
+            xHost.Execute("click btn_stageresult_addround");
+            strShow = TestHosts.WaitFor(xHost, "[btn_option]");
+            Assert.Contains("label_single_board_point: 10.9 / 40", strShow);
+            Assert.Contains("label_single_board_roundcount: 2", strShow);
+            WaitUntil(xHost, () => User(xServer, "3:fail-phone").Data.user_gold == 800, "paid the extra round");
+            Shoot(xHost, 37);
+            Shoot(xHost, -10);
+            strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
+            Assert.Contains("txt_stageresult_point: 21.8", strShow);
+            Assert.Contains("txt_stageresult_gold: 100", strShow);
+
+            xHost.Execute("click btn_stageresult_retry");
+            strShow = TestHosts.WaitFor(xHost, "screen: UISingleStageinfo");
+            Assert.Contains("txt_stageinfo_count: 1", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void FacebookPlayerSharesAClearForTheBonusAndGoesOnToTheNextStage()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "share-phone", u => { }, 1);
+            StartStage(xHost, 1);
+            Shoot(xHost, 37);
+            Shoot(xHost, 37);
+            for (int i = 0; i < 3; i++)
+                Shoot(xHost, -10);
+            string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
+            Assert.Contains("txt_stageresult_facebookgold: Share to get bonus gold", strShow);
+            WaitUntil(xHost, () => User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold == 10100, "paid the bronze gold");
+
+            xHost.Execute("click btn_stageresult_facebook");
+            TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.DoesNotContain("[btn_stageresult_facebook]", xHost.Show());
+            Assert.Equal(10200, User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold);
+            xHost.Execute("click btn_reward_confirm_ok");
+
+            xHost.Execute("click btn_stageresult_nextstage");
+            strShow = TestHosts.WaitFor(xHost, "screen: UISingleStageinfo");
+            Assert.Contains("txt_stageinfo_count: 2", strShow);
+        }
+        finally
+        {
+            Facebook.Unity.FB.LogOut();
+            xServer.Stop();
+        }
+    }
 }
