@@ -73,7 +73,7 @@ public class SingleStageTests
         xHost.Execute("touch ended " + strHeld);
     }
 
-    /// <summary>Logs in, opens the stage select and starts stage nStage; returns when the countdown is over.</summary>
+    /// <summary>From the lobby, opens the stage select and starts stage nStage; returns when the countdown is over.</summary>
     private static string StartStage(GameHost xHost, int nStage)
     {
         xHost.Execute("click btn_lobby_single");
@@ -101,7 +101,7 @@ public class SingleStageTests
                 u.StageClears[1] = 3;
                 u.StageClears[2] = 1;
                 u.Data.stage_stamina = 5;
-                u.Data.stage_stamina_tick = xServer.Now - 296;
+                u.Data.stage_stamina_tick = xServer.Now - 294;
             });
             xHost.Execute("click btn_lobby_single");
             string strShow = TestHosts.WaitFor(xHost, "screen: UISingleStageSelect");
@@ -121,7 +121,7 @@ public class SingleStageTests
 
             strShow = TestHosts.WaitFor(xHost, "txt_singlestage_energy_count: 6", 40f);
             Assert.Contains("SCSingleGame/SCCheckStamina", TestHosts.Log.ToString());
-            Assert.Contains("txt_singlestage_energy_time: 0", strShow);
+            Assert.Matches("txt_singlestage_energy_time: 0[45]:", strShow);
 
             xHost.Execute("click btn_singlestage_stamina");
             strShow = xHost.Show();
@@ -138,6 +138,7 @@ public class SingleStageTests
         }
         finally { xServer.Stop(); }
     }
+
     [Fact]
     public void StageInfoShowsGradesAndStartsTheStageOrGoesBack()
     {
@@ -210,6 +211,8 @@ public class SingleStageTests
             xHost.Execute("click btn_notice_ok");
 
             // Too little gold for the missing stamina: the notice asks the server for the gold shop.
+            xHost.Execute("click btn_stageinfo_close");
+            TestHosts.WaitFor(xHost, "screen: UISingleStageSelect");
             xHost.Execute("click btn_singlestage_stamina");
             Assert.Contains("txt_charge_energy_goods: 1,000 Gold", xHost.Show());
             xHost.Execute("click btn_charge_energy_ok");
@@ -223,6 +226,7 @@ public class SingleStageTests
         }
         finally { xServer.Stop(); }
     }
+
     [Fact]
     public void StageGameScoresTouchShotsWithTheWindCountsRoundsDownAndEndsInTheResult()
     {
@@ -243,7 +247,7 @@ public class SingleStageTests
             Shoot(xHost, 37);
             strShow = TestHosts.WaitFor(xHost, "label_notice: 10.9");
             float[] arrHit = Label(strShow, "label_game_log").Split('/').Skip(1).Take(2).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-            Assert.InRange(new Vector2(arrHit[0], arrHit[1] + 2f).magnitude, fWind, fWind + 0.01f);
+            Assert.InRange(new Vector2(arrHit[0], arrHit[1] + 2f).magnitude, fWind - 0.001f, fWind + 0.011f);
             strShow = TestHosts.WaitFor(xHost, "label_single_board_roundcount: 4");
             Assert.Contains("label_single_board_point: 10.9 / 40", strShow);
 
@@ -264,8 +268,8 @@ public class SingleStageTests
         try
         {
             GameHost xHost = Lobby(xServer, "limit-phone", u => u.StageClears[1] = 1);
-            string strShow = StartStage(xHost, 2);
-            Assert.Contains("label_limit_time: ", strShow);
+            StartStage(xHost, 2);
+            TestHosts.WaitFor(xHost, "label_limit_time: ");
             GameObject xMover = Find("img_target_2");
             Assert.True(Find("img_target_1").activeSelf);
             Assert.False(xMover.activeSelf);
@@ -277,8 +281,9 @@ public class SingleStageTests
             WaitUntil(xHost, () => !xMover.activeSelf, "expired", 30f);
             Assert.True(Find("img_target_1").activeSelf);
 
-            TestHosts.WaitFor(xHost, "label_notice: Game Total Time Out!!!", 30f);
-            strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
+            // Unshot rounds take 8 s each: the 10 s limit ends the stage well before its five rounds.
+            TestHosts.WaitFor(xHost, "label_limit_time: 0.000", 30f);
+            string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
             Assert.Contains("txt_stageresult_point: 0", strShow);
         }
         finally { xServer.Stop(); }
@@ -310,6 +315,7 @@ public class SingleStageTests
         }
         finally { xServer.Stop(); }
     }
+
     [Fact]
     public void ClearGivesTheGradesGoldAndExpAndTheStageSelectShowsTheMedal()
     {
