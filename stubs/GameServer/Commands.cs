@@ -393,7 +393,8 @@ namespace StandInServer
             if (u.Data.user_level < SpecTables.I(w, 3))
                 throw new Refusal(CODE_LEVEL);
             Pay(u, SpecTables.I(w, 4), SpecTables.I(w, 5));
-            var xGameRecord = new { world_index = nWorld, user_index = u.Data.user_index, win_flag = 0, score_01 = 0, score_02 = 0, score_03 = 0, score_04 = 0, score_05 = 0 };
+            var xGameRecord = new { world_index = nWorld, user_index = u.Data.user_index, win_flag = 0, score_01 = RivalScores[0], score_02 = RivalScores[1],
+                score_03 = RivalScores[2], score_04 = RivalScores[3], score_05 = RivalScores[4] };
             return new { user_data = u.Data, user_record_data = RecordOf(u), game_record = xGameRecord };
         }
 

@@ -80,6 +80,8 @@ namespace StandInServer
         public int TimeOffset;
         /// <summary>Unix seconds at which the current season ends.</summary>
         public int SeasonEndTick;
+        /// <summary>The rival's score in each round of the next matches, in tenths (SCEnterGame's game_record); 0 lets the client roll it.</summary>
+        public int[] RivalScores = new int[5];
 
         public GameServer(string strDataFolder = null)
         {

@@ -10,14 +10,14 @@ public static class TestHosts
     /// <summary>What the game logged since the last Start.</summary>
     public static StringWriter Log = new StringWriter();
 
-    public static GameHost Start(string strURL, string strDeviceID = "test-device", string strDataFolder = null, string strScene = "MainApp")
+    public static GameHost Start(string strURL, string strDeviceID = "test-device", string strDataFolder = null, string strScene = "MainApp", float fSpeed = 4f)
     {
         HostSettings xSettings = new HostSettings();
         xSettings.strScene = strScene;
         xSettings.strStartURL = strURL;
         xSettings.strDeviceID = strDeviceID;
         xSettings.strDataFolder = strDataFolder ?? Directory.CreateTempSubdirectory("game-test-").FullName;
-        xSettings.fSpeed = 4f;
+        xSettings.fSpeed = fSpeed;
         Log = new StringWriter();
         UnityEngine.Engine.LogWriter = TextWriter.Synchronized(Log);
         GameHost xHost = new GameHost(xSettings);

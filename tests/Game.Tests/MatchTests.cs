@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A championship match against a rival: stage select, matching, the match, the result and its extras.</summary>
+public class MatchTests
+{
+    /// <summary>
+    /// A named player in the lobby, logged in with strButton (btn_guest, or btn_facebook for the
+    /// Facebook test user). The account is made on the server first, past the tutorial (step 5) unless
+    /// fnSetup changes it; the game runs at 8 times real time and the shot time limit
+    /// (wall-clock seconds) is cut to 2, so the rival's turns go fast.
+    /// </summary>
+    private static GameHost Lobby(GameServer xServer, string strDevice, Action<UserState> fnSetup = null, string strButton = "btn_guest")
+    {
+        string strLoginType = strButton == "btn_facebook" ? "1" : "3";
+        string strUserID = strButton == "btn_facebook" ? Facebook.Unity.FB.TestUserId : strDevice;
+        lock (xServer.SyncRoot)
+        {
+            int nStatus;
+            xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", strLoginType }, { "user_id", strUserID }, { "device", strDevice } }, out nStatus);
+            UserState xUser = xServer.Users[strLoginType + ":" + strUserID];
+            xUser.Data.nickname = "Shooter";
+            xUser.Data.tutorial_step = 5;
+            xUser.Data.roulette_tick = xServer.Now + 3600;
+            if (fnSetup != null) fnSetup(xUser);
+        }
+        GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), strDevice, null, "MainApp", 8f);
+        TestHosts.WaitFor(xHost, "[" + strButton + "]");
+        SCSingleton<GameController>.instance.nShotLimitSecond = 2;
+        xHost.Execute("click " + strButton);
+        TestHosts.WaitFor(xHost, "screen: UILobby");
+        return xHost;
+    }
+
+    private static UserData User(GameServer xServer, string strKey)
+    {
+        lock (xServer.SyncRoot) return xServer.Users[strKey].Data;
+    }
+
+    private static ItemData Rifle(GameServer xServer, string strKey)
+    {
+        lock (xServer.SyncRoot) return xServer.Users[strKey].FindItem(xServer.Users[strKey].Data.equip_weapon);
+    }
+
+    /// <summary>From the lobby through stage select (the centred stage) and matching into the match.</summary>
+    private static string EnterMatch(GameHost xHost)
+    {
+        xHost.Execute("click btn_lobby_championshop");
+        string strShow = TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+        xHost.Execute("click " + Regex.Match(strShow, @"\[(btn_stage_\d+)\]").Groups[1].Value);
+        TestHosts.WaitFor(xHost, "screen: UIMatch");
+        return TestHosts.WaitFor(xHost, "screen: UITestGame", 30f);
+    }
+
+    /// <summary>A held touch: down, the scope rises while it stays, then it lets go and fires.</summary>
+    private static void Shoot(GameHost xHost, int nMoveX = 0)
+    {
+        xHost.Execute("touch began 360 640");
+        xHost.Execute("wait 1");
+        if (nMoveX != 0)
+        {
+            xHost.Execute("touch moved " + (360 + nMoveX) + " 640");
+            xHost.Execute("wait 1");
+        }
+        xHost.Execute("touch ended " + (360 + nMoveX) + " 640");
+    }
+
+    private static int Rounds(string strShow, string strSide)
+    {
+        return Regex.Matches(strShow, "label_" + strSide + @"_score_\d: .*ROUND").Count;
+    }
+
+    /// <summary>
+    /// Plays the match out, shooting unmoved whenever the shot timer runs (a touch on the rival's turn
+    /// only shows the pointer), and notes who scored in turn: "U" the player, "E" the rival.
+    /// </summary>
+    private static string PlayToResult(GameHost xHost, out string strTurns)
+    {
+        strTurns = string.Empty;
+        string strLastGame = string.Empty;
+        for (float fWaited = 0; fWaited < 240f; fWaited += 0.25f)
+        {
+            string strShow = xHost.Show();
+            if (strShow.Contains("screen: UIResult")) return strLastGame;
+            strLastGame = strShow;
+            for (int i = strTurns.Count(c => c == 'U'); i < Rounds(strShow, "user"); i++) strTurns += "U";
+            for (int i = strTurns.Count(c => c == 'E'); i < Rounds(strShow, "enemy"); i++) strTurns += "E";
+            if (strShow.Contains("[btn_double_select_no]"))
+                xHost.Execute("click btn_double_select_no");
+            else if (strShow.Contains("txt_state: "))
+                Shoot(xHost);
+            xHost.Wait(0.25f);
+        }
+        throw new Exception("no result after the match:\n" + strLastGame);
+    }
+
+    [Fact]
+    public void StageSelectShowsTheRifleStagesWithLocksMovesAndOpensMatching()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // Level 4 with 1,000 gold: Training Range and City Park are open, Harbor (2,000) is locked
+            // by gold and Mountain Pass (level 5) by level; the screen opens on the last open stage.
+            GameHost xHost = Lobby(xServer, "m-stage", u => { u.Data.user_gold = 1000; u.Data.user_level = 4; });
+            xHost.Execute("click btn_lobby_championshop");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+            Assert.Contains("label_stage_name_1: Training Range", strShow);
+            Assert.Contains("label_stage_reward_1: 180", strShow);
+            Assert.Contains("label_stage_enter_price_1: 100", strShow);
+            Assert.Contains("label_stage_name_2: City Park", strShow);
+            Assert.Contains("label_lock_level_3: 2000 gold required", strShow);
+            Assert.Contains("label_lock_level_4: Level 5 required", strShow);
+            Assert.DoesNotContain("label_lock_level_2", strShow);
+            Assert.DoesNotContain("label_stage_name_5", strShow);
+            Assert.Contains("[btn_stage_2]", strShow);
+            Assert.Contains("[btn_left]", strShow);
+
+            xHost.Execute("click btn_back");
+            TestHosts.WaitFor(xHost, "screen: UILobby");
+            xHost.Execute("click btn_lobby_championshop");
+            TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+
+            // Right to the locked Harbor: no stage takes a tap there.
+            xHost.Execute("click btn_right");
+            strShow = xHost.Show();
+            Assert.DoesNotContain("[btn_stage_", strShow);
+            Assert.Contains("[btn_right]", strShow);
+            // A swipe to the left moves on to the last stage, one to the right back to Harbor.
+            xHost.Execute("wait 1");
+            xHost.Execute("touch began 600 640");
+            xHost.Execute("touch moved 300 640");
+            xHost.Execute("touch ended 300 640");
+            Assert.DoesNotContain("[btn_right]", xHost.Show());
+            xHost.Execute("wait 1");
+            xHost.Execute("touch began 200 640");
+            xHost.Execute("touch moved 500 640");
+            xHost.Execute("touch ended 500 640");
+            Assert.Contains("[btn_right]", xHost.Show());
+            xHost.Execute("wait 1");
+            xHost.Execute("click btn_left");
+            Assert.Contains("[btn_stage_2]", xHost.Show());
+            xHost.Execute("wait 1");
+            xHost.Execute("click btn_left");
+            strShow = xHost.Show();
+            Assert.Contains("[btn_stage_1]", strShow);
+            Assert.DoesNotContain("[btn_left]", strShow);
+
+            xHost.Execute("wait 1");
+            xHost.Execute("click btn_stage_1");
+            strShow = TestHosts.WaitFor(xHost, "screen: UIMatch");
+            Assert.Contains("label_user_betting_money: 100", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Theory]
+    [InlineData("btn_lobby_championshop", "Your weapon needs repair.", "Training Rifle")]
+    [InlineData("btn_looby_dynamicmode", "Equip a sniper rifle first.", "Hunter Sniper")]
+    public void WeaponGateStopsAtANoticeThatOpensTheInventoryOnThatWeaponType(string strMode, string strNotice, string strWeapon)
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // The rifle is worn down to 4; a sniper is owned but not equipped.
+            GameHost xHost = Lobby(xServer, "m-gate", u =>
+            {
+                u.FindItem(u.Data.equip_weapon).item_durability = 4;
+                u.Items.Add(new ItemData { user_index = u.Data.user_index, item_master_id = 200100101, item_master_type = 1, item_durability = 50, item_durability_max = 50 });
+            });
+            xHost.Execute("click " + strMode);
+            string strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
+            Assert.Contains("txt_notice_message: " + strNotice, strShow);
+            Assert.Contains("label_stage_name_1: \n", strShow);
+
+            xHost.Execute("click btn_notice_ok");
+            strShow = TestHosts.WaitFor(xHost, "screen: UIInven");
+            Assert.Contains(": " + strWeapon, strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void MatchingSpinsTenRivalsCountsThePrizeAndEntersTheMatchForTheEntryPrice()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-matching");
+            xHost.Execute("click btn_lobby_championshop");
+            TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+            xHost.Execute("click btn_stage_1");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UIMatch");
+            Assert.Contains("label_my_name: Shooter", strShow);
+            Assert.Contains("label_user_betting_money: 100", strShow);
+            Assert.Contains("label_enemy_betting_money: 100", strShow);
+            Assert.Contains("label_enemy_name_0: Alex", strShow);
+            Assert.Contains("label_enemy_name_9: Jade", strShow);
+            Assert.Equal(10000, User(xServer, "3:m-matching").user_gold);
+
+            TestHosts.WaitFor(xHost, "label_reward_money: 180", 30f);
+            strShow = TestHosts.WaitFor(xHost, "screen: UITestGame");
+            Assert.Contains("label_enemy_name: Alex", strShow);
+            Assert.Contains("label_enter_notice: Alex enters with Training Rifle", strShow);
+            Assert.Contains("label_game_reward: 180", strShow);
+            Assert.Equal(9900, User(xServer, "3:m-matching").user_gold);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void Scratch()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-scratch");
+            DateTime t0 = DateTime.Now;
+            EnterMatch(xHost);
+            Console.WriteLine("enter " + (DateTime.Now - t0));
+            string strTurns;
+            string s = PlayToResult(xHost, out strTurns);
+            Console.WriteLine("played " + (DateTime.Now - t0) + " " + strTurns);
+            Console.WriteLine(s);
+            Console.WriteLine(xHost.Show());
+        }
+        finally { xServer.Stop(); }
+    }
+}
