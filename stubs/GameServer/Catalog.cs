@@ -48,6 +48,7 @@ namespace StandInServer
             Item(200000014, SHOP_WEAPON, 4, 901000514, 901000604, GOODS_WEAPON, 1204, 1, "shop_draw_sniper_premium", GOODS_GEM, 50, 0),
             Item(200000015, SHOP_PACKAGE, 1, 901000701, 901000702, GOODS_PACKAGE, 200500001, 1, "package_starter", GOODS_GEM, 100, 30),
             Item(200000016, SHOP_DAILY, 1, 901000703, 901000704, GOODS_PACKAGE, 200500002, 1, "package_daily", GOODS_GEM, 20, 50),
+            Item(200000017, SHOP_GEM, 4, 901000515, 901000602, GOODS_GEM, 200300001, 10, "shop_gem_4", GOODS_GOLD, 3000, 0),
         };
 
         /// <summary>Draws: 1201/1202 rifles, 1203/1204 snipers; the premium ones favour high grades.</summary>

@@ -64,8 +64,9 @@ public class MatchTests
         xHost.Execute("wait 1");
         if (nMoveX != 0)
         {
+            // The scope keeps sliding while the finger rests after a drag.
             xHost.Execute("touch moved " + (360 + nMoveX) + " 640");
-            xHost.Execute("wait 1");
+            xHost.Execute("wait 8");
         }
         xHost.Execute("touch ended " + (360 + nMoveX) + " 640");
     }
@@ -75,21 +76,26 @@ public class MatchTests
         return Regex.Matches(strShow, "label_" + strSide + @"_score_\d: .*ROUND").Count;
     }
 
+    /// <summary>Notes each score that appeared since the last call in strTurns: "U" the player's, "E" the rival's.</summary>
+    private static void NoteTurns(string strShow, ref string strTurns)
+    {
+        for (int i = strTurns.Count(c => c == 'U'); i < Rounds(strShow, "user"); i++) strTurns += "U";
+        for (int i = strTurns.Count(c => c == 'E'); i < Rounds(strShow, "enemy"); i++) strTurns += "E";
+    }
+
     /// <summary>
     /// Plays the match out, shooting unmoved whenever the shot timer runs (a touch on the rival's turn
-    /// only shows the pointer), and notes who scored in turn: "U" the player, "E" the rival.
+    /// only shows the pointer) and turning down a double-reward chance; gives the last match screen.
     /// </summary>
-    private static string PlayToResult(GameHost xHost, out string strTurns)
+    private static string PlayToResult(GameHost xHost, ref string strTurns)
     {
-        strTurns = string.Empty;
         string strLastGame = string.Empty;
-        for (float fWaited = 0; fWaited < 240f; fWaited += 0.25f)
+        for (float fWaited = 0; fWaited < 400f; fWaited += 0.25f)
         {
             string strShow = xHost.Show();
             if (strShow.Contains("screen: UIResult")) return strLastGame;
             strLastGame = strShow;
-            for (int i = strTurns.Count(c => c == 'U'); i < Rounds(strShow, "user"); i++) strTurns += "U";
-            for (int i = strTurns.Count(c => c == 'E'); i < Rounds(strShow, "enemy"); i++) strTurns += "E";
+            NoteTurns(strShow, ref strTurns);
             if (strShow.Contains("[btn_double_select_no]"))
                 xHost.Execute("click btn_double_select_no");
             else if (strShow.Contains("txt_state: "))
@@ -97,6 +103,30 @@ public class MatchTests
             xHost.Wait(0.25f);
         }
         throw new Exception("no result after the match:\n" + strLastGame);
+    }
+
+    /// <summary>Waits for the player's turn and takes one shot, nMoveX pixels of drag off the middle.</summary>
+    private static string ShootOnce(GameHost xHost, int nMoveX, ref string strTurns)
+    {
+        for (float fWaited = 0; fWaited < 200f; fWaited += 0.25f)
+        {
+            string strShow = xHost.Show();
+            NoteTurns(strShow, ref strTurns);
+            if (Rounds(strShow, "user") > 0) return strShow;
+            if (strShow.Contains("txt_state: ")) Shoot(xHost, nMoveX);
+            xHost.Wait(0.25f);
+        }
+        throw new Exception("the player got no turn");
+    }
+
+    /// <summary>Enters a match and leaves it at once through the pause panel: a loss.</summary>
+    private static string LoseMatch(GameHost xHost)
+    {
+        EnterMatch(xHost);
+        TestHosts.WaitFor(xHost, "[btn_option]");
+        xHost.Execute("click btn_option");
+        xHost.Execute("click btn_leave");
+        return TestHosts.WaitFor(xHost, "screen: UIResult");
     }
 
     [Fact]
@@ -214,20 +244,134 @@ public class MatchTests
     }
 
     [Fact]
-    public void Scratch()
+    public void TheMatchAlternatesFiveTurnsEachScoresTouchShotsByDistanceAndOpensTheResult()
     {
         GameServer xServer = TestHosts.StartServer();
         try
         {
-            GameHost xHost = Lobby(xServer, "m-scratch");
-            DateTime t0 = DateTime.Now;
+            GameHost xHost = Lobby(xServer, "m-play");
+            string strShow = EnterMatch(xHost);
+            Assert.Contains("label_user_name: Shooter", strShow);
+            Assert.Contains("label_enemy_name: Alex", strShow);
+
+            TestHosts.WaitFor(xHost, "[btn_option]");
+            xHost.Execute("click btn_option");
+            strShow = xHost.Show();
+            Assert.Contains("[btn_continue]", strShow);
+            Assert.Contains("[btn_leave]", strShow);
+            xHost.Execute("click btn_continue");
+            Assert.DoesNotContain("[btn_leave]", xHost.Show());
+
+            // The first shot is dragged far off the target while the finger stays down; the rest are unmoved.
+            string strTurns = string.Empty;
+            strShow = ShootOnce(xHost, -300, ref strTurns);
+            float fPanned = float.Parse(Regex.Match(strShow, @"label_user_score_1: ROUND 1 +: +([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+            strShow = PlayToResult(xHost, ref strTurns);
+
+            Assert.True(strTurns == "UEUEUEUEUE" || strTurns == "EUEUEUEUEU", strTurns);
+            Assert.True(fPanned < 7f, "panned shot scored " + fPanned);
+            foreach (Match xRound in Regex.Matches(strShow, @"label_user_score_[2-5]: ROUND \d +: +([\d.]+)"))
+                Assert.True(float.Parse(xRound.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) >= 7f, xRound.Value);
+            strShow = xHost.Show();
+            Assert.Contains("screen: UIResult", strShow);
+            Assert.Contains("label_enemy_name: Alex", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Theory]
+    [InlineData("leave")]
+    [InlineData("pause")]
+    public void LeavingOrPausingTheMatchForfeitsItAsALoss(string strHow)
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-forfeit");
             EnterMatch(xHost);
-            Console.WriteLine("enter " + (DateTime.Now - t0));
-            string strTurns;
-            string s = PlayToResult(xHost, out strTurns);
-            Console.WriteLine("played " + (DateTime.Now - t0) + " " + strTurns);
-            Console.WriteLine(s);
-            Console.WriteLine(xHost.Show());
+            TestHosts.WaitFor(xHost, "[btn_option]");
+            if (strHow == "leave")
+            {
+                xHost.Execute("click btn_option");
+                xHost.Execute("click btn_leave");
+            }
+            else
+            {
+                xHost.Execute("pause");
+                xHost.Execute("resume");
+            }
+            TestHosts.WaitFor(xHost, "screen: UIResult");
+            TestHosts.WaitFor(xHost, "[btn_back]");
+            Assert.Contains("\"win_flag\":\"0\"", TestHosts.Log.ToString());
+            lock (xServer.SyncRoot) Assert.Equal(1, xServer.Users["3:m-forfeit"].Record.total_lose);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    /// <summary>Lets the player's first turn run out without a shot, up to the double-reward chance.</summary>
+    private static GameHost ReachTheChance(GameServer xServer, string strDevice)
+    {
+        GameHost xHost = Lobby(xServer, strDevice);
+        EnterMatch(xHost);
+        string strShow = TestHosts.WaitFor(xHost, "[btn_double_select_ok]", 120f);
+        Assert.Contains("[btn_double_select_no]", strShow);
+        return xHost;
+    }
+
+    [Fact]
+    public void ATurnWithNoShotTimesOutAndOnlyTheFirstOffersTheDoubleChance()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = ReachTheChance(xServer, "m-timeout");
+            xHost.Execute("click btn_double_select_no");
+            TestHosts.WaitFor(xHost, "label_double_notice_fail: No double reward this time.");
+            TestHosts.WaitFor(xHost, "label_user_score_1: ROUND 1     :    0");
+
+            // The next turn without a shot scores 0 at once.
+            for (float fWaited = 0; !xHost.Show().Contains("label_user_score_2: ROUND 2     :    0"); fWaited += 0.25f)
+            {
+                Assert.True(fWaited < 120f, "no second time-out");
+                Assert.DoesNotContain("[btn_double_select_ok]", xHost.Show());
+                xHost.Wait(0.25f);
+            }
+        }
+        finally { xServer.Stop(); }
+    }
+
+    /// <summary>A seed for UnityEngine.Random whose first draws (System.Random, as the stand-in) pass fnWanted.</summary>
+    private static int Seed(Func<int, bool> fnWanted)
+    {
+        int nSeed = 0;
+        while (!fnWanted(nSeed)) nSeed++;
+        return nSeed;
+    }
+
+    [Fact]
+    public void TakingTheDoubleChanceTheRivalAcceptsReplaysTheRoundForADoubleReward()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = ReachTheChance(xServer, "m-double");
+            // The rival decides after 3 seconds (the first draw) and accepts (an even draw), whether or
+            // not its timer took the first draw already.
+            UnityEngine.Random.InitState(Seed(n =>
+            {
+                System.Random xEarly = new System.Random(n), xLate = new System.Random(n);
+                return xEarly.Next(3, 12) == 3 && xEarly.Next(1, 100) % 2 == 0 && xLate.Next(1, 100) % 2 == 0;
+            }));
+            xHost.Execute("click btn_double_select_ok");
+            Assert.DoesNotContain("[btn_double_select_ok]", xHost.Show());
+            TestHosts.WaitFor(xHost, "label_double_notice_success: Double reward!", 60f);
+
+            TestHosts.WaitFor(xHost, "[btn_option]");
+            xHost.Execute("click btn_option");
+            xHost.Execute("click btn_leave");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UIResult");
+            Assert.Contains("label_reward_money: 360", strShow);
+            Assert.Contains("\"double_reward\":\"1\"", TestHosts.Log.ToString());
         }
         finally { xServer.Stop(); }
     }
