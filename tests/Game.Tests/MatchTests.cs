@@ -375,4 +375,268 @@ public class MatchTests
         }
         finally { xServer.Stop(); }
     }
+
+    [Fact]
+    public void TheResultRecordsTheMatchAndBackShowsTheServersNewGold()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // Level 2 opens on City Park: entry 500, prize 900, 50 for a loss.
+            GameHost xHost = Lobby(xServer, "m-result", u => u.Data.user_level = 2);
+            EnterMatch(xHost);
+            string strTurns = string.Empty;
+            string strShow = ShootOnce(xHost, 0, ref strTurns);
+            string strScore = Regex.Match(strShow, @"label_user_score_1: ROUND 1 +: +([\d.]+)").Groups[1].Value;
+            xHost.Execute("click btn_option");
+            xHost.Execute("click btn_leave");
+            strShow = TestHosts.WaitFor(xHost, "screen: UIResult");
+            Assert.Contains("label_my_point: " + strScore, strShow);
+            Assert.Contains("label_reward_money: 900", strShow);
+            Assert.Contains("\"win_flag\":\"0\",\"score_sum\":\"" + strScore.Split('.')[0] + "\",\"use_durability\":\"1\"", TestHosts.Log.ToString());
+
+            strShow = TestHosts.WaitFor(xHost, "[btn_back]");
+            Assert.Contains("label_enemy_betting_money: 900", strShow);
+            Assert.Contains("label_reward_money: 0", strShow);
+            Assert.Equal(9550, User(xServer, "3:m-result").user_gold);
+            Assert.Equal(99, Rifle(xServer, "3:m-result").item_durability);
+            xHost.Execute("click btn_back");
+            strShow = TestHosts.WaitFor(xHost, "screen: UILobby");
+            Assert.Contains("txt_maininfo_gold: 9,550", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Theory]
+    [InlineData(500, 100, false)]
+    [InlineData(10000, 5, true)]
+    public void NoRematchWithoutGoldAboveTheEntryPriceOrWithAWornWeapon(int nGold, int nDurability, bool bShoot)
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-norematch", u =>
+            {
+                u.Data.user_level = 2;
+                u.Data.user_gold = nGold;
+                u.FindItem(u.Data.equip_weapon).item_durability = nDurability;
+            });
+            EnterMatch(xHost);
+            if (bShoot)
+            {
+                string strTurns = string.Empty;
+                ShootOnce(xHost, 0, ref strTurns);
+            }
+            TestHosts.WaitFor(xHost, "[btn_option]");
+            xHost.Execute("click btn_option");
+            xHost.Execute("click btn_leave");
+            string strShow = TestHosts.WaitFor(xHost, "[btn_back]");
+            Assert.DoesNotContain("[btn_rematch]", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void RematchWhenTheRivalAcceptsStartsANewMatchForAnotherEntryPrice()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-rematch", u => u.Data.user_level = 2);
+            LoseMatch(xHost);
+            TestHosts.WaitFor(xHost, "[btn_rematch]");
+            // The rival answers after a second (the first draw) and accepts (the second draw, 5 or more of 0-11).
+            UnityEngine.Random.InitState(Seed(n =>
+            {
+                System.Random xRandom = new System.Random(n);
+                return xRandom.Next(1, 8) == 1 && xRandom.Next(0, 12) >= 5;
+            }));
+            xHost.Execute("click btn_rematch");
+            Assert.Contains("label_rematch_notice: Waiting for Alex", xHost.Show());
+            TestHosts.WaitFor(xHost, "label_rematch_notice: Alex accepted the rematch!");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UITestGame");
+            Assert.Contains("label_enemy_name: Alex", strShow);
+            Assert.Equal(2, Regex.Matches(TestHosts.Log.ToString(), "SCGame/SCEnterGame").Count);
+            Assert.Equal(9050, User(xServer, "3:m-rematch").user_gold);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Theory]
+    [InlineData("btn_rematch_request_ok")]
+    [InlineData("btn_rematch_request_refuse")]
+    public void TheRivalsOwnRematchRequestCanBeTakenOrRefused(string strAnswer)
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-request", u => u.Data.user_level = 2);
+            LoseMatch(xHost);
+            // Every frame draws from the same seed, whose first two draws of 1-999 are multiples of 3:
+            // the rival asks for a rematch.
+            int nSeed = Seed(n =>
+            {
+                System.Random xRandom = new System.Random(n);
+                return xRandom.Next(1, 1000) % 3 == 0 && xRandom.Next(1, 1000) % 3 == 0;
+            });
+            string strShow = xHost.Show();
+            for (float fWaited = 0; !strShow.Contains("[btn_rematch_request_ok]"); fWaited += 0.1f)
+            {
+                Assert.True(fWaited < 20f, "no rematch request");
+                UnityEngine.Random.InitState(nSeed);
+                xHost.Wait(0.1f);
+                strShow = xHost.Show();
+            }
+            Assert.Contains("[btn_rematch_request_refuse]", strShow);
+            TestHosts.WaitFor(xHost, "txt_rematch_request_time: 00:");
+
+            xHost.Execute("click " + strAnswer);
+            Assert.DoesNotContain("[btn_rematch_request_ok]", xHost.Show());
+            if (strAnswer == "btn_rematch_request_ok")
+            {
+                TestHosts.WaitFor(xHost, "screen: UITestGame");
+                Assert.Equal(2, Regex.Matches(TestHosts.Log.ToString(), "SCGame/SCEnterGame").Count);
+            }
+            else
+            {
+                TestHosts.WaitFor(xHost, "[btn_back]");
+                xHost.Execute("wait 2");
+                Assert.Contains("screen: UIResult", xHost.Show());
+                Assert.Single(Regex.Matches(TestHosts.Log.ToString(), "SCGame/SCEnterGame"));
+            }
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void RecoverAfterALossPaysDiamondsForTheEntryGold()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-recover", u => u.Data.user_level = 2);
+            string strShow = LoseMatch(xHost);
+            Assert.Contains("label_Recover: Recover (5)", strShow);
+            Assert.DoesNotContain("[btn_bonus_reward]", strShow);
+            xHost.Execute("click btn_Recover");
+            strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
+            Assert.Contains("txt_notice_message: Use 5 diamonds to recover your entry gold?", strShow);
+            xHost.Execute("click btn_right");
+            strShow = TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.Contains("txt_reward_confirm_goods: 500", strShow);
+            Assert.DoesNotContain("[btn_Recover]", strShow);
+            UserData xUser = User(xServer, "3:m-recover");
+            Assert.Equal(45, xUser.user_diamond);
+            Assert.Equal(10050, xUser.user_gold);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void RecoverWithTooFewDiamondsOpensTheDiamondShopWhoseSlotsBuy()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-diashop", u => { u.Data.user_level = 2; u.Data.user_diamond = 2; });
+            LoseMatch(xHost);
+            xHost.Execute("click btn_Recover");
+            string strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
+            Assert.Contains("txt_notice_message: Not enough diamonds.", strShow);
+            xHost.Execute("click btn_right");
+            strShow = TestHosts.WaitFor(xHost, "[btn_dia_close]");
+            Assert.Contains("label_page_index: 1/1", strShow);
+            Assert.Contains("txt_count_goods_slot_1: 60 Diamonds", strShow);
+            Assert.Contains("txt_count_goods_slot_4: 10 Diamonds", strShow);
+            Assert.Contains("txt_buy_goods_slot_4: 3,000", strShow);
+
+            // The fourth goes through the game server (the others are store products).
+            xHost.Execute("click btn_buy_goods_slot_4");
+            strShow = TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.Contains("txt_reward_confirm_goods: 10", strShow);
+            Assert.Contains("SCShop/SCBuyShopItem", TestHosts.Log.ToString());
+            Assert.Equal(12, User(xServer, "3:m-diashop").user_diamond);
+            xHost.Execute("click btn_reward_confirm_ok");
+            xHost.Execute("click btn_dia_close");
+            Assert.DoesNotContain("[btn_buy_goods_slot_", xHost.Show());
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void BonusRewardPlaysAnAdThenTheServerPaysIt()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // Training Range has no recover price, so the result offers the ad instead.
+            GameHost xHost = Lobby(xServer, "m-ad");
+            string strShow = LoseMatch(xHost);
+            Assert.Contains("label_bonus_reward: Consolation reward", strShow);
+            Assert.DoesNotContain("[btn_Recover]", strShow);
+            xHost.Execute("click btn_bonus_reward");
+            strShow = TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.Contains("txt_reward_confirm_goods: 100", strShow);
+            Assert.DoesNotContain("[btn_bonus_reward]", strShow);
+            Assert.Contains("\"world_index\":\"300000001\",\"win_flag\":\"0\"}", TestHosts.Log.ToString());
+            Assert.Equal(10000, User(xServer, "3:m-ad").user_gold);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
+    public void AfterAWinAFacebookPlayerSharesForAReward()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        xServer.RivalScores = new[] { 10, 10, 10, 10, 10 };
+        string strKey = "1:" + Facebook.Unity.FB.TestUserId;
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-facebook", null, "btn_facebook");
+            EnterMatch(xHost);
+            string strTurns = string.Empty;
+            PlayToResult(xHost, ref strTurns);
+            string strShow = TestHosts.WaitFor(xHost, "[btn_Facebook]");
+            Assert.Contains("label_facebook: Share", strShow);
+            int nGold = User(xServer, strKey).user_gold;
+
+            xHost.Execute("click btn_Facebook");
+            strShow = TestHosts.WaitFor(xHost, "popup: UIPopupReward");
+            Assert.Contains("txt_reward_confirm_goods: 200", strShow);
+            Assert.DoesNotContain("[btn_Facebook]", strShow);
+            Assert.Contains("FB.FeedShare", TestHosts.Log.ToString());
+            Assert.Equal(nGold + 200, User(xServer, strKey).user_gold);
+        }
+        finally
+        {
+            Facebook.Unity.FB.LogOut();
+            xServer.Stop();
+        }
+    }
+
+    [Fact]
+    public void TheTutorialLeadsFromTheLobbyThroughStageSelectIntoMatchingAndReportsEachStep()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            GameHost xHost = Lobby(xServer, "m-tutorial", u => u.Data.tutorial_step = 1);
+            xHost.Execute("click btn_tutorial_championshop");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+            Assert.Contains("[btn_tutorial_stage]", strShow);
+            Assert.Contains("label_tutorial_stage_name: Training Range", strShow);
+            Assert.Contains("label_tutorial_reward: 180", strShow);
+            Assert.Contains("label_tutorial_enter_price: 100", strShow);
+            xHost.Execute("wait 1");
+            Assert.Equal(2, User(xServer, "3:m-tutorial").tutorial_step);
+
+            xHost.Execute("click btn_tutorial_stage");
+            strShow = TestHosts.WaitFor(xHost, "screen: UIMatch");
+            Assert.DoesNotContain("[btn_tutorial_stage]", strShow);
+            Assert.Contains("label_user_betting_money: 100", strShow);
+            xHost.Execute("wait 1");
+            Assert.Equal(3, User(xServer, "3:m-tutorial").tutorial_step);
+        }
+        finally { xServer.Stop(); }
+    }
 }
