@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using StandInServer;
-using UnityEngine;
 using Xunit;
 
 /// <summary>A championship match against a rival: stage select, matching, the match, the result and its extras.</summary>
@@ -57,18 +56,21 @@ public class MatchTests
         return TestHosts.WaitFor(xHost, "screen: UITestGame", 30f);
     }
 
-    /// <summary>A held touch: down, the scope rises while it stays, then it lets go and fires.</summary>
-    private static void Shoot(GameHost xHost, int nMoveX = 0)
+    /// <summary>
+    /// A held touch: down, the scope rises while it stays, then it lets go and fires; nMove drags the
+    /// finger that far down and left first.
+    /// </summary>
+    private static void Shoot(GameHost xHost, int nMove = 0)
     {
         xHost.Execute("touch began 360 640");
         xHost.Execute("wait 1");
-        if (nMoveX != 0)
+        if (nMove != 0)
         {
             // The scope keeps sliding while the finger rests after a drag.
-            xHost.Execute("touch moved " + (360 + nMoveX) + " 640");
+            xHost.Execute(string.Format("touch moved {0} {1}", 360 - nMove, 640 - nMove));
             xHost.Execute("wait 8");
         }
-        xHost.Execute("touch ended " + (360 + nMoveX) + " 640");
+        xHost.Execute(string.Format("touch ended {0} {1}", 360 - nMove, 640 - nMove));
     }
 
     private static int Rounds(string strShow, string strSide)
@@ -105,15 +107,15 @@ public class MatchTests
         throw new Exception("no result after the match:\n" + strLastGame);
     }
 
-    /// <summary>Waits for the player's turn and takes one shot, nMoveX pixels of drag off the middle.</summary>
-    private static string ShootOnce(GameHost xHost, int nMoveX, ref string strTurns)
+    /// <summary>Waits for the player's turn and takes one shot (see Shoot).</summary>
+    private static string ShootOnce(GameHost xHost, int nMove, ref string strTurns)
     {
         for (float fWaited = 0; fWaited < 200f; fWaited += 0.25f)
         {
             string strShow = xHost.Show();
             NoteTurns(strShow, ref strTurns);
             if (Rounds(strShow, "user") > 0) return strShow;
-            if (strShow.Contains("txt_state: ")) Shoot(xHost, nMoveX);
+            if (strShow.Contains("txt_state: ")) Shoot(xHost, nMove);
             xHost.Wait(0.25f);
         }
         throw new Exception("the player got no turn");
@@ -264,7 +266,7 @@ public class MatchTests
 
             // The first shot is dragged far off the target while the finger stays down; the rest are unmoved.
             string strTurns = string.Empty;
-            strShow = ShootOnce(xHost, -300, ref strTurns);
+            strShow = ShootOnce(xHost, 300, ref strTurns);
             float fPanned = float.Parse(Regex.Match(strShow, @"label_user_score_1: ROUND 1 +: +([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
             strShow = PlayToResult(xHost, ref strTurns);
 
