@@ -41,6 +41,16 @@ public class MatchTests
         lock (xServer.SyncRoot) return xServer.Users[strKey].Data;
     }
 
+    /// <summary>Runs the game until the server's tutorial step is nStep (the report has no reply to wait for).</summary>
+    private static void WaitForTutorialStep(GameHost xHost, GameServer xServer, string strKey, int nStep)
+    {
+        for (float fWaited = 0; User(xServer, strKey).tutorial_step != nStep; fWaited += 0.25f)
+        {
+            Assert.True(fWaited < 20f, "tutorial step " + User(xServer, strKey).tutorial_step + ", not " + nStep);
+            xHost.Wait(0.25f);
+        }
+    }
+
     private static ItemData Rifle(GameServer xServer, string strKey)
     {
         lock (xServer.SyncRoot) return xServer.Users[strKey].FindItem(xServer.Users[strKey].Data.equip_weapon);
@@ -598,8 +608,12 @@ public class MatchTests
             EnterMatch(xHost);
             string strTurns = string.Empty;
             PlayToResult(xHost, ref strTurns);
+            TestHosts.WaitFor(xHost, "[btn_back]");
             string strShow = TestHosts.WaitFor(xHost, "[btn_Facebook]");
             Assert.Contains("label_facebook: Share", strShow);
+            // A won match sends its five scores (in tenths) and the five shots' durability.
+            Assert.Matches("\"win_flag\":\"1\",\"score_sum\":\"\\d+\",\"use_durability\":\"5\",\"enemy_index\":\"400000001\",\"game_score\":\"[\\d.]+(;[\\d.]+){4}\"", TestHosts.Log.ToString());
+            Assert.Equal(95, Rifle(xServer, strKey).item_durability);
             int nGold = User(xServer, strKey).user_gold;
 
             xHost.Execute("click btn_Facebook");
@@ -629,15 +643,13 @@ public class MatchTests
             Assert.Contains("label_tutorial_stage_name: Training Range", strShow);
             Assert.Contains("label_tutorial_reward: 180", strShow);
             Assert.Contains("label_tutorial_enter_price: 100", strShow);
-            xHost.Execute("wait 1");
-            Assert.Equal(2, User(xServer, "3:m-tutorial").tutorial_step);
+            WaitForTutorialStep(xHost, xServer, "3:m-tutorial", 2);
 
             xHost.Execute("click btn_tutorial_stage");
             strShow = TestHosts.WaitFor(xHost, "screen: UIMatch");
             Assert.DoesNotContain("[btn_tutorial_stage]", strShow);
             Assert.Contains("label_user_betting_money: 100", strShow);
-            xHost.Execute("wait 1");
-            Assert.Equal(3, User(xServer, "3:m-tutorial").tutorial_step);
+            WaitForTutorialStep(xHost, xServer, "3:m-tutorial", 3);
         }
         finally { xServer.Stop(); }
     }
