@@ -73,7 +73,7 @@ public class MatchTests
     private static void Shoot(GameHost xHost, int nMove = 0)
     {
         xHost.Execute("touch began 360 640");
-        xHost.Execute("wait 1");
+        xHost.Execute("wait 2");
         if (nMove != 0)
         {
             // The scope keeps sliding while the finger rests after a drag.
@@ -117,7 +117,10 @@ public class MatchTests
         throw new Exception("no result after the match:\n" + strLastGame);
     }
 
-    /// <summary>Waits for the player's turn and takes one shot (see Shoot).</summary>
+    /// <summary>
+    /// Waits for the player's first turn (the rival's first turn shows its weapon notice) and takes one
+    /// shot (see Shoot).
+    /// </summary>
     private static string ShootOnce(GameHost xHost, int nMove, ref string strTurns)
     {
         for (float fWaited = 0; fWaited < 200f; fWaited += 0.25f)
@@ -125,7 +128,7 @@ public class MatchTests
             string strShow = xHost.Show();
             NoteTurns(strShow, ref strTurns);
             if (Rounds(strShow, "user") > 0) return strShow;
-            if (strShow.Contains("txt_state: ")) Shoot(xHost, nMove);
+            if (strShow.Contains("txt_state: ") && !strShow.Contains("label_enter_notice: ")) Shoot(xHost, nMove);
             xHost.Wait(0.25f);
         }
         throw new Exception("the player got no turn");
@@ -173,27 +176,28 @@ public class MatchTests
             strShow = xHost.Show();
             Assert.DoesNotContain("[btn_stage_", strShow);
             Assert.Contains("[btn_right]", strShow);
-            // A swipe to the left moves on to the last stage, one to the right back to Harbor.
-            xHost.Execute("wait 1");
+            // Each move slides the row for a second; then a swipe to the left moves on to the last
+            // stage, one to the right back to Harbor.
+            xHost.Execute("wait 2");
             xHost.Execute("touch began 600 640");
             xHost.Execute("touch moved 300 640");
             xHost.Execute("touch ended 300 640");
             Assert.DoesNotContain("[btn_right]", xHost.Show());
-            xHost.Execute("wait 1");
+            xHost.Execute("wait 2");
             xHost.Execute("touch began 200 640");
             xHost.Execute("touch moved 500 640");
             xHost.Execute("touch ended 500 640");
             Assert.Contains("[btn_right]", xHost.Show());
-            xHost.Execute("wait 1");
+            xHost.Execute("wait 2");
             xHost.Execute("click btn_left");
             Assert.Contains("[btn_stage_2]", xHost.Show());
-            xHost.Execute("wait 1");
+            xHost.Execute("wait 2");
             xHost.Execute("click btn_left");
             strShow = xHost.Show();
             Assert.Contains("[btn_stage_1]", strShow);
             Assert.DoesNotContain("[btn_left]", strShow);
 
-            xHost.Execute("wait 1");
+            xHost.Execute("wait 2");
             xHost.Execute("click btn_stage_1");
             strShow = TestHosts.WaitFor(xHost, "screen: UIMatch");
             Assert.Contains("label_user_betting_money: 100", strShow);
