@@ -53,6 +53,7 @@ namespace StandInServer
             Item(200000019, SHOP_GOLD, 6, 901000517, 901000601, GOODS_GOLD, 200200001, 130000, "shop_gold_6", GOODS_GEM, 900, 40),
             Item(200000020, SHOP_GOLD, 7, 901000518, 901000601, GOODS_GOLD, 200200001, 300000, "shop_gold_7", GOODS_GEM, 1800, 50),
             Store(Item(200000021, SHOP_DAILY, 2, 901000701, 901000702, GOODS_PACKAGE, 200500001, 1, "package_starter", PRICE_FREE, 3300, 40), "daily_starter"),
+            Item(200000022, SHOP_GEM, 4, 901000519, 901000602, GOODS_GEM, 200300001, 10, "shop_gem_4", GOODS_GOLD, 3000, 0),
         };
 
         /// <summary>Draws: 1201/1202 rifles, 1203/1204 snipers; the premium ones favour high grades.</summary>

@@ -87,6 +87,8 @@ namespace StandInServer
         public bool NoReply;
         /// <summary>The command ("SCRank/SCGetRank") BadReply and NoReply apply to; null for every command but the error log.</summary>
         public string FaultCommand;
+        /// <summary>The rival's score in each round of the next matches, in tenths (SCEnterGame's game_record); 0 lets the client roll it.</summary>
+        public int[] RivalScores = new int[5];
 
         public GameServer(string strDataFolder = null)
         {
