@@ -59,6 +59,7 @@ public class GameHost
     public void Boot()
     {
         Engine.Reset();
+        AdColony.Ads.Reset();
         SystemInfo.deviceUniqueIdentifier = m_xSettings.strDeviceID;
         Application.persistentDataPath = m_xSettings.strDataFolder;
         System.IO.Directory.CreateDirectory(m_xSettings.strDataFolder);

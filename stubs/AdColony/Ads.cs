@@ -54,6 +54,19 @@ namespace AdColony
 
         private static readonly List<string> s_listZones = new List<string>();
 
+        /// <summary>A new app start (the host boots again in one process): handlers and zones of the last one go.</summary>
+        public static void Reset()
+        {
+            OnConfigurationCompleted = null;
+            OnRequestInterstitial = null;
+            OnRequestInterstitialFailed = null;
+            OnOpened = null;
+            OnClosed = null;
+            OnExpiring = null;
+            OnRewardGranted = null;
+            s_listZones.Clear();
+        }
+
         public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
         {
             Debug.Log("AdColony.Ads.Configure " + appId);

@@ -342,8 +342,8 @@ public class SingleStageTests
             Assert.Equal(30, xUser.Data.user_exp);
 
             xHost.Execute("click btn_stageresult_gotolobby");
-            strShow = TestHosts.WaitFor(xHost, "screen: UISingleStageSelect");
-            Assert.Contains("[btn_stage_2]", strShow);
+            strShow = TestHosts.WaitFor(xHost, "[btn_stage_2]");
+            Assert.Contains("screen: UISingleStageSelect", strShow);
             Assert.Equal("single_gold_icon", Find("img_stage_1_clearlevel").GetComponent<UISprite>().spriteName);
             Assert.Equal("single_current_stage_icon", Find("btn_stage_2").GetComponent<UIButton>().normalSprite);
             Assert.Contains("txt_maininfo_gold: 10,300", strShow);
