@@ -7,11 +7,6 @@ using Xunit;
 /// <summary>Gifts and messages, roulette, free coins, ranking and the test popup, from the lobby against the server stand-in.</summary>
 public class GiftRouletteTests
 {
-    private static UserState User(GameServer xServer, string strKey)
-    {
-        lock (xServer.SyncRoot) return xServer.Users[strKey];
-    }
-
     /// <summary>
     /// A player past the tutorial in the lobby: the first login makes the account, fnSetup edits it
     /// on the server, and the saved start logs in again (as Facebook with bFacebook, else as a guest).
@@ -49,7 +44,7 @@ public class GiftRouletteTests
                     u.Messages.Add(new UserMessage { message_index = u.NextMessageIndex++, send_user_nickname = "Friend" + i, send_user_portrait = 200900002, goods_type = 2, goods_index = 200200001, goods_count = 50 });
             });
             TestHosts.WaitFor(xHost, "screen: UILobby");
-            UserState xUser = User(xServer, "1:" + Facebook.Unity.FB.TestUserId);
+            UserState xUser = TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId);
             int nGold = xUser.Data.user_gold;
             xHost.Execute("click btn_maininfo_gift");
             xHost.Execute("click btn_gift_message");
@@ -87,7 +82,7 @@ public class GiftRouletteTests
         {
             GameHost xHost = Lobby(xServer, "gift-phone", true);
             TestHosts.WaitFor(xHost, "screen: UILobby");
-            UserState xUser = User(xServer, "1:" + Facebook.Unity.FB.TestUserId);
+            UserState xUser = TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId);
             xHost.Execute("click btn_maininfo_gift");
             Assert.Contains("[btn_gift_menu_send]", TestHosts.WaitFor(xHost, "screen: UIGift"));
 
@@ -136,7 +131,7 @@ public class GiftRouletteTests
             string strShow = TestHosts.WaitFor(xHost, "txt_roulette_price: FREE");
             Assert.Contains("screen: UIRoulette", strShow);
             Assert.Contains("txt_roulette_free_reward_15: 10\n", strShow);
-            UserState xUser = User(xServer, "3:spin-phone");
+            UserState xUser = TestHosts.User(xServer, "3:spin-phone");
             int nGold = xUser.Data.user_gold;
 
             xHost.Execute("click btn_roulette_start");
@@ -172,7 +167,7 @@ public class GiftRouletteTests
         {
             GameHost xHost = Lobby(xServer, "coin-phone", false);
             TestHosts.WaitFor(xHost, "screen: UILobby");
-            UserState xUser = User(xServer, "3:coin-phone");
+            UserState xUser = TestHosts.User(xServer, "3:coin-phone");
             int nGold = xUser.Data.user_gold;
             xHost.Execute("click btn_maininfo_freegold");
             string strShow = TestHosts.WaitFor(xHost, "screen: UIFreeCoin");
@@ -205,7 +200,7 @@ public class GiftRouletteTests
         {
             GameHost xHost = Lobby(xServer, "rank-phone", false, u => u.Record.season_win = 20);
             TestHosts.WaitFor(xHost, "screen: UILobby");
-            string strName = User(xServer, "3:rank-phone").Data.nickname;
+            string strName = TestHosts.User(xServer, "3:rank-phone").Data.nickname;
             xHost.Execute("click btn_maininfo_ranking");
             string strShow = TestHosts.WaitFor(xHost, "screen: UIRanking");
             Assert.Contains("txt_ranking_page: 1/2", strShow);

@@ -7,11 +7,6 @@ using Xunit;
 /// <summary>The login chain against the server stand-in (shared/notes/protocol.md "Login chain").</summary>
 public class LoginTests
 {
-    private static UserState User(GameServer xServer, string strKey)
-    {
-        lock (xServer.SyncRoot) return xServer.Users[strKey];
-    }
-
     /// <summary>Puts the finger down when the tutorial asks for a shot, holds it while the scope rises, and fires.</summary>
     private static void TutorialShot(GameHost xHost)
     {
@@ -85,7 +80,7 @@ public class LoginTests
             Assert.Contains("[btn_tutorial_championshop]", strShow);
             Assert.Contains("txt_maininfo_nickname: Sharpshooter", strShow);
             xHost.Execute("wait 1");
-            UserState xUser = User(xServer, "3:guest-phone");
+            UserState xUser = TestHosts.User(xServer, "3:guest-phone");
             Assert.Equal("Sharpshooter", xUser.Data.nickname);
             Assert.Equal(1, xUser.Data.tutorial_step);
         }
@@ -136,7 +131,7 @@ public class LoginTests
             TestHosts.WaitFor(xHost, "[btn_google]");
             xHost.Execute("click btn_google");
             TestHosts.WaitFor(xHost, "screen: UITestGame");
-            Assert.Equal(2, User(xServer, "2:" + Social.TestPlayerId).Data.login_type);
+            Assert.Equal(2, TestHosts.User(xServer, "2:" + Social.TestPlayerId).Data.login_type);
 
             // Game Center has no button on this platform: a device whose saved login is Game Center starts through it.
             T_SHOOTINGCHAMPION_LOCALDATA xLocal = new T_SHOOTINGCHAMPION_LOCALDATA();
@@ -146,7 +141,7 @@ public class LoginTests
             TestHosts.WaitFor(xHost, "[btn_start]");
             xHost.Execute("click btn_start");
             TestHosts.WaitFor(xHost, "screen: UITestGame");
-            Assert.Equal(4, User(xServer, "4:" + Social.TestPlayerId).Data.login_type);
+            Assert.Equal(4, TestHosts.User(xServer, "4:" + Social.TestPlayerId).Data.login_type);
         }
         finally { xServer.Stop(); }
     }
@@ -164,7 +159,7 @@ public class LoginTests
             TestHosts.WaitFor(xHost, "screen: UITestGame");
             xHost.Execute("wait 1");
 
-            Assert.Equal(1, User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.login_type);
+            Assert.Equal(1, TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.login_type);
             Assert.Contains("SCGift/SCFacebookFriendAdd", TestHosts.Log.ToString());
             Assert.Contains(SCSingleton<MainApp>.instance.GAMEDATA.SC_FACEBOOKFRIEND, f => f.strID == "fb-friend-1");
         }

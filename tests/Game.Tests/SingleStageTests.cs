@@ -32,11 +32,6 @@ public class SingleStageTests
         return xHost;
     }
 
-    private static UserState User(GameServer xServer, string strKey)
-    {
-        lock (xServer.SyncRoot) return xServer.Users[strKey];
-    }
-
     /// <summary>An object under the UI roots by name, active or not.</summary>
     private static GameObject Find(string strName)
     {
@@ -131,7 +126,7 @@ public class SingleStageTests
             strShow = TestHosts.WaitFor(xHost, "txt_singlestage_energy_count: 10");
             Assert.Contains("txt_singlestage_energy_time: MAX", strShow);
             Assert.DoesNotContain("btn_charge_energy_ok", strShow);
-            Assert.Equal(10000 - 400, User(xServer, "3:select-phone").Data.user_gold);
+            Assert.Equal(10000 - 400, TestHosts.User(xServer, "3:select-phone").Data.user_gold);
 
             xHost.Execute("click btn_singlestage_close");
             TestHosts.WaitFor(xHost, "screen: UILobby");
@@ -167,7 +162,7 @@ public class SingleStageTests
             xHost.Execute("click btn_stageinfo_start");
             strShow = TestHosts.WaitFor(xHost, "screen: UISingleGame");
             Assert.Contains("label_single_board_roundcount: 5", strShow);
-            WaitUntil(xHost, () => User(xServer, "3:info-phone").Data.stage_stamina == 9, "charged one stamina");
+            WaitUntil(xHost, () => TestHosts.User(xServer, "3:info-phone").Data.stage_stamina == 9, "charged one stamina");
         }
         finally { xServer.Stop(); }
     }
@@ -222,7 +217,7 @@ public class SingleStageTests
             xHost.Execute("wait 1");
             Assert.Contains("\"shop_type\":\"4\"", TestHosts.Log.ToString());
             Assert.DoesNotContain("SCSingleGame/SCBuyStamina", TestHosts.Log.ToString());
-            Assert.Equal(0, User(xServer, "3:short-phone").Data.stage_stamina);
+            Assert.Equal(0, TestHosts.User(xServer, "3:short-phone").Data.stage_stamina);
         }
         finally { xServer.Stop(); }
     }
@@ -335,8 +330,8 @@ public class SingleStageTests
             Assert.Equal("single_entry_gold_icon", Find("img_stageresult_grade").GetComponent<UISprite>().spriteName);
             Assert.DoesNotContain("btn_stageresult_addround", strShow);
             Assert.DoesNotContain("btn_stageresult_facebook", strShow);
-            WaitUntil(xHost, () => User(xServer, "3:clear-phone").StageClears.ContainsKey(1), "cleared on the server");
-            UserState xUser = User(xServer, "3:clear-phone");
+            WaitUntil(xHost, () => TestHosts.User(xServer, "3:clear-phone").StageClears.ContainsKey(1), "cleared on the server");
+            UserState xUser = TestHosts.User(xServer, "3:clear-phone");
             Assert.Equal(3, xUser.StageClears[1]);
             Assert.Equal(10000 + 300, xUser.Data.user_gold);
             Assert.Equal(30, xUser.Data.user_exp);
@@ -383,7 +378,7 @@ public class SingleStageTests
             strShow = TestHosts.WaitFor(xHost, "[btn_option]");
             Assert.Contains("label_single_board_point: 10.9 / 40", strShow);
             Assert.Contains("label_single_board_roundcount: 2", strShow);
-            WaitUntil(xHost, () => User(xServer, "3:fail-phone").Data.user_gold == 800, "paid the extra round");
+            WaitUntil(xHost, () => TestHosts.User(xServer, "3:fail-phone").Data.user_gold == 800, "paid the extra round");
             Shoot(xHost, 37);
             Shoot(xHost, -10);
             strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
@@ -411,12 +406,12 @@ public class SingleStageTests
                 Shoot(xHost, -10);
             string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
             Assert.Contains("txt_stageresult_facebookgold: Share to get bonus gold", strShow);
-            WaitUntil(xHost, () => User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold == 10100, "paid the bronze gold");
+            WaitUntil(xHost, () => TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold == 10100, "paid the bronze gold");
 
             xHost.Execute("click btn_stageresult_facebook");
             TestHosts.WaitFor(xHost, "popup: UIPopupReward");
             Assert.DoesNotContain("[btn_stageresult_facebook]", xHost.Show());
-            Assert.Equal(10200, User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold);
+            Assert.Equal(10200, TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold);
             xHost.Execute("click btn_reward_confirm_ok");
 
             xHost.Execute("click btn_stageresult_nextstage");

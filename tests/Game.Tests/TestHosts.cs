@@ -37,6 +37,12 @@ public static class TestHosts
         return xServer;
     }
 
+    /// <summary>The server's account by "login_type:user_id".</summary>
+    public static UserState User(GameServer xServer, string strKey)
+    {
+        lock (xServer.SyncRoot) return xServer.Users[strKey];
+    }
+
     public static string StartURL(GameServer xServer) { return xServer.BaseUrl.TrimEnd('/'); }
 
     /// <summary>Runs the game until `show` contains strText; fails after fSeconds of game time.</summary>
