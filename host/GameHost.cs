@@ -126,7 +126,7 @@ public class GameHost
                     UISlider xSlider = Find(Arg(arrWords, 1))?.GetComponent<UISlider>();
                     if (xSlider == null) return "no slider " + arrWords[1] + "\n";
                     xSlider.value = float.Parse(Arg(arrWords, 2), CultureInfo.InvariantCulture);
-                    if (xSlider.onDragFinished != null) xSlider.onDragFinished();
+                    if (xSlider.onDragFinished != null) RunHandler(() => xSlider.onDragFinished());
                     break;
                 }
             case "touch":
@@ -172,7 +172,22 @@ public class GameHost
         UIButton xButton = UIRoots().SelectMany(r => r.GetComponentsInChildren<UIButton>())
             .FirstOrDefault(b => b.name == strName && b.gameObject.activeInHierarchy);
         if (xButton == null) return "no button " + strName + "\n";
-        return xButton.Click() ? string.Empty : "button " + strName + " is disabled\n";
+        bool bEnabled = true;
+        RunHandler(() => bEnabled = xButton.Click());
+        return bEnabled ? string.Empty : "button " + strName + " is disabled\n";
+    }
+
+    /// <summary>Runs the game's handler for an input; as in Unity, an exception it throws is logged and the game goes on.</summary>
+    private static void RunHandler(Action xHandler)
+    {
+        try
+        {
+            xHandler();
+        }
+        catch (Exception e)
+        {
+            UnityEngine.Debug.LogException(e);
+        }
     }
 
     private GameObject Find(string strName)

@@ -232,6 +232,27 @@ public class MatchTests
     }
 
     [Fact]
+    public void AnExceptionInAClickHandlerIsLoggedAndTheGameGoesOn()
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // The sniper gate leaves the stage select without stages: its btn_right throws.
+            GameHost xHost = Lobby(xServer, "m-throw", u =>
+                u.Items.Add(new ItemData { user_index = u.Data.user_index, item_master_id = 200100101, item_master_type = 1, item_durability = 50, item_durability_max = 50 }));
+            xHost.Execute("click btn_looby_dynamicmode");
+            TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
+            xHost.Execute("key backspace");
+
+            Assert.Equal(string.Empty, xHost.Execute("click btn_right"));
+            Assert.Contains("System.NullReferenceException", TestHosts.Log.ToString());
+            Assert.False(xHost.IsQuit);
+            Assert.Contains("screen: UIStageSelect", xHost.Show());
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Fact]
     public void MatchingSpinsTenRivalsCountsThePrizeAndEntersTheMatchForTheEntryPrice()
     {
         GameServer xServer = TestHosts.StartServer();
