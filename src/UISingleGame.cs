@@ -1056,7 +1056,7 @@ public class UISingleGame : UIBase
         if (m_specStage != null)
         {
             m_labelBoardRoundCount.text = string.Format("{0}", m_nReaminBullet);
-            m_labelBoardPoint.text = string.Format("{0} / {1}", m_fScore, m_specStage.nClearPoint[2]);
+            m_labelBoardPoint.text = string.Format("{0:G7} / {1}", m_fScore, m_specStage.nClearPoint[2]);
             m_labelBoardGoalText.text = string.Format(SCSingleton<UIManager>.instance.GetGameString(900820124), m_specStage.nClearPoint[2]);
 
             m_sprBoardPointGuage.width = (int)(m_fScore / m_specStage.nClearPoint[2] * 400);

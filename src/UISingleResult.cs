@@ -112,7 +112,7 @@ public class UISingleResult : UIBase
 		}
 
 		m_nClearCount = nClearCount;
-		m_labelScore.text = string.Format("{0}", m_fScore);
+		m_labelScore.text = string.Format("{0:G7}", m_fScore);
 
 		if (nClearCount > 0)
 		{

@@ -1157,7 +1157,7 @@ public class UITestGame : UIBase
         m_fUserTotalScore = m_fUserTotalScore - m_fMyScore[nRound - 1];
         m_fMyScore[nRound - 1] = 0;
         SetLabelText(string.Format("label_user_score_{0}", SCSingleton<GameManager>.instance.GetUserRound()), string.Format("ROUND {0}     :    {1}", nRound, 0.ToString()));
-        SetLabelText(string.Format("total_user_score"), string.Format("TOTAL       :   {0}", m_fUserTotalScore.ToString()));
+        SetLabelText(string.Format("total_user_score"), string.Format("TOTAL       :   {0}", m_fUserTotalScore.ToString("G7")));
 
         // Clears the shot slots nRound and nRound - 1, so nRound must be below 10.
         m_vecShotPositionList[nRound] = Vector2.zero;
@@ -1166,7 +1166,7 @@ public class UITestGame : UIBase
         m_fEnemyTotalScore = m_fEnemyTotalScore - m_fEnemyScore[nRound - 1];
         m_fEnemyScore[nRound - 1] = 0;
         SetLabelText(string.Format("label_enemy_score_{0}", SCSingleton<GameManager>.instance.GetEnemyRound()), string.Format("{1}   :     ROUND {0}", nRound, 0.ToString()));
-        SetLabelText(string.Format("total_enemy_score"), string.Format("{0}   :       TOTAL", m_fEnemyTotalScore.ToString()));
+        SetLabelText(string.Format("total_enemy_score"), string.Format("{0}   :       TOTAL", m_fEnemyTotalScore.ToString("G7")));
     }
 
     public void StartChance()
@@ -1395,15 +1395,15 @@ public class UITestGame : UIBase
             m_fMyScore[SCSingleton<GameManager>.instance.GetUserRound() - 1] = fScore;
             m_fUserTotalScore = m_fUserTotalScore + fScore;
 
-            SetLabelText(string.Format("label_user_score_{0}", SCSingleton<GameManager>.instance.GetUserRound()), string.Format("ROUND {0}     :    {1}", SCSingleton<GameManager>.instance.GetUserRound(), fScore.ToString()));
-            SetLabelText(string.Format("total_user_score"), string.Format("TOTAL       :   {0}", m_fUserTotalScore.ToString()));
+            SetLabelText(string.Format("label_user_score_{0}", SCSingleton<GameManager>.instance.GetUserRound()), string.Format("ROUND {0}     :    {1}", SCSingleton<GameManager>.instance.GetUserRound(), fScore.ToString("G7")));
+            SetLabelText(string.Format("total_user_score"), string.Format("TOTAL       :   {0}", m_fUserTotalScore.ToString("G7")));
         }
         else
         {
             m_fEnemyScore[SCSingleton<GameManager>.instance.GetEnemyRound() - 1] = fScore;
             m_fEnemyTotalScore = m_fEnemyTotalScore + fScore;
-            SetLabelText(string.Format("label_enemy_score_{0}", SCSingleton<GameManager>.instance.GetEnemyRound()), string.Format("{1}    :     ROUND {0}", SCSingleton<GameManager>.instance.GetEnemyRound(), fScore.ToString()));
-            SetLabelText(string.Format("total_enemy_score"), string.Format("{0}   :       TOTAL", m_fEnemyTotalScore.ToString()));
+            SetLabelText(string.Format("label_enemy_score_{0}", SCSingleton<GameManager>.instance.GetEnemyRound()), string.Format("{1}    :     ROUND {0}", SCSingleton<GameManager>.instance.GetEnemyRound(), fScore.ToString("G7")));
+            SetLabelText(string.Format("total_enemy_score"), string.Format("{0}   :       TOTAL", m_fEnemyTotalScore.ToString("G7")));
         }
     }
 

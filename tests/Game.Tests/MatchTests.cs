@@ -88,9 +88,13 @@ public class MatchTests
         return Regex.Matches(strShow, "label_" + strSide + @"_score_\d: .*ROUND").Count;
     }
 
-    /// <summary>Notes each score that appeared since the last call in strTurns: "U" the player's, "E" the rival's.</summary>
+    /// <summary>
+    /// Notes each score that appeared since the last call in strTurns: "U" the player's, "E" the
+    /// rival's. The totals, sums of tenths, read without float noise.
+    /// </summary>
     private static void NoteTurns(string strShow, ref string strTurns)
     {
+        Assert.DoesNotMatch(@"total_\w+_score: .*\d\.\d\d", strShow);
         for (int i = strTurns.Count(c => c == 'U'); i < Rounds(strShow, "user"); i++) strTurns += "U";
         for (int i = strTurns.Count(c => c == 'E'); i < Rounds(strShow, "enemy"); i++) strTurns += "E";
     }

@@ -319,8 +319,10 @@ public class SingleStageTests
         {
             GameHost xHost = Lobby(xServer, "clear-phone", u => { });
             StartStage(xHost, 1);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < 3; i++)
                 Shoot(xHost, 37);
+            TestHosts.WaitFor(xHost, "label_single_board_point: 32.7 / 40");
+            Shoot(xHost, 37);
             Shoot(xHost, -10);
             string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
 
