@@ -145,8 +145,7 @@ public class GiftRouletteTests
             Assert.Contains("txt_roulette_charge_reward_15: 50\n", strShow);
 
             xHost.Execute("click btn_roulette_start");
-            xHost.Execute("wait 1");
-            Assert.Contains("OnPurchaseFailed : com.vellefen.shootingchampion_a_roulette", TestHosts.Log.ToString());
+            TestHosts.WaitLog(xHost, "OnPurchaseFailed : com.vellefen.shootingchampion_a_roulette");
             Assert.DoesNotContain("txt_roulette_confirm_reward", xHost.Show());
             Assert.Equal(1, xUser.RouletteSpins);
             Assert.Equal(nGold + 100, xUser.Data.user_gold);

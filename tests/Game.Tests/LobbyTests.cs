@@ -578,7 +578,7 @@ public class LobbyTests
     [InlineData("btn_maininfo_ranking", "screen: UIRanking", "screen: UILobby")]
     [InlineData("btn_lobby_championshop", "screen: UIStageSelect", "screen: UILobby")]
     [InlineData("btn_lobby_single", "screen: UISingleStageSelect", "screen: UILobby")]
-    [InlineData("btn_lobby_minigame", "screen: UIRoulette", "[btn_roulette_propose_cancel]")]
+    [InlineData("btn_lobby_minigame", "txt_roulette_price: 1200", "[btn_roulette_propose_cancel]")]
     [InlineData("btn_maininfo_gift", "screen: UIGift", "screen: UILobby")]
     public void BackOnAScreenGoesWhereItsBackButtonSays(string strButton, string strScreen, string strAfterBack)
     {
@@ -587,7 +587,6 @@ public class LobbyTests
         {
             GameHost xHost = Lobby(xServer, strButton: strButton == "btn_maininfo_gift" ? "btn_facebook" : "btn_guest");
             Click(xHost, strButton, strScreen);
-            xHost.Execute("wait 0.5");
 
             xHost.Execute("key backspace");
             TestHosts.WaitFor(xHost, strAfterBack);

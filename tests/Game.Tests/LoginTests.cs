@@ -79,10 +79,9 @@ public class LoginTests
             Assert.Contains("popup: -", strShow);
             Assert.Contains("[btn_tutorial_championshop]", strShow);
             Assert.Contains("txt_maininfo_nickname: Sharpshooter", strShow);
-            xHost.Execute("wait 1");
             UserState xUser = TestHosts.User(xServer, "3:guest-phone");
+            TestHosts.WaitUntil(xHost, () => xUser.Data.tutorial_step == 1, "tutorial step 1 on the server");
             Assert.Equal("Sharpshooter", xUser.Data.nickname);
-            Assert.Equal(1, xUser.Data.tutorial_step);
         }
         finally { xServer.Stop(); }
     }
@@ -157,10 +156,9 @@ public class LoginTests
             TestHosts.WaitFor(xHost, "[btn_facebook]");
             xHost.Execute("click btn_facebook");
             TestHosts.WaitFor(xHost, "screen: UITestGame");
-            xHost.Execute("wait 1");
+            TestHosts.WaitLog(xHost, "SCGift/SCFacebookFriendAdd");
 
             Assert.Equal(1, TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.login_type);
-            Assert.Contains("SCGift/SCFacebookFriendAdd", TestHosts.Log.ToString());
             Assert.Contains(SCSingleton<MainApp>.instance.GAMEDATA.SC_FACEBOOKFRIEND, f => f.strID == "fb-friend-1");
         }
         finally

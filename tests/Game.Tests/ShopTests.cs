@@ -39,18 +39,8 @@ public class ShopTests
         TestHosts.WaitFor(xHost, "[btn_start]");
         xHost.Execute("click btn_start");
         TestHosts.WaitFor(xHost, "screen: UILobby");
-        WaitLog(xHost, "Success RecvSCGetShopList");
+        TestHosts.WaitLog(xHost, "Success RecvSCGetShopList");
         return xHost;
-    }
-
-    private static void WaitLog(GameHost xHost, string strText, float fSeconds = 20f)
-    {
-        for (float fWaited = 0; fWaited < fSeconds; fWaited += 0.25f)
-        {
-            if (TestHosts.Log.ToString().Contains(strText)) return;
-            xHost.Wait(0.25f);
-        }
-        throw new Exception("no \"" + strText + "\" in the log");
     }
 
     private static GameObject PopupObject(string strName)
@@ -165,7 +155,7 @@ public class ShopTests
             xHost.Execute("click btn_maininfo_dia");
             TestHosts.WaitFor(xHost, "txt_count_goods_slot_1: 60 Diamonds");
             xHost.Execute("click btn_buy_goods_slot_1");
-            WaitLog(xHost, "OnPurchaseFailed : gem_pack_60 PaymentDeclined");
+            TestHosts.WaitLog(xHost, "OnPurchaseFailed : gem_pack_60 PaymentDeclined");
             Assert.Null(GameObject.Find("widget_loading"));
             Assert.Contains("popup: -", xHost.Show());
             Assert.Equal(50, User(xServer).Data.user_diamond);
@@ -291,7 +281,7 @@ public class ShopTests
             TestHosts.WaitFor(xHost, "popup: UIPopupEventshop");
             xHost.Execute("click btn_eventshop_right");
             xHost.Execute("click btn_eventshop_price");
-            WaitLog(xHost, "OnPurchaseFailed : daily_starter PaymentDeclined");
+            TestHosts.WaitLog(xHost, "OnPurchaseFailed : daily_starter PaymentDeclined");
             Assert.Contains("popup: UIPopupEventshop", xHost.Show());
             Assert.Null(GameObject.Find("widget_loading"));
             Assert.Equal(10000, User(xServer).Data.user_gold);
@@ -300,7 +290,7 @@ public class ShopTests
             string strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
             Assert.Contains("txt_notice_message: Enjoying the game? Please leave a review.", strShow);
             xHost.Execute("click btn_right");
-            WaitLog(xHost, "Success RecvSCOpenAppStore");
+            TestHosts.WaitLog(xHost, "Success RecvSCOpenAppStore");
             Assert.Equal(1, User(xServer).Data.user_review);
         }
         finally { xServer.Stop(); }

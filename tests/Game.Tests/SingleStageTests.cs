@@ -38,17 +38,6 @@ public class SingleStageTests
         return UnityEngine.Object.FindObjectOfType<UIManager>().GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).First(g => g.name == strName);
     }
 
-    /// <summary>Runs the game until fnDone holds; fails after fSeconds of game time.</summary>
-    private static void WaitUntil(GameHost xHost, Func<bool> fnDone, string strWhat, float fSeconds = 20f)
-    {
-        for (float fWaited = 0; fWaited < fSeconds; fWaited += 0.25f)
-        {
-            if (fnDone()) return;
-            xHost.Wait(0.25f);
-        }
-        throw new Exception("not " + strWhat + " after " + fSeconds + " s:\n" + xHost.Show());
-    }
-
     /// <summary>
     /// Waits for the aim timer of a round, raises the scope and fires. With nDragFrames the finger
     /// is held 200 above (below, when negative) where it went down for that many frames first: the
@@ -162,7 +151,7 @@ public class SingleStageTests
             xHost.Execute("click btn_stageinfo_start");
             strShow = TestHosts.WaitFor(xHost, "screen: UISingleGame");
             Assert.Contains("label_single_board_roundcount: 5", strShow);
-            WaitUntil(xHost, () => TestHosts.User(xServer, "3:info-phone").Data.stage_stamina == 9, "charged one stamina");
+            TestHosts.WaitUntil(xHost, () => TestHosts.User(xServer, "3:info-phone").Data.stage_stamina == 9, "charged one stamina");
         }
         finally { xServer.Stop(); }
     }
@@ -214,8 +203,7 @@ public class SingleStageTests
             strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
             Assert.Contains("txt_notice_message: Not enough gold to buy stamina.", strShow);
             xHost.Execute("click btn_notice_ok");
-            xHost.Execute("wait 1");
-            Assert.Contains("\"shop_type\":\"4\"", TestHosts.Log.ToString());
+            TestHosts.WaitLog(xHost, "\"shop_type\":\"4\"");
             Assert.DoesNotContain("SCSingleGame/SCBuyStamina", TestHosts.Log.ToString());
             Assert.Equal(0, TestHosts.User(xServer, "3:short-phone").Data.stage_stamina);
         }
@@ -269,11 +257,11 @@ public class SingleStageTests
             Assert.True(Find("img_target_1").activeSelf);
             Assert.False(xMover.activeSelf);
 
-            WaitUntil(xHost, () => xMover.activeSelf, "spawned", 30f);
+            TestHosts.WaitUntil(xHost, () => xMover.activeSelf, "spawned", 30f);
             float fX = xMover.transform.localPosition.x;
             xHost.Execute("wait 0.5");
             Assert.NotEqual(fX, xMover.transform.localPosition.x);
-            WaitUntil(xHost, () => !xMover.activeSelf, "expired", 30f);
+            TestHosts.WaitUntil(xHost, () => !xMover.activeSelf, "expired", 30f);
             Assert.True(Find("img_target_1").activeSelf);
 
             // Unshot rounds take 8 s each: the 10 s limit ends the stage well before its five rounds.
@@ -332,7 +320,7 @@ public class SingleStageTests
             Assert.Equal("single_entry_gold_icon", Find("img_stageresult_grade").GetComponent<UISprite>().spriteName);
             Assert.DoesNotContain("btn_stageresult_addround", strShow);
             Assert.DoesNotContain("btn_stageresult_facebook", strShow);
-            WaitUntil(xHost, () => TestHosts.User(xServer, "3:clear-phone").StageClears.ContainsKey(1), "cleared on the server");
+            TestHosts.WaitUntil(xHost, () => TestHosts.User(xServer, "3:clear-phone").StageClears.ContainsKey(1), "cleared on the server");
             UserState xUser = TestHosts.User(xServer, "3:clear-phone");
             Assert.Equal(3, xUser.StageClears[1]);
             Assert.Equal(10000 + 300, xUser.Data.user_gold);
@@ -372,7 +360,7 @@ public class SingleStageTests
             Assert.Contains("txt_buy_goods_slot_1: 10", strShow);
             xHost.Execute("click btn_buy_goods_slot_1");
             TestHosts.WaitFor(xHost, "popup: UIPopupReward");
-            WaitUntil(xHost, () => SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_gold == 1100, "paid the gold pack");
+            TestHosts.WaitUntil(xHost, () => SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_gold == 1100, "paid the gold pack");
             xHost.Execute("click btn_reward_confirm_ok");
             xHost.Execute("click btn_dia_close");
 
@@ -380,7 +368,7 @@ public class SingleStageTests
             strShow = TestHosts.WaitFor(xHost, "[btn_option]");
             Assert.Contains("label_single_board_point: 10.9 / 40", strShow);
             Assert.Contains("label_single_board_roundcount: 2", strShow);
-            WaitUntil(xHost, () => TestHosts.User(xServer, "3:fail-phone").Data.user_gold == 800, "paid the extra round");
+            TestHosts.WaitUntil(xHost, () => TestHosts.User(xServer, "3:fail-phone").Data.user_gold == 800, "paid the extra round");
             Shoot(xHost, 37);
             Shoot(xHost, -10);
             strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
@@ -408,7 +396,7 @@ public class SingleStageTests
                 Shoot(xHost, -10);
             string strShow = TestHosts.WaitFor(xHost, "screen: UISingleResult");
             Assert.Contains("txt_stageresult_facebookgold: Share to get bonus gold", strShow);
-            WaitUntil(xHost, () => TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold == 10100, "paid the bronze gold");
+            TestHosts.WaitUntil(xHost, () => TestHosts.User(xServer, "1:" + Facebook.Unity.FB.TestUserId).Data.user_gold == 10100, "paid the bronze gold");
 
             xHost.Execute("click btn_stageresult_facebook");
             TestHosts.WaitFor(xHost, "popup: UIPopupReward");

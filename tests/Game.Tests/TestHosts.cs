@@ -57,4 +57,21 @@ public static class TestHosts
         }
         throw new Exception("no \"" + strText + "\" on screen after " + fSeconds + " s:\n" + strShow);
     }
+
+    /// <summary>Runs the game until fnDone holds; fails after fSeconds of game time.</summary>
+    public static void WaitUntil(GameHost xHost, Func<bool> fnDone, string strWhat, float fSeconds = 20f)
+    {
+        for (float fWaited = 0; fWaited < fSeconds; fWaited += 0.25f)
+        {
+            if (fnDone()) return;
+            xHost.Wait(0.25f);
+        }
+        throw new Exception("not " + strWhat + " after " + fSeconds + " s:\n" + xHost.Show());
+    }
+
+    /// <summary>Runs the game until the log contains strText; fails after fSeconds of game time.</summary>
+    public static void WaitLog(GameHost xHost, string strText, float fSeconds = 20f)
+    {
+        WaitUntil(xHost, () => Log.ToString().Contains(strText), "\"" + strText + "\" in the log", fSeconds);
+    }
 }
