@@ -260,10 +260,13 @@ public class LobbyTests
         try
         {
             GameHost xHost = Lobby(xServer, u => u.Data.tutorial_step = 1, strWait: "[btn_tutorial_championshop]");
+            // Each step is reported without waiting: each report is answered (PINDEX 0) before the next is sent.
+            TestHosts.WaitLog(xHost, "{\"PINDEX\":0,");
 
             string strShow = Click(xHost, "btn_tutorial_championshop", "[btn_tutorial_stage]");
             Assert.Contains("screen: UIStageSelect", strShow);
             Assert.Contains("label_tutorial_stage_name: Training Range", strShow);
+            WaitServer(xHost, xServer, () => xServer.Users[GUEST].Data.tutorial_step == 2);
             strShow = Click(xHost, "btn_tutorial_stage", "screen: UIMatch");
             Assert.DoesNotContain("[btn_maininfo_", strShow);
             WaitServer(xHost, xServer, () => xServer.Users[GUEST].Data.tutorial_step == 3);

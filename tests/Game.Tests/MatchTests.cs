@@ -666,6 +666,8 @@ public class MatchTests
         try
         {
             GameHost xHost = Lobby(xServer, "m-tutorial", u => u.Data.tutorial_step = 1);
+            // The lobby reports step 1 without waiting; its answer (PINDEX 0) comes before the next report is sent.
+            TestHosts.WaitLog(xHost, "{\"PINDEX\":0,");
             xHost.Execute("click btn_tutorial_championshop");
             string strShow = TestHosts.WaitFor(xHost, "screen: UIStageSelect");
             Assert.Contains("[btn_tutorial_stage]", strShow);
