@@ -47,13 +47,7 @@ public class LobbyTests
     /// <summary>Runs the game until fDone holds on the server; fails after fSeconds of game time.</summary>
     private static void WaitServer(GameHost xHost, GameServer xServer, Func<bool> fDone, float fSeconds = 10f)
     {
-        for (float fWaited = 0; fWaited < fSeconds; fWaited += 0.25f)
-        {
-            if (Read(xServer, fDone))
-                return;
-            xHost.Wait(0.25f);
-        }
-        throw new Exception("the server never got there");
+        TestHosts.WaitUntil(xHost, () => Read(xServer, fDone), "there on the server", fSeconds);
     }
 
     private static string Click(GameHost xHost, string strButton, string strWait)

@@ -44,11 +44,7 @@ public class MatchTests
     /// <summary>Runs the game until the server's tutorial step is nStep (the report has no reply to wait for).</summary>
     private static void WaitForTutorialStep(GameHost xHost, GameServer xServer, string strKey, int nStep)
     {
-        for (float fWaited = 0; User(xServer, strKey).tutorial_step != nStep; fWaited += 0.25f)
-        {
-            Assert.True(fWaited < 20f, "tutorial step " + User(xServer, strKey).tutorial_step + ", not " + nStep);
-            xHost.Wait(0.25f);
-        }
+        TestHosts.WaitUntil(xHost, () => User(xServer, strKey).tutorial_step == nStep, "tutorial step " + nStep + " on the server");
     }
 
     private static ItemData Rifle(GameServer xServer, string strKey)
