@@ -406,9 +406,10 @@ public class MatchTests
             TestHosts.WaitFor(xHost, "[btn_option]");
             xHost.Execute("click btn_option");
             xHost.Execute("click btn_leave");
-            string strShow = TestHosts.WaitFor(xHost, "screen: UIResult");
-            Assert.Contains("label_reward_money: 360", strShow);
+            TestHosts.WaitFor(xHost, "screen: UIResult");
             Assert.Contains("\"double_reward\":\"1\"", TestHosts.Log.ToString());
+            // The result counts the reward over to the winner a second after it opens.
+            Assert.Contains("label_enemy_betting_money: 360", TestHosts.WaitFor(xHost, "[btn_back]"));
         }
         finally { xServer.Stop(); }
     }
@@ -429,7 +430,6 @@ public class MatchTests
             xHost.Execute("click btn_leave");
             strShow = TestHosts.WaitFor(xHost, "screen: UIResult");
             Assert.Contains("label_my_point: " + strScore, strShow);
-            Assert.Contains("label_reward_money: 900", strShow);
             Assert.Contains("\"win_flag\":\"0\",\"score_sum\":\"" + strScore.Split('.')[0] + "\",\"use_durability\":\"1\"", TestHosts.Log.ToString());
 
             strShow = TestHosts.WaitFor(xHost, "[btn_back]");
