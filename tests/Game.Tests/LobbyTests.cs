@@ -74,7 +74,8 @@ public class LobbyTests
             Assert.DoesNotContain("(img_lobby_minigame_alarm)", strShow);
             Assert.Contains("(img_maininfo_freegold_new)", strShow);
             Assert.InRange(LiveOpsClient.ScheduledPushes[(int)SCDEFINE.PushEvent.NewSeason].Seconds, 7 * 24 * 3600 - 100, 7 * 24 * 3600);
-            Assert.InRange(LiveOpsClient.ScheduledPushes[(int)SCDEFINE.PushEvent.Roulette].Seconds, 3500, 3600);
+            // The client's clock gap is taken in whole seconds, so it may run one second behind the server.
+            Assert.InRange(LiveOpsClient.ScheduledPushes[(int)SCDEFINE.PushEvent.Roulette].Seconds, 3500, 3601);
 
             // A free spin ready: the first lobby of the session opens the roulette; back in the lobby it reads FREE.
             xHost = Lobby(xServer, u => u.Data.roulette_tick = xServer.Now - 10, strWait: "screen: UIRoulette");
