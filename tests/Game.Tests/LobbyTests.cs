@@ -22,18 +22,7 @@ public class LobbyTests
         TestHosts.WaitFor(xHost, "[" + strButton + "]");
         string strKey = strButton == "btn_facebook" ? "1:" + Facebook.Unity.FB.TestUserId
             : strButton == "btn_google" ? "2:" + Social.TestPlayerId : GUEST;
-        lock (xServer.SyncRoot)
-        {
-            int nStatus;
-            if (!xServer.Users.ContainsKey(strKey))
-                xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", strKey.Substring(0, 1) }, { "user_id", strKey.Substring(2) }, { "device", "lobby-phone" } }, out nStatus);
-            UserState xUser = xServer.Users[strKey];
-            xUser.Data.nickname = "Lobbyist";
-            xUser.Data.tutorial_step = 4;
-            xUser.Data.roulette_tick = xServer.Now + 3600;
-            if (fSetup != null)
-                fSetup(xUser);
-        }
+        TestHosts.Account(xServer, strKey, "lobby-phone", "Lobbyist", 4, fSetup);
         xHost.Execute("click " + strButton);
         TestHosts.WaitFor(xHost, strWait);
         return xHost;

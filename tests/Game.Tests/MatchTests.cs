@@ -18,16 +18,7 @@ public class MatchTests
     {
         string strLoginType = strButton == "btn_facebook" ? "1" : "3";
         string strUserID = strButton == "btn_facebook" ? Facebook.Unity.FB.TestUserId : strDevice;
-        lock (xServer.SyncRoot)
-        {
-            int nStatus;
-            xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", strLoginType }, { "user_id", strUserID }, { "device", strDevice } }, out nStatus);
-            UserState xUser = xServer.Users[strLoginType + ":" + strUserID];
-            xUser.Data.nickname = "Shooter";
-            xUser.Data.tutorial_step = 5;
-            xUser.Data.roulette_tick = xServer.Now + 3600;
-            if (fnSetup != null) fnSetup(xUser);
-        }
+        TestHosts.Account(xServer, strLoginType + ":" + strUserID, strDevice, "Shooter", 5, fnSetup);
         GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), strDevice, null, "MainApp", 8f);
         TestHosts.WaitFor(xHost, "[" + strButton + "]");
         SCSingleton<GameController>.instance.nShotLimitSecond = 2;

@@ -22,16 +22,7 @@ public class ShopTests
     /// </summary>
     private static GameHost Lobby(GameServer xServer, Action<UserState> fnSetUp = null)
     {
-        int nStatus;
-        lock (xServer.SyncRoot)
-        {
-            xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", "3" }, { "user_id", DEVICE }, { "device", DEVICE } }, out nStatus);
-            UserState xUser = xServer.Users["3:" + DEVICE];
-            xUser.Data.nickname = "Buyer";
-            xUser.Data.tutorial_step = 4;
-            xUser.Data.roulette_tick = xServer.Now + 3600;
-            if (fnSetUp != null) fnSetUp(xUser);
-        }
+        TestHosts.Account(xServer, "3:" + DEVICE, DEVICE, "Buyer", 4, fnSetUp);
         string strData = Directory.CreateTempSubdirectory("game-test-").FullName;
         Application.persistentDataPath = strData;
         ES2.Save(new T_SHOOTINGCHAMPION_LOCALDATA { nLoginType = 3 }, SCDEFINE.SAVE_DATA_FILE_NAME);

@@ -15,16 +15,7 @@ public class SingleStageTests
     private static GameHost Lobby(GameServer xServer, string strDevice, Action<UserState> fnSetup, int nLoginType = 3)
     {
         string strUserID = nLoginType == 1 ? Facebook.Unity.FB.TestUserId : strDevice;
-        lock (xServer.SyncRoot)
-        {
-            int nStatus;
-            xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", nLoginType.ToString() }, { "user_id", strUserID }, { "device", strDevice } }, out nStatus);
-            UserState xUser = xServer.Users[nLoginType + ":" + strUserID];
-            xUser.Data.nickname = "Shooter";
-            xUser.Data.tutorial_step = 4;
-            xUser.Data.roulette_tick = xServer.Now + 3600;
-            fnSetup(xUser);
-        }
+        TestHosts.Account(xServer, nLoginType + ":" + strUserID, strDevice, "Shooter", 4, fnSetup);
         GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer), strDevice);
         TestHosts.WaitFor(xHost, "[btn_guest]");
         xHost.Execute(nLoginType == 1 ? "click btn_facebook" : "click btn_guest");

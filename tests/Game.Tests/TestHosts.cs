@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -41,6 +42,25 @@ public static class TestHosts
     public static UserState User(GameServer xServer, string strKey)
     {
         lock (xServer.SyncRoot) return xServer.Users[strKey];
+    }
+
+    /// <summary>
+    /// The account strKey ("login_type:user_id") made or found on the server as a login does it, with
+    /// strNickname, past the tutorial at nTutorialStep and its free roulette spin an hour off, then set up by fnSetup.
+    /// </summary>
+    public static UserState Account(GameServer xServer, string strKey, string strDevice, string strNickname, int nTutorialStep, Action<UserState> fnSetup)
+    {
+        lock (xServer.SyncRoot)
+        {
+            int nStatus;
+            xServer.Handle("/core/SCLogin/SCLoginToServer", new Dictionary<string, string> { { "login_type", strKey.Substring(0, 1) }, { "user_id", strKey.Substring(2) }, { "device", strDevice } }, out nStatus);
+            UserState xUser = xServer.Users[strKey];
+            xUser.Data.nickname = strNickname;
+            xUser.Data.tutorial_step = nTutorialStep;
+            xUser.Data.roulette_tick = xServer.Now + 3600;
+            if (fnSetup != null) fnSetup(xUser);
+            return xUser;
+        }
     }
 
     public static string StartURL(GameServer xServer) { return xServer.BaseUrl.TrimEnd('/'); }
