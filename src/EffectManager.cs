@@ -39,7 +39,7 @@ public class EffectManager : SCSingleton<EffectManager>
 
 		GameObject effectPrefabObj = SCSingleton<ResourceManager>.instance.GetAssetLoaderEffectPrefabObject(strEffectName);
 		GameObject effectInstance= GameObject.Instantiate(effectPrefabObj, 
-		                                                  new Vector3(0, 100 + fPositionX, 110 + fPositionY), 
+		                                                  new Vector3(fPositionX, 100 + fPositionY, 110), 
 		                                                  Quaternion.identity) as GameObject;
 		effectInstance.name = strEffectName;
 		effectInstance.transform.parent = transform;

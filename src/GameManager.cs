@@ -127,6 +127,7 @@ public class GameManager : SCSingleton<GameManager>
 
         if (m_bGamePause == true)
         {
+            m_bGamePause = false;
             EndGame(true);
         }
 

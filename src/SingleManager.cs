@@ -87,6 +87,7 @@ public class SingleManager : SCSingleton<SingleManager>
 
 		if( m_bGamePause )
 		{
+			m_bGamePause = false;
 			EndGame(true);
 		}
 

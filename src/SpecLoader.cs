@@ -40,7 +40,7 @@ public class SpecLoader : SCSingleton<SpecLoader>
 		// Table names match without regard to case. Each loader returns 0 on success and 1 on
 		// failure, and an unknown name also returns 1, so callers cannot tell a bad name from a
 		// bad file.
-		switch (objName.ToUpper())
+		switch (objName.ToUpperInvariant())
 		{
 			case "SCDEFAULTUSER": return SpecLoad_SCDEFAULTUSER(xText);
 			case "SCUSERLEVEL": return SpecLoad_SCUSERLEVEL(xText);
@@ -340,17 +340,17 @@ public class SpecLoader : SCSingleton<SpecLoader>
 							tempData.strImgTargetName[i] = tokens[next];
 							tempData.nImgTargetPositionX[i] = int.Parse(tokens[next + 1]);
 							tempData.nImgTargetPositionY[i] = int.Parse(tokens[next + 2]);
-							// float.Parse uses the current culture, so the decimal separator in
-							// the table must match the device's culture setting.
-							tempData.fImgTargetScale[i] = float.Parse(tokens[next + 3]);
+							// The tables write decimals with a period whatever the device's
+							// culture.
+							tempData.fImgTargetScale[i] = float.Parse(tokens[next + 3], System.Globalization.CultureInfo.InvariantCulture);
 							tempData.strTargetSound[i] = tokens[next + 4];
 							next += 5;
 						}
 
 						// The post-increments keep next pointing at the following unread column.
 						// Any new trailing field must be read after these lines to keep the order.
-						tempData.fMOAMin = float.Parse(tokens[next++]);
-						tempData.fMOAMax = float.Parse(tokens[next++]);
+						tempData.fMOAMin = float.Parse(tokens[next++], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fMOAMax = float.Parse(tokens[next++], System.Globalization.CultureInfo.InvariantCulture);
 
 						tempData.nRecoverNeedDiamond = int.Parse(tokens[next++]);
 
@@ -406,8 +406,8 @@ public class SpecLoader : SCSingleton<SpecLoader>
 
 						// Wind min and max are read as floats and follow the same culture rule as
 						// every other float.Parse.
-						tempData.fWindMin = float.Parse(tokens[15]);
-						tempData.fWindMax = float.Parse(tokens[16]);
+						tempData.fWindMin = float.Parse(tokens[15], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fWindMax = float.Parse(tokens[16], System.Globalization.CultureInfo.InvariantCulture);
 
 						// Three clear tiers of 3 columns each (point, gold, exp) start at column
 						// 17, so each row needs 17 + 9 = 26 columns.
@@ -493,20 +493,20 @@ public class SpecLoader : SCSingleton<SpecLoader>
 						SPEC_SCSINGLETARGET tempData = new SPEC_SCSINGLETARGET();
 						tempData.nIndex = int.Parse(tokens[0]);
 						tempData.strTargetName = tokens[1];
-						tempData.fScale = float.Parse(tokens[2]);
+						tempData.fScale = float.Parse(tokens[2], System.Globalization.CultureInfo.InvariantCulture);
 						tempData.nDeleteSec = int.Parse(tokens[3]);
 						tempData.nDeleteFlag = int.Parse(tokens[4]);
-						tempData.fStartX = float.Parse(tokens[5]);
-						tempData.fStartY = float.Parse(tokens[6]);
+						tempData.fStartX = float.Parse(tokens[5], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fStartY = float.Parse(tokens[6], System.Globalization.CultureInfo.InvariantCulture);
 
 						// Six move steps of (X, Y, seconds) start at column 7, so each row needs 7
 						// + 18 = 25 columns.
 						int next = 7;
 						for( int i = 0; i < 6; i++ )
 						{
-							tempData.fMoveX[i] = float.Parse(tokens[next]);
-							tempData.fMoveY[i] = float.Parse(tokens[next + 1]);
-							tempData.fMoveSec[i] = float.Parse(tokens[next + 2]);
+							tempData.fMoveX[i] = float.Parse(tokens[next], System.Globalization.CultureInfo.InvariantCulture);
+							tempData.fMoveY[i] = float.Parse(tokens[next + 1], System.Globalization.CultureInfo.InvariantCulture);
+							tempData.fMoveSec[i] = float.Parse(tokens[next + 2], System.Globalization.CultureInfo.InvariantCulture);
 
 							next += 3;
 						}
@@ -547,9 +547,9 @@ public class SpecLoader : SCSingleton<SpecLoader>
 						int next = 2;
 						for( int i = 0; i < 11; i++ )
 						{
-							tempData.fPositionX[i] = float.Parse(tokens[next]);
-							tempData.fPositionY[i] = float.Parse(tokens[next + 1]);
-							tempData.fRange[i] = float.Parse(tokens[next + 2]);
+							tempData.fPositionX[i] = float.Parse(tokens[next], System.Globalization.CultureInfo.InvariantCulture);
+							tempData.fPositionY[i] = float.Parse(tokens[next + 1], System.Globalization.CultureInfo.InvariantCulture);
+							tempData.fRange[i] = float.Parse(tokens[next + 2], System.Globalization.CultureInfo.InvariantCulture);
 							tempData.nRangeFlag[i] = int.Parse(tokens[next + 3]);
 
 							next += 4;
@@ -597,18 +597,18 @@ public class SpecLoader : SCSingleton<SpecLoader>
 						tempData.strIcon = tokens[6];
 						tempData.strAimAtlas = tokens[7];
 						tempData.strAimImage = tokens[8];
-						tempData.fAimTime = float.Parse(tokens[9]);
-						tempData.fAimTimeMax = float.Parse(tokens[10]);
-						tempData.fAimTimeUpValue = float.Parse(tokens[11]);
-						tempData.fStability = float.Parse(tokens[12]);
-						tempData.fStabilityMax = float.Parse(tokens[13]);
-						tempData.fStabilityUpValue = float.Parse(tokens[14]);
-						tempData.fMOA = float.Parse(tokens[15]);
-						tempData.fMOAMax = float.Parse(tokens[16]);
-						tempData.fMOAUpValue = float.Parse(tokens[17]);
-						tempData.fAimingDistance = float.Parse(tokens[18]);
-						tempData.fAimingDistanceMax = float.Parse(tokens[19]);
-						tempData.fAimingDistanceUpValue = float.Parse(tokens[20]);
+						tempData.fAimTime = float.Parse(tokens[9], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fAimTimeMax = float.Parse(tokens[10], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fAimTimeUpValue = float.Parse(tokens[11], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fStability = float.Parse(tokens[12], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fStabilityMax = float.Parse(tokens[13], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fStabilityUpValue = float.Parse(tokens[14], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fMOA = float.Parse(tokens[15], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fMOAMax = float.Parse(tokens[16], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fMOAUpValue = float.Parse(tokens[17], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fAimingDistance = float.Parse(tokens[18], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fAimingDistanceMax = float.Parse(tokens[19], System.Globalization.CultureInfo.InvariantCulture);
+						tempData.fAimingDistanceUpValue = float.Parse(tokens[20], System.Globalization.CultureInfo.InvariantCulture);
 						tempData.nDurability = int.Parse(tokens[21]);
 						tempData.nDurabilityMax = int.Parse(tokens[22]);
 						tempData.nDurabilityUpValue = int.Parse(tokens[23]);

@@ -116,6 +116,7 @@ public class UIPopupBasic : UIBase
         // Reset on every call so that a back-button callback from an earlier initialisation of
         // this popup is not reused.
         m_callbackBackButton = InputPopupDefaultCallback;
+        m_objCancel.SetActive(false);
         if (tCancelData != null)
         {
             m_objCancel.SetActive(true);

@@ -190,12 +190,14 @@ public class UIPopupReward : UIBase {
                     if( tWeaponItemSpec != null )
                     {
                         FindObject("widget_reward_event_weapon").SetActive(true);
-                        // Unlike the single-item path, the item data is not null-checked before
-                        // its fields are read below.
+                        // Without item data for the weapon, as in the single-item path, its stats
+                        // are not shown: only the name, grade and icon.
                         T_USER_ITEM_DATA tWeaponItemData = SCSingleton<MainApp>.instance.GAMEDATA.GetUserWeaponItemData(tWeaponItemSpec.nIndex, tWeaponItemSpec.nType);
                         FindLabelObject("txt_reward_event_weapon_name").text = string.Format(SCSingleton<UIManager>.instance.GetGameString(tWeaponItemSpec.nName));
                         FindSpriteObject("img_reward_event_weapon_grade").spriteName = string.Format("item_level{0}", tWeaponItemSpec.nWeaponGrade);
                         FindSpriteObject("img_reward_event_weapon").spriteName = tWeaponItemSpec.strIcon;
+                        if (tWeaponItemData == null)
+                            continue;
                         FindLabelObject("txt_reward_event_weapon_aimtime").text = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000121), tWeaponItemData.item_aim_time);
                         FindLabelObject("txt_reward_event_weapon_stability").text = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000122), tWeaponItemData.item_stability);
                         FindLabelObject("txt_reward_event_weapon_moa").text = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000123), tWeaponItemData.item_moa);

@@ -62,9 +62,9 @@ public class UIPopupUserInfo : UIBase {
         SetLabelText("label_nickname", tUserInfo.nickname);
         SetLabelText("label_level", tUserInfo.user_level.ToString());
         // Win rate is win / (win + lose) * 100, for example 30W/10L gives 75. With no games it is
-        // 0/0, which is NaN as a float and is printed as such.
-        SetLabelText("label_record_record", string.Format("{0:N0}W/{1:N0}L({2}%)", tUserInfo.total_win, tUserInfo.total_lose, ((float)tUserInfo.total_win / ((float)tUserInfo.total_win + (float)tUserInfo.total_lose)) * 100f ));
-        SetLabelText("label_seasonrecord_record", string.Format("{0:N0}W/{1:N0}L({2}%)", tUserInfo.season_win, tUserInfo.season_lose, ((float)tUserInfo.season_win / ((float)tUserInfo.season_win + (float)tUserInfo.season_lose)) * 100f));
+        // 0 / 1, which is 0.
+        SetLabelText("label_record_record", string.Format("{0:N0}W/{1:N0}L({2}%)", tUserInfo.total_win, tUserInfo.total_lose, ((float)tUserInfo.total_win / System.Math.Max(1f, (float)tUserInfo.total_win + (float)tUserInfo.total_lose)) * 100f ));
+        SetLabelText("label_seasonrecord_record", string.Format("{0:N0}W/{1:N0}L({2}%)", tUserInfo.season_win, tUserInfo.season_lose, ((float)tUserInfo.season_win / System.Math.Max(1f, (float)tUserInfo.season_win + (float)tUserInfo.season_lose)) * 100f));
         SetSpriteName("spr_user_photo", SCSingleton<SpecManager>.instance.GetPhotoSpriteName(tUserInfo.user_equip_photo));
         SetSpriteName("spr_weapon_icon", SCSingleton<SpecManager>.instance.GetWeaponSpriteName(tUserInfo.user_equip_weapon));
         SetLabelText("label_weapon", SCSingleton<UIManager>.instance.GetGameString(SCSingleton<SpecManager>.instance.GetWeaponStringID(tUserInfo.user_equip_weapon)));

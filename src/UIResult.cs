@@ -73,6 +73,8 @@ public class UIResult : UIBase
         EventDelegate.Add(FindObject("btn_buy_goods_slot_4").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_buy_goods_slot_4_onClick));
         EventDelegate.Add(FindObject("btn_buy_goods_slot_5").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_buy_goods_slot_5_onClick));
         EventDelegate.Add(FindObject("btn_buy_goods_slot_6").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_buy_goods_slot_6_onClick));
+        EventDelegate.Add(FindObject("btn_next_page").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_next_page_onClick));
+        EventDelegate.Add(FindObject("btn_prev_page").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_prev_page_onClick));
 
         EventDelegate.Add(FindObject("btn_rematch_request_refuse").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_rematch_request_refuse_onClicked));
         EventDelegate.Add(FindObject("btn_rematch_request_ok").GetComponent<UIButton>().onClick, new EventDelegate.Callback(btn_rematch_request_ok_onClicked));
@@ -617,6 +619,7 @@ public class UIResult : UIBase
         SetChildActive("widget_Goods_Item", true);
 
         m_listGoodsShopItem = TShopList.Data.shop_list;
+        m_nCurrentPage = 1;
 
         // An empty list shows the shop widget with no slots filled and skips the page math.
         if (m_listGoodsShopItem.Length == 0)

@@ -193,7 +193,8 @@ public class UIShop : UIBase
         m_btnTitleTab.enabled = true;
 
         m_listGoodsShopItem = TShopList.Data.shop_list;
-        m_listShopGacha = TShopList.Data.gacha_list;
+        // A reply without a gacha list matches no weapon goods, so the weapon slots are cleared.
+        m_listShopGacha = TShopList.Data.gacha_list ?? new T_SHOP_GACHA[0];
 
         // With no goods list, both content widgets stay hidden and no tab is focused.
         if (m_listGoodsShopItem == null)
@@ -256,11 +257,8 @@ public class UIShop : UIBase
                 m_btnTitleTab.enabled = false;
             }
 
-            // An empty gold, gem or title list leaves the slots as they were drawn last time.
-            if (m_listGoodsShopItem.Length != 0)
-            {
-                SetGoodsUIObject();
-            }
+            // An empty gold, gem or title list clears the slots drawn last time.
+            SetGoodsUIObject();
         }
     }
 

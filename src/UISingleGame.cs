@@ -531,7 +531,9 @@ public class UISingleGame : UIBase
         m_ePlayerState = SCGAMEDEFINE.GamePlayerState.WAIT;
         m_currentRoutine = null;
 
-        m_eSingleGameState = SCGAMEDEFINE.SingleGameState.SHOT;
+        // Once the time limit has ended the game, the shot no longer spends a round.
+        if (m_eSingleGameState == SCGAMEDEFINE.SingleGameState.PLAYING)
+            m_eSingleGameState = SCGAMEDEFINE.SingleGameState.SHOT;
 
         yield return null;
     }
@@ -715,15 +717,16 @@ public class UISingleGame : UIBase
         }
 
         m_specTarget.Clear();
-        // Flow entries of 0 are skipped, so m_specTarget holds only the non-zero entries in order.
+        // Flow entries of 0 hold a null, so m_specTarget[i] stays the spec of flow slot i.
         for (int i = 0; i < m_specFlow.nTargetIndex.Length; i++)
         {
+            m_specTarget.Add(null);
             if (m_specFlow.nTargetIndex[i] != 0)
             {
                 SPEC_SCSINGLETARGET specTarget = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCSINGLETARGET", m_specFlow.nTargetIndex[i]) as SPEC_SCSINGLETARGET;
                 if (specTarget != null)
                 {
-                    m_specTarget.Add(specTarget);
+                    m_specTarget[i] = specTarget;
                 }
                 else
                 {
@@ -739,6 +742,8 @@ public class UISingleGame : UIBase
 
         for (int i = 0; i < m_specTarget.Count; i++)
         {
+            if (m_specTarget[i] == null)
+                continue;
             m_xTargetList[i].GetComponent<UISprite>().spriteName = m_specTarget[i].strTargetName;
             m_xTargetList[i].transform.localPosition = new Vector3(m_specTarget[i].fStartX, m_specTarget[i].fStartY, 0);
             m_xTargetList[i].transform.localScale = new Vector3(m_specTarget[i].fScale, m_specTarget[i].fScale, 1);
@@ -952,6 +957,7 @@ public class UISingleGame : UIBase
             m_nTargetDeleteTick[i] = 0;
             m_nTargetTweenPositionMoveIndex[i] = 0;
         }
+        m_xTarget = m_xTargetList[0];
 
         m_xTargetTweenPositionList[0].AddOnFinished(new EventDelegate.Callback(TargetTweenPosition_EndTweenFunction_1));
         m_xTargetTweenPositionList[1].AddOnFinished(new EventDelegate.Callback(TargetTweenPosition_EndTweenFunction_2));
@@ -1361,7 +1367,8 @@ public class UISingleGame : UIBase
         m_bIsAimMove = false;
         SetAimMove(m_bIsAimMove);
         m_currentRoutine = null;
-        m_eSingleGameState = SCGAMEDEFINE.SingleGameState.SHOT;
+        if (m_eSingleGameState == SCGAMEDEFINE.SingleGameState.PLAYING)
+            m_eSingleGameState = SCGAMEDEFINE.SingleGameState.SHOT;
         m_ePlayerState = SCGAMEDEFINE.GamePlayerState.WAIT;
         m_vecMove = Vector2.zero;
 

@@ -109,8 +109,9 @@ public class UIStageSelect : UIBase
         }
         else if (eStageType == SCGAMEDEFINE.StageType.RIFLE)
         {
-            // Same durability rule of at least 5 for the equipped rifle.
-            if (5 <= SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE).item_durability)
+            // Same durability rule of at least 5 for the equipped rifle. With no rifle equipped the
+            // notice also leads to the rifle inventory.
+            if (SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE) != null && 5 <= SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE).item_durability)
             {
             }
             else
@@ -217,7 +218,8 @@ public class UIStageSelect : UIBase
         float fWidgetPosX = (-m_nSelectIndex + 1) * m_fOffsetX;
         m_objStageWidget.transform.localPosition = new Vector3(fWidgetPosX, m_objStageWidget.transform.localPosition.y);
 
-        FindObject(string.Format("btn_stage_{0}", m_nSelectIndex)).GetComponent<UIButton>().enabled = true;
+        // A locked stage, centred when none is unlocked, keeps its click off.
+        FindObject(string.Format("btn_stage_{0}", m_nSelectIndex)).GetComponent<UIButton>().enabled = !FindObject(string.Format("spr_lock_{0}", m_nSelectIndex)).activeSelf;
         // A scale of 1.1 marks the centred stage. MoveWidget resets it to 1 when the selection
         // leaves.
         FindObject(string.Format("btn_stage_{0}", m_nSelectIndex)).transform.localScale = new Vector3(1.1f, 1.1f, 1f);

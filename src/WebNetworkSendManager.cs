@@ -128,7 +128,7 @@ public class WebNetworkSendManager : SCSingleton<WebNetworkSendManager>
     {
         // Returning here skips both the popup and the removal, so this request stays pending and
         // counts toward the 20-second timeout.
-        if (recvWWW.www.responseHeaders["STATUS"] == null && !recvWWW.www.responseHeaders.ContainsKey("STATUS"))
+        if (!recvWWW.www.responseHeaders.ContainsKey("STATUS") || recvWWW.www.responseHeaders["STATUS"] == null)
         {
             Debug.Log("아예 헤더가 없음.." + recvWWW.www.url);
             return;
@@ -187,7 +187,7 @@ public class WebNetworkSendManager : SCSingleton<WebNetworkSendManager>
                 }
             }
         }
-        catch (JsonSerializationException jsonerr)
+        catch (JsonException jsonerr)
         {
             string log = "VerificationWWW jsonerr Error" + string.Format("Error URL : {0} Post Data : {1}", recvWWW.www.url, WWW.UnEscapeURL(System.Text.Encoding.UTF8.GetString(recvWWW.wwwfrom.data)) + " Result : " + recvWWW.www.text);
             SCSingleton<UIManager>.instance.OpenErrorPopup("ERROR", "Web Error", new T_LOG_ERROR_DATA(log, jsonerr.ToString()), SCDEFINE.ERRORTYPE.UPDATE);
@@ -266,9 +266,8 @@ public class WebNetworkSendManager : SCSingleton<WebNetworkSendManager>
 	{
 		var _sendData = new WebSendCommand();
 
-		// Unlike the other server_url commands, this path begins with "/core/". The result depends
-		// on whether server_url already ends with a slash.
-		_sendData.SetUrl(SCSingleton<MainApp>.instance.GAMEDATA.SC_SERVERINFODATA.server_url + "/core/SCCommon/SCFCMRegister");
+		// Like the other server_url commands, the path has no leading slash.
+		_sendData.SetUrl(SCSingleton<MainApp>.instance.GAMEDATA.SC_SERVERINFODATA.server_url + "SCCommon/SCFCMRegister");
 
         _sendData.dicJsonCollection.Add("user_index", "1212");
         // The device identifier goes in its own field, device_id, separate from user_index.

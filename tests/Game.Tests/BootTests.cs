@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.IO;
+using StandInServer;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,5 +20,25 @@ public class BootTests
 
         xHost.Execute("key backspace");
         Assert.True(xHost.IsQuit);
+    }
+
+    /// <summary>The spec tables write decimals with a period; a device whose culture uses a comma reads them the same.</summary>
+    [Fact]
+    public void SpecTablesReadTheSameUnderACommaDecimalCulture()
+    {
+        CultureInfo xCulture = CultureInfo.CurrentCulture;
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            GameHost xHost = TestHosts.Start(TestHosts.StartURL(xServer));
+            TestHosts.WaitFor(xHost, "[btn_guest]");
+            Assert.Equal(0.8f, (SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCSINGLETARGET", 510000002) as SPEC_SCSINGLETARGET).fScale);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = xCulture;
+            xServer.Stop();
+        }
     }
 }

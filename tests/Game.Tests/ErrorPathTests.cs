@@ -15,6 +15,7 @@ public class ErrorPathTests
     [InlineData("{\"PINDEX\":100002,\"Result\":1,\"CODE\":1001,\"Data\":{}}", "txt_background_error_desc: Your session has expired. Please start the game again.", true)]
     [InlineData("{\"PINDEX\":100002,\"Result\":1,\"CODE\":4242,\"Data\":{}}", "txt_background_error_desc: Error Code4242", true)]
     [InlineData("\"busy\"", "txt_background_error_desc: Web Error", true)]
+    [InlineData("<html>busy</html>", "txt_background_error_desc: Web Error", true)]
     public void ErrorReplyShowsTheOverlayPostsTheLogAndQuitsWhenItSays(string strReply, string strText, bool bQuits)
     {
         GameServer xServer = TestHosts.StartServer();

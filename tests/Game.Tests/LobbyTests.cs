@@ -353,15 +353,15 @@ public class LobbyTests
             {
                 u.Record.total_win = 30;
                 u.Record.total_lose = 10;
-                u.Record.season_win = 3;
-                u.Record.season_lose = 1;
+                u.Record.season_win = 0;
+                u.Record.season_lose = 0;
             });
 
             string strShow = Click(xHost, "btn_maininfo_portrait", "popup: UIPopupUserInfo");
             Assert.Contains("label_nickname: Lobbyist", strShow);
             Assert.Contains("label_level: 1", strShow);
             Assert.Contains("label_record_record: 30W/10L(75%)", strShow);
-            Assert.Contains("label_seasonrecord_record: 3W/1L(75%)", strShow);
+            Assert.Contains("label_seasonrecord_record: 0W/0L(0%)", strShow);
             Assert.Contains("(spr_user_photo sc_common_title_1)", strShow);
             Assert.Contains("label_weapon: Training Rifle", strShow);
             Assert.Contains("(spr_weapon_icon weapon_icon_200100001)", strShow);

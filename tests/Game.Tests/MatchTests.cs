@@ -196,18 +196,35 @@ public class MatchTests
         finally { xServer.Stop(); }
     }
 
-    [Theory]
-    [InlineData("btn_lobby_championshop", "Your weapon needs repair.", "Training Rifle")]
-    [InlineData("btn_looby_dynamicmode", "Equip a sniper rifle first.", "Hunter Sniper")]
-    public void WeaponGateStopsAtANoticeThatOpensTheInventoryOnThatWeaponType(string strMode, string strNotice, string strWeapon)
+    [Fact]
+    public void WithNoStageOpenTheFirstIsCentredAndTakesNoTap()
     {
         GameServer xServer = TestHosts.StartServer();
         try
         {
-            // The rifle is worn down to 4; a sniper is owned but not equipped.
+            GameHost xHost = Lobby(xServer, "m-locked", u => u.Data.user_gold = 50);
+            xHost.Execute("click btn_lobby_championshop");
+            string strShow = TestHosts.WaitFor(xHost, "screen: UIStageSelect");
+            Assert.Contains("label_lock_level_1: 100 gold required", strShow);
+            Assert.DoesNotContain("[btn_stage_1]", strShow);
+        }
+        finally { xServer.Stop(); }
+    }
+
+    [Theory]
+    [InlineData("btn_lobby_championshop", "Your weapon needs repair.", "Training Rifle", false)]
+    [InlineData("btn_lobby_championshop", "Your weapon needs repair.", "Training Rifle", true)]
+    [InlineData("btn_looby_dynamicmode", "Equip a sniper rifle first.", "Hunter Sniper", false)]
+    public void WeaponGateStopsAtANoticeThatOpensTheInventoryOnThatWeaponType(string strMode, string strNotice, string strWeapon, bool bNoRifle)
+    {
+        GameServer xServer = TestHosts.StartServer();
+        try
+        {
+            // The rifle is worn down to 4, or none is equipped; a sniper is owned but not equipped.
             GameHost xHost = Lobby(xServer, "m-gate", u =>
             {
                 u.FindItem(u.Data.equip_weapon).item_durability = 4;
+                if (bNoRifle) u.Data.equip_weapon = 0;
                 u.Items.Add(new ItemData { user_index = u.Data.user_index, item_master_id = 200100101, item_master_type = 1, item_durability = 50, item_durability_max = 50 });
             });
             xHost.Execute("click " + strMode);
@@ -331,6 +348,14 @@ public class MatchTests
             TestHosts.WaitFor(xHost, "screen: UIResult");
             TestHosts.WaitFor(xHost, "[btn_back]");
             Assert.Contains("\"win_flag\":\"0\"", TestHosts.Log.ToString());
+
+            // A later pause in the lobby forfeits nothing more.
+            xHost.Execute("click btn_back");
+            TestHosts.WaitFor(xHost, "screen: UILobby");
+            xHost.Execute("pause");
+            xHost.Execute("resume");
+            xHost.Execute("wait 2");
+            Assert.Contains("screen: UILobby", xHost.Show());
             lock (xServer.SyncRoot) Assert.Equal(1, xServer.Users["3:m-forfeit"].Record.total_lose);
         }
         finally { xServer.Stop(); }
@@ -568,6 +593,20 @@ public class MatchTests
         {
             GameHost xHost = Lobby(xServer, "m-diashop", u => { u.Data.user_level = 2; u.Data.user_diamond = 2; });
             LoseMatch(xHost);
+
+            // Seven goods take two pages; the shop opens again on the first.
+            xServer.FaultCommand = "SCShop/SCGetDiamondShop";
+            xServer.BadReply = "{\"PINDEX\":100205,\"Result\":0,\"CODE\":0,\"Data\":{\"shop_type\":5,\"shop_list\":["
+                + string.Join(",", Enumerable.Range(1, 7).Select(i => "{\"shop_index\":" + i + ",\"title_string_id\":901000504,\"shop_icon\":\"shop_gem_1\",\"price_goods_index\":" + i + "}")) + "]}}";
+            xHost.Execute("click btn_Recover");
+            TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
+            xHost.Execute("click btn_right");
+            TestHosts.WaitFor(xHost, "label_page_index: 1/2");
+            xHost.Execute("click btn_next_page");
+            Assert.Contains("txt_buy_goods_slot_1: 7", TestHosts.WaitFor(xHost, "label_page_index: 2/2"));
+            xHost.Execute("click btn_dia_close");
+            xServer.BadReply = null;
+
             xHost.Execute("click btn_Recover");
             string strShow = TestHosts.WaitFor(xHost, "popup: UIPopupNotice");
             Assert.Contains("txt_notice_message: Not enough diamonds.", strShow);

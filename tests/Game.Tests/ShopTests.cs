@@ -97,6 +97,17 @@ public class ShopTests
             Assert.Equal(0, User(xServer).Data.user_diamond);
             xHost.Execute("click btn_reward_confirm_ok");
             Assert.Contains("popup: -", xHost.Show());
+
+            // A tab whose reply has no goods, and a draw tab whose reply has no gacha list, clear the slots drawn before.
+            xServer.FaultCommand = "SCShop/SCGetShopList";
+            xServer.BadReply = "{\"PINDEX\":100203,\"Result\":0,\"CODE\":0,\"Data\":{\"shop_type\":5,\"shop_list\":[]}}";
+            xHost.Execute("click btn_shop_goods_tab_3");
+            TestHosts.WaitUntil(xHost, () => !xHost.Show().Contains("[btn_shop_goods_tab_3]"), "the empty gem tab");
+            Assert.DoesNotContain("txt_count_goods_slot_", xHost.Show());
+            xServer.BadReply = "{\"PINDEX\":100203,\"Result\":0,\"CODE\":0,\"Data\":{\"shop_type\":12,\"shop_list\":[{\"shop_index\":200000011,\"shop_type\":12,\"goods_index\":1201,\"price_goods_type\":1,\"price_goods_index\":3000}]}}";
+            xHost.Execute("click btn_shop_goods_tab_1");
+            TestHosts.WaitUntil(xHost, () => !xHost.Show().Contains("[btn_shop_goods_tab_1]"), "the draw tab without draws");
+            Assert.DoesNotContain("[btn_buy_weapon_1]", xHost.Show());
         }
         finally { xServer.Stop(); }
     }
