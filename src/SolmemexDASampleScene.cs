@@ -219,6 +219,13 @@ public class SolmemexDASampleScene : MonoBehaviour
 			nativeAd.destroyAd ();
 		}
 
+		if (this.oneSpotAd != null) {
+			this.oneSpotAd.OnOneSpotAdReceiveSuccess -= this.OnOnespotAdReceiveSuccess;
+			this.oneSpotAd.OnOneSpotAdReceiveFailed -= this.OnOneSpotAdReceiveFailed;
+			this.oneSpotAd.OnOneSpotAdClosed -= this.OnOneSpotAdClosed;
+			this.oneSpotAd.OnVideoComplete -= this.OnVideoComplete;
+		}
+
 		DraraVoPlugin.destroy ();
 	}
 

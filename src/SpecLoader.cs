@@ -162,6 +162,7 @@ public class SpecLoader : SCSingleton<SpecLoader>
 			}
 		}else{
 			Debug.LogError(string.Format("[SpecLoader::SpecLoad_Text] xFile NULL" ));
+			return 1;
 		}
 		return 0;
 	}
@@ -212,6 +213,7 @@ public class SpecLoader : SCSingleton<SpecLoader>
 			}
 		}else{
 			Debug.LogError(string.Format("[SpecLoader::SpecLoad_Text] xFile NULL" ));
+			return 1;
 		}
 		return 0;
 	}

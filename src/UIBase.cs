@@ -150,9 +150,8 @@ public class UIBase : MonoBehaviour
 
     public void SetObjectMove(string objName, float fX, float fY)
     {
-        // Translate moves in world space by default and adds the current local z as a z offset, so
-        // a nonzero z also shifts depth.
-        FindObject(objName).transform.Translate(new Vector3(fX, fY, FindObject(objName).transform.localPosition.z));
+        // Translate moves in world space by default; only x and y move, so the depth stays.
+        FindObject(objName).transform.Translate(new Vector3(fX, fY, 0f));
     }
 
     public void SetLabelText(string strObjName, string strLabel)

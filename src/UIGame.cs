@@ -267,7 +267,7 @@ public class UIGame : UIBase
 	private void GameStart()
 	{
 		// 유저 게임 시작 데이터 처리;
-		if (m_nGameState == 0)
+		if (m_nGameState == 0 && MainApp.instance.GAMEDATA.USER_DATA.nGold >= 8)
 		{
 			// 슬롯 종료 값;
 			for (int i = 0; i < SLOT_COUNT; ++i)

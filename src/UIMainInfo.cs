@@ -110,11 +110,11 @@ public class UIMainInfo : UIBase
         m_xMessageNew = FindObject("img_maininfo_gift_alarm");
 
         InitStaticText();
-        // UpateUserData returns early while bRegisterControls is false, so this call only fills
-        // the labels because the flag is set after it; here it does nothing.
-        UpateUserData();
-
+        // UpateUserData returns early while bRegisterControls is false, so the flag is set before
+        // this call fills the labels.
         bRegisterControls = true;
+
+        UpateUserData();
 
         // These start hidden; CheckFaceBookButton shows the Facebook and gift buttons later only
         // for login type 1.

@@ -46,8 +46,9 @@ public class UIMatch : UIBase
             return;
 
         // Stops the spin and stop-timer coroutines, which run on the UIManager and not on this
-        // screen.
+        // screen, and the spin's looping sound, which only the spin's end would stop.
         SCSingleton<UIManager>.instance.StopAllCoroutines();
+        SCSingleton<AudioManager>.instance.StopLoopSfx();
         SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_UIMAP_SHOW, null, null);
     }
 

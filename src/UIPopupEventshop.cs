@@ -57,7 +57,8 @@ public class UIPopupEventshop : UIBase
         
 
         // The item passed in sets the background only; price and text come from m_nCurrentIndex.
-        // The two agree because the index is 0 at this point.
+        // The two agree because the index is set back to 0 here.
+        m_nCurrentIndex = 0;
         SetEventShop(m_listShopArray[0]);
         SetButton();
     }

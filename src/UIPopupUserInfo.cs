@@ -53,11 +53,14 @@ public class UIPopupUserInfo : UIBase {
     public void InitUserInfo(T_RANK_DATA tUserInfo)
     {
         // Achievements open only when login type 2 is active and the profile belongs to the local
-        // player. The button is never hidden again, so the shown state carries over to later
-        // profiles.
+        // player; any other profile hides the button.
         if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2 && (tUserInfo.user_index == SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_index))
         {
             SetChildActive("btn_achieve", true);
+        }
+        else
+        {
+            SetChildActive("btn_achieve", false);
         }
         SetLabelText("label_nickname", tUserInfo.nickname);
         SetLabelText("label_level", tUserInfo.user_level.ToString());

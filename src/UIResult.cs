@@ -215,10 +215,9 @@ public class UIResult : UIBase
             SCSingleton<AudioManager>.instance.PlaySfx("ui_Result_defeat");
             SetLabelText("label_bonus_reward", SCSingleton<UIManager>.instance.GetGameString(900000263));
         }
-        // The custom format "#.##" prints nothing for a score of 0, so a zero score leaves the
-        // label blank.
-        SetLabelText("label_my_point", string.Format("{0:#.##}", fUserScore));
-        SetLabelText("label_enemy_point", string.Format("{0:#.##}", fEnemyScore));
+        // Up to two decimals; a score of 0 shows as 0.
+        SetLabelText("label_my_point", string.Format("{0:0.##}", fUserScore));
+        SetLabelText("label_enemy_point", string.Format("{0:0.##}", fEnemyScore));
 
         SetChildActive("spr_result", true);
         TweenScale scale = FindObject("spr_result").GetComponent<TweenScale>();
@@ -781,6 +780,7 @@ public class UIResult : UIBase
 
     void btn_rematch_request_refuse_onClicked()
     {
+        m_nTickRematchRemain = 0;
         SetChildActive("btn_rematch", false);
         SetChildActive("widget_rematch_request", false);
     }

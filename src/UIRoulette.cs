@@ -237,6 +237,13 @@ public class UIRoulette : UIBase
             return;
         }
 
+        // Before the wheel data has arrived there is no prize to propose, so the screen closes.
+        if ((m_widget_free.activeSelf ? m_tRouletteADFree : m_tRouletteADCash) == null)
+        {
+            btn_roulette_propose_cancel_onClick();
+            return;
+        }
+
         FindObject("widget_roulette_propose").SetActive(true);
         // The proposal shows the highlighted prize of whichever wheel is visible, free or paid.
         if (m_widget_free.activeSelf)

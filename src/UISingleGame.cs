@@ -1253,9 +1253,7 @@ public class UISingleGame : UIBase
     public void PlayShotReactionEffect()
     {
         m_xAimTweenPosition.to = m_xAimTweenPosition.gameObject.transform.localPosition;
-        // The added vector also contains the aim's own x and z, so the start point is offset on
-        // those axes as well.
-        m_xAimTweenPosition.from = m_xAimTweenPosition.gameObject.transform.localPosition + new Vector3(m_xAimTweenPosition.gameObject.transform.localPosition.x, 60f, m_xAimTweenPosition.gameObject.transform.localPosition.z);
+        m_xAimTweenPosition.from = m_xAimTweenPosition.gameObject.transform.localPosition + new Vector3(0f, 60f, 0f);
         m_xAimTweenPosition.duration = 0.1f;
         m_xAimTweenPosition.ResetToBeginning();
         m_xAimTweenPosition.PlayForward();

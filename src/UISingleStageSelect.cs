@@ -250,7 +250,8 @@ public class UISingleStageSelect : UIBase
 					}
 					if(nClearLevel == 1)
 					{
-						m_btnStage[i].normalSprite = "single_completed_stage_icon";
+						if(tSpecSingle.nCost < 2)
+							m_btnStage[i].normalSprite = "single_completed_stage_icon";
 						m_sprStageClear[i].gameObject.SetActive(true);
 						m_sprStageClear[i].spriteName = "single_bronze_icon";
 						m_btnStage[i].enabled = true;

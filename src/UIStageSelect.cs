@@ -374,8 +374,10 @@ public class UIStageSelect : UIBase
 
         FindObject(string.Format("btn_stage_{0}", m_nSelectIndex)).transform.localScale = new Vector3(1.1f, 1.1f, 1f);
 
-        // Set after the tween starts so no further slide or touch starts until it finishes.
+        // Set after the tween starts so no further slide or touch starts until it finishes. A drag
+        // whose start was skipped meanwhile moves nothing until a new touch starts.
         m_bMoveFlag = true;
+        m_fStartPositionX = -1;
 
         if (m_nSelectIndex <= 1)
         {

@@ -411,12 +411,11 @@ public class UITestGame : UIBase
         //타겟 이동 주기
         if (eTurn == SCGAMEDEFINE.GameTurn.MY_TURN)
         {
-            // Recoil kick: the aim jumps to a point offset upward and tweens back to where it was
-            // in 0.1s. The offset also adds the current x and z, so the start point is doubled on
-            // those axes.
+            // Recoil kick: the aim jumps to a point 60 units up and tweens back to where it was
+            // in 0.1s.
             m_xTweenPosition.to = m_xTweenPosition.gameObject.transform.localPosition;
             m_xTweenPosition.from = m_xTweenPosition.gameObject.transform.localPosition
-                + new Vector3(m_xTweenPosition.gameObject.transform.localPosition.x, 60, m_xTweenPosition.gameObject.transform.localPosition.z);
+                + new Vector3(0, 60, 0);
 
             m_xTweenPosition.duration = 0.1f;
             m_xTweenPosition.ResetToBeginning();
@@ -1159,9 +1158,10 @@ public class UITestGame : UIBase
         SetLabelText(string.Format("label_user_score_{0}", SCSingleton<GameManager>.instance.GetUserRound()), string.Format("ROUND {0}     :    {1}", nRound, 0.ToString()));
         SetLabelText(string.Format("total_user_score"), string.Format("TOTAL       :   {0}", m_fUserTotalScore.ToString("G7")));
 
-        // Clears the shot slots nRound and nRound - 1, so nRound must be below 10.
-        m_vecShotPositionList[nRound] = Vector2.zero;
-        m_vecShotPositionList[nRound - 1] = Vector2.zero;
+        // Clears the round's two shot slots: round n's shots are at 2n - 2 and 2n - 1
+        // (GameManager.GetRoundArrayIndex).
+        m_vecShotPositionList[nRound * 2 - 1] = Vector2.zero;
+        m_vecShotPositionList[nRound * 2 - 2] = Vector2.zero;
 
         m_fEnemyTotalScore = m_fEnemyTotalScore - m_fEnemyScore[nRound - 1];
         m_fEnemyScore[nRound - 1] = 0;
