@@ -451,8 +451,8 @@ public class MatchTests
             strShow = TestHosts.WaitFor(xHost, "[btn_back]");
             Assert.Contains("label_enemy_betting_money: 900", strShow);
             Assert.Contains("label_reward_money: 0", strShow);
+            TestHosts.WaitUntil(xHost, () => Rifle(xServer, "3:m-result").item_durability == 99, "the shot's durability on the server");
             Assert.Equal(9550, User(xServer, "3:m-result").user_gold);
-            Assert.Equal(99, Rifle(xServer, "3:m-result").item_durability);
             xHost.Execute("click btn_back");
             strShow = TestHosts.WaitFor(xHost, "screen: UILobby");
             Assert.Contains("txt_maininfo_gold: 9,550", strShow);
@@ -668,7 +668,8 @@ public class MatchTests
             Assert.Contains("label_facebook: Share", strShow);
             // A won match sends its five scores (in tenths) and the five shots' durability.
             Assert.Matches("\"win_flag\":\"1\",\"score_sum\":\"\\d+\",\"use_durability\":\"5\",\"enemy_index\":\"400000001\",\"game_score\":\"[\\d.]+(;[\\d.]+){4}\"", TestHosts.Log.ToString());
-            Assert.Equal(95, Rifle(xServer, strKey).item_durability);
+            // The share button shows before the server has answered the result.
+            TestHosts.WaitUntil(xHost, () => Rifle(xServer, strKey).item_durability == 95, "the five shots' durability on the server");
             int nGold = User(xServer, strKey).user_gold;
 
             xHost.Execute("click btn_Facebook");
