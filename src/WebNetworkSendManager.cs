@@ -193,7 +193,7 @@ public class WebNetworkSendManager : SCSingleton<WebNetworkSendManager>
             SCSingleton<UIManager>.instance.OpenErrorPopup("ERROR", "Web Error", new T_LOG_ERROR_DATA(log, jsonerr.ToString()), SCDEFINE.ERRORTYPE.UPDATE);
             Debug.Log(jsonerr.ToString());
         }
-        // Reached after a success, an error code, a null parse or a handled serialization error.
+        // Reached after a success, an error code, a null parse or a handled JSON error.
         // Each of those requests leaves the pending list here.
         DeleteWWWProcessList(recvWWW);
     }
