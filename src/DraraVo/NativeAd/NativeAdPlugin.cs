@@ -34,20 +34,17 @@ namespace DraraVo.NativeAd
 
 		public string getNativeAdContents()
 		{
-			string tempResult = this.nativeAd.Call<string> ("getNativeAdContents");
-			return tempResult;
+			return this.nativeAd.Call<string> ("getNativeAdContents");
 		}
 			     
 		public string getNativeAdImpressionURL()
 		{
-			string tempResult = this.nativeAd.Call<string> ("getNativeAdImpressionURL");
-			return tempResult;
+			return this.nativeAd.Call<string> ("getNativeAdImpressionURL");
 		}
 
 		public string getNativeAdClickURL()
 		{
-			string tempResult = this.nativeAd.Call<string> ("getNativeAdClickURL");
-			return tempResult;
+			return this.nativeAd.Call<string> ("getNativeAdClickURL");
 		}
 
 		public void impressionAction()
