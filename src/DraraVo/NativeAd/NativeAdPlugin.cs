@@ -12,8 +12,8 @@ namespace DraraVo.NativeAd
 		/// </summary>
 		public NativeAdPlugin(INativeAdEventCallbackListener listener) {
 			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			this.nativeAd = new AndroidJavaObject ("com.igaworks.displayad.nativead.unity.SolmemexNativeAdUnity", jo, new NativeAdEventCallbackListener(listener));
+			AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			this.nativeAd = new AndroidJavaObject ("com.igaworks.displayad.nativead.unity.SolmemexNativeAdUnity", unityActivity, new NativeAdEventCallbackListener(listener));
 		}
 
 		public void create(string spotkey)

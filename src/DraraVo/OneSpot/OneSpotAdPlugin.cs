@@ -12,8 +12,8 @@ namespace DraraVo.OneSpot
 		/// </summary>
 		public OneSpotAdPlugin(IOneSpotEventCallbackListener listener) {
 			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			this.oneSpotAd = new AndroidJavaObject ("com.igaworks.displayad.common.unity.DraraVoUnityOneSpot", jo, new OneSpotAdEventCallbackListener(listener));
+			AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			this.oneSpotAd = new AndroidJavaObject ("com.igaworks.displayad.common.unity.DraraVoUnityOneSpot", unityActivity, new OneSpotAdEventCallbackListener(listener));
 		}
 
 		/// <summary>

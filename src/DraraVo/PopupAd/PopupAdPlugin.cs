@@ -14,8 +14,8 @@ namespace DraraVo.PopupAd
 		public PopupAdPlugin (IEventCallbackListener listener)
 		{
 			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			this.popupAd = new AndroidJavaObject ("com.igaworks.displayad.common.unity.DraraVoUnityPopupAd", jo, new PopupAdEventCallbackListener(listener));
+			AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			this.popupAd = new AndroidJavaObject ("com.igaworks.displayad.common.unity.DraraVoUnityPopupAd", unityActivity, new PopupAdEventCallbackListener(listener));
 		}
 		public void showPopupAd(string spotkey) 
 		{
