@@ -71,10 +71,10 @@ namespace DraraVo.Banner
             {
                 // A new ErrorResult is built per failure, so handlers never share one instance
                 // between calls.
-                ErrorResult EventArgs = new ErrorResult();
-                EventArgs.errorCode = errorCode;
-                EventArgs.errorMessage = errorMessage;
-                this.OnBannerAdReceiveFailed(this, EventArgs);
+                ErrorResult errorResult = new ErrorResult();
+                errorResult.errorCode = errorCode;
+                errorResult.errorMessage = errorMessage;
+                this.OnBannerAdReceiveFailed(this, errorResult);
             }
         }
         

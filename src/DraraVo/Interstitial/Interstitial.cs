@@ -47,10 +47,10 @@ namespace DraraVo.Interstitial
             {
                 // Each failure gets a fresh ErrorResult carrying the native code and message
                 // unchanged.
-                ErrorResult EventArgs = new ErrorResult();
-                EventArgs.errorCode = errorCode;
-                EventArgs.errorMessage = errorMessage;
-                this.OnInterstitialReceiveFailed(this, EventArgs);
+                ErrorResult errorResult = new ErrorResult();
+                errorResult.errorCode = errorCode;
+                errorResult.errorMessage = errorMessage;
+                this.OnInterstitialReceiveFailed(this, errorResult);
             }
         }
 
