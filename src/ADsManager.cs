@@ -197,8 +197,7 @@ public class ADsManager : SCSingleton<ADsManager>
 		}
 		else if (m_eAdType == ADViewType.ADD_GAME_REWARD)
 		{
-            int nGoodsIndex = m_nRewardIndex;
-            SCSingleton<WebNetworkSendManager>.instance.SCADReward(nGoodsIndex, m_nWinflag);
+            SCSingleton<WebNetworkSendManager>.instance.SCADReward(m_nRewardIndex, m_nWinflag);
         }
 	}
 	
