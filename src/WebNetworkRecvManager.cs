@@ -380,7 +380,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             SCSingleton<MainApp>.instance.GAMEDATA.SetUserRecord(Webs.Data.user_record_data);
             // The stage list request is the last link of the login chain.
             SCSingleton<WebNetworkSendManager>.instance.SCStageList();           
-            SCSingleton<UIManager>.instance.SendUIEvent(23u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
         }
     }
 
@@ -406,7 +406,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             
 			// The created goods are handed to the screens so they can show what was granted. The
 			// rank reward handler uses this same event.
-			SCSingleton<UIManager>.instance.SendUIEvent(100u, Webs.Data.create_goods_data_array, null);
+			SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.RANKING_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -426,7 +426,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(100u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.RANKING_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -446,7 +446,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(100u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.RANKING_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -457,7 +457,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         if(Webs != null)
         {
             Debug.Log("Success RecvSCRenewalData");
-            SCSingleton<UIManager>.instance.SendUIEvent(99u, Webs.Data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.RANKING_MSG_OPEN_UI, Webs.Data, null);
         }
     }
 
@@ -479,7 +479,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
 
-            SCSingleton<UIManager>.instance.SendUIEvent(100u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.RANKING_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -512,8 +512,8 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             }
             // Purchases and most rewards send the created-goods event first and then a general
             // refresh event. Screens then redraw after the player data has already been updated.
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }
 
@@ -527,7 +527,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             SCSingleton<MainApp>.instance.GAMEDATA.SetUserRecord(Webs.Data.user_record_data);
             // The unread message count is replaced by the server value rather than added to.
             SCSingleton<MainApp>.instance.GAMEDATA.NEW_MESSAGE_COUNT = Webs.Data.message_count;
-            SCSingleton<UIManager>.instance.SendUIEvent(24u, Webs.Data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_MOVE_TO_LOBBY, Webs.Data, null);
         }
     }
 
@@ -546,8 +546,8 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }
 
@@ -567,8 +567,8 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }
 
@@ -587,8 +587,8 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }      
 
@@ -607,7 +607,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -626,7 +626,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -645,7 +645,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -664,7 +664,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
         }
     }
 
@@ -689,7 +689,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCRouletteReward");
 
-            SCSingleton<UIManager>.instance.SendUIEvent(91u, Webs.Data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.ROULETTE_MSG_REWARD, Webs.Data, null);
         }
     }
 
@@ -701,7 +701,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGetRoulette");
 
-            SCSingleton<UIManager>.instance.SendUIEvent(90u, Webs.Data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.ROULETTE_MSG_GET_LIST, Webs.Data, null);
         }
     }
 
@@ -716,7 +716,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
 
             // The shop type goes as the first event argument and the whole reply as the second.
             // The diamond shop and the ordinary shop list use separate events with the same shape.
-            SCSingleton<UIManager>.instance.SendUIEvent(89u, (object)(Webs.Data.shop_type), Webs);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_DIAMOND, (object)(Webs.Data.shop_type), Webs);
         }
     }
 
@@ -728,7 +728,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGetShopList");
 
-            SCSingleton<UIManager>.instance.SendUIEvent(87u, (object)(Webs.Data.shop_type), Webs);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_LIST, (object)(Webs.Data.shop_type), Webs);
         }
     }
 
@@ -753,7 +753,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 T_USER_ITEM_DATA[] itemdata = {Webs.Data.item_data};
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(itemdata,false);
             }
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }
     
@@ -768,7 +768,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             if(Webs.Data.user_data != null){ 
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserData(Webs.Data.user_data);
             }
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }
 
@@ -784,7 +784,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             if(Webs.Data.user_item_data != null){ 
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.user_item_data);
             }
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
         }
     }                       
 
@@ -799,7 +799,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
 
             // Message list, gift user lists and rankings are only forwarded to the screens and not
             // stored in GAMEDATA.
-            SCSingleton<UIManager>.instance.SendUIEvent(92u, Webs.Data.user_message, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_MESSAGE_LIST, Webs.Data.user_message, null);
         }
     }
 
@@ -818,10 +818,10 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
             // After goods from messages are applied, this event lets the message screen refresh
             // its list.
-            SCSingleton<UIManager>.instance.SendUIEvent(93u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_MESSAGE_RECEIVE, null, null);
         }
     }
 
@@ -840,8 +840,8 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
                 SCSingleton<MainApp>.instance.GAMEDATA.SetUserItemData(Webs.Data.refresh_server_goods_data.item_array,false);
             }
             
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(93u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_MESSAGE_RECEIVE, null, null);
         }
     }
 
@@ -853,7 +853,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCSendUserList");
 
-            SCSingleton<UIManager>.instance.SendUIEvent(94u, Webs.Data.gift_user_list, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_SEND_USER_LIST, Webs.Data.gift_user_list, null);
         }
     }
 
@@ -865,7 +865,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCSendUserList");
 
-            SCSingleton<UIManager>.instance.SendUIEvent(95u, Webs.Data.gift_user_list, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_REQUEST_USER_LIST, Webs.Data.gift_user_list, null);
         }
     }
     
@@ -879,7 +879,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             
             // A single send and send-all end in the same event. The same is true of the two
             // request handlers below.
-            SCSingleton<UIManager>.instance.SendUIEvent(96u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_SEND, null, null);
         }
     }
 
@@ -891,7 +891,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGiftSendAll");
             
-            SCSingleton<UIManager>.instance.SendUIEvent(96u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_SEND, null, null);
         }
     }
 
@@ -903,7 +903,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGiftRequest");
             
-            SCSingleton<UIManager>.instance.SendUIEvent(97u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_REQUEST, null, null);
         }
     }
 
@@ -915,7 +915,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGiftRequestAll");
             
-            SCSingleton<UIManager>.instance.SendUIEvent(97u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.GIFT_MSG_REQUEST, null, null);
         }
     }
         
@@ -984,7 +984,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             Debug.Log("Success RecvSCGetMatchingUserData");
 
             // Only the enemy data is forwarded; the matched player is not stored here.
-            SCSingleton<UIManager>.instance.SendUIEvent(103u, Webs.Data.enemy_user_data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.MATCHING_START, Webs.Data.enemy_user_data, null);
         }
     }
 
@@ -1002,7 +1002,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             SCSingleton<MainApp>.instance.GAMEDATA.SetUserData(Webs.Data.user_data);
             SCSingleton<MainApp>.instance.GAMEDATA.SetUserRecord(Webs.Data.user_record_data);
             SCSingleton<MainApp>.instance.GAMEDATA.SetGameRecord(Webs.Data.game_record);
-            SCSingleton<UIManager>.instance.SendUIEvent(102u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SEND_ENTER_START, null, null);
         }
     }
 
