@@ -716,7 +716,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
 
             // The shop type goes as the first event argument and the whole reply as the second.
             // The diamond shop and the ordinary shop list use separate events with the same shape.
-            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_DIAMOND, (object)(Webs.Data.shop_type), Webs);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_DIAMOND, Webs.Data.shop_type, Webs);
         }
     }
 
@@ -728,7 +728,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
         {
             Debug.Log("Success RecvSCGetShopList");
 
-            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_LIST, (object)(Webs.Data.shop_type), Webs);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SHOP_GET_LIST, Webs.Data.shop_type, Webs);
         }
     }
 
