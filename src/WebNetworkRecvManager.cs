@@ -319,7 +319,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             }
 
             // A login type of 1 sets up the Facebook friend list. Other login types skip it.
-            if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 1)
+            if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.LoginPlatform.FACEBOOK)
             {
                 SCSingleton<FaceBookManager>.instance.InitFacebookFreinds();
             }
