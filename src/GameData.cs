@@ -512,7 +512,7 @@ public class GameData {
         SCSingleton<UIManager>.instance.UpdateMainInfo();
 
         // Achievements are reported only for login type 2.
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.LoginPlatform.GOOGLE)
         {
             // The local list records what was already sent, so each achievement registers once. It
             // is saved before reporting. Several can fire in one call; for example, going from
@@ -547,7 +547,7 @@ public class GameData {
     {
         _userrecord = tUserRecord;
 
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.LoginPlatform.GOOGLE)
         {
             if (tUserRecord.total_win >= 20 && SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCAL_USER_DATA.listGoogleAchieve.Contains("ACHIEVEMENT_ID_WIN_20") == false)
             {
