@@ -305,14 +305,14 @@ public class GameData {
     /// </summary>
     public T_USER_ITEM_DATA GetUserWeaponItemData(int nWeaponIndex, int nWeaponType)
     {
-        if(nWeaponType == 1)
+        if(nWeaponType == (int)SCDEFINE.WeaponType.RIFLE)
         {
             if(_userrifleitemdata.ContainsKey(nWeaponIndex))
             {
                 return _userrifleitemdata[nWeaponIndex];
             }
         }
-        else if(nWeaponType == 2)
+        else if(nWeaponType == (int)SCDEFINE.WeaponType.SNIPER)
         {
             if (_usersniperitemdata.ContainsKey(nWeaponIndex))
             {
@@ -656,7 +656,7 @@ public class GameData {
             {
                 //Weapon!
                 SPEC_SCWEAPONITEM xSpec = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCWEAPONITEM", tUserItemData[i].item_master_id) as SPEC_SCWEAPONITEM;
-                if (xSpec.nType == 1)
+                if (xSpec.nType == (int)SCDEFINE.WeaponType.RIFLE)
                 {
                     //rifle
                     if (_userrifleitemdata.ContainsKey(tUserItemData[i].item_master_id))
@@ -674,7 +674,7 @@ public class GameData {
                         }
                     }
                 }
-                else if (xSpec.nType == 2)
+                else if (xSpec.nType == (int)SCDEFINE.WeaponType.SNIPER)
                 {
                     //sniper
                     if (_usersniperitemdata.ContainsKey(tUserItemData[i].item_master_id))
@@ -719,7 +719,7 @@ public class GameData {
         {
             //Weapon!
             SPEC_SCWEAPONITEM xSpec = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCWEAPONITEM", tUserItemData.item_master_id) as SPEC_SCWEAPONITEM;
-            if (xSpec.nType == 1)
+            if (xSpec.nType == (int)SCDEFINE.WeaponType.RIFLE)
             {
                 //rifle
                 if (_userrifleitemdata.ContainsKey(tUserItemData.item_master_id))
@@ -731,7 +731,7 @@ public class GameData {
                     _userrifleitemdata.Add(tUserItemData.item_master_id, tUserItemData);
                 }
             }
-            else if (xSpec.nType == 2)
+            else if (xSpec.nType == (int)SCDEFINE.WeaponType.SNIPER)
             {
                 //sniper
                 if (_usersniperitemdata.ContainsKey(tUserItemData.item_master_id))
