@@ -370,7 +370,7 @@ public class GameData {
         {
             if (_userrifleitemdata.ContainsKey(_userdata.equip_weapon))
             {
-                if (_userrifleitemdata[_userdata.equip_weapon].item_durability >= nDurability && _userrifleitemdata[_userdata.equip_weapon].item_durability < 100000)
+                if (_userrifleitemdata[_userdata.equip_weapon].item_durability >= nDurability && _userrifleitemdata[_userdata.equip_weapon].item_durability < SCDEFINE.MAX_ITEM_DURABILITY)
                 {
                     _userrifleitemdata[_userdata.equip_weapon].item_durability = _userrifleitemdata[_userdata.equip_weapon].item_durability - nDurability;
                 }
@@ -380,7 +380,7 @@ public class GameData {
         {
             if (_usersniperitemdata.ContainsKey(_userdata.equip_sniper))
             {
-                if (_usersniperitemdata[_userdata.equip_sniper].item_durability >= nDurability && _usersniperitemdata[_userdata.equip_sniper].item_durability < 100000)
+                if (_usersniperitemdata[_userdata.equip_sniper].item_durability >= nDurability && _usersniperitemdata[_userdata.equip_sniper].item_durability < SCDEFINE.MAX_ITEM_DURABILITY)
                 {
                     _usersniperitemdata[_userdata.equip_sniper].item_durability = _usersniperitemdata[_userdata.equip_sniper].item_durability - nDurability;
                 }
