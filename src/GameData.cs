@@ -223,9 +223,8 @@ public class GameData {
     /// </summary>
     public int GetClientTick()
     {
-        int client_tick = 0;
         // Fractional seconds are truncated by the int cast.
-        client_tick = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+        int client_tick = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         return client_tick + m_nServerTimeGap;
     }
 
@@ -261,9 +260,7 @@ public class GameData {
 
     public bool IsInventoryNew()
     {
-        bool bIsNewWeapon = (m_listNewWeapon.Count <= 0) ? false : true;
-
-        return bIsNewWeapon;
+        return (m_listNewWeapon.Count <= 0) ? false : true;
     }
 
 
@@ -486,8 +483,7 @@ public class GameData {
         // Replaces the stored server info with the object from the login response.
         _serverinfodata = tWebGetLoginServerInfo.login_server_data;
 
-        int client_tick = 0;
-        client_tick = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
+        int client_tick = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         // Gap is server minus client seconds, so adding it later turns device time into server
         // time. Example: server 5030 and client 5000 give a gap of 30.
         m_nServerTimeGap = _serverinfodata.server_tick - client_tick;
