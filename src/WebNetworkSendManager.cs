@@ -70,8 +70,8 @@ public class WebNetworkSendManager : SCSingleton<WebNetworkSendManager>
             if (m_fDelayTime > 20)
             {
                 UIPopupBasic pPopup = (UIPopupBasic)SCSingleton<UIManager>.instance.OpenPopup("UIPopupBasic");
-                T_POPUP_CALLBACK cbtNo = new T_POPUP_CALLBACK("YES", SCDEFINE.GetApplicationUpdateEvent);
-                pPopup.InitPopupBasic(SCDEFINE.POPUPTYPE.CONFIRM_TYPE, "WEB ERROR", "Time Out", cbtNo, null);
+                T_POPUP_CALLBACK cbtYes = new T_POPUP_CALLBACK("YES", SCDEFINE.GetApplicationUpdateEvent);
+                pPopup.InitPopupBasic(SCDEFINE.POPUPTYPE.CONFIRM_TYPE, "WEB ERROR", "Time Out", cbtYes, null);
                 SCSingleton<UIManager>.instance.SetLoading(false);
                 // Every pending entry is dropped. A reply that arrives later finds no matching URL
                 // in DeleteWWWProcessList, and the removal does nothing.
