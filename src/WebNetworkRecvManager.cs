@@ -225,12 +225,10 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
     void SCGetLoginServerInfo(string strJson)
     {
         Debug.Log("SCGetLoginServerInfo OK");
-        
-        WebSLoginServerInfo Webs = new WebSLoginServerInfo();
 
         try
         {
-            Webs = JsonConvert.DeserializeObject<WebSLoginServerInfo>(strJson, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.None });
+            WebSLoginServerInfo Webs = JsonConvert.DeserializeObject<WebSLoginServerInfo>(strJson, new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.None });
             SCSingleton<MainApp>.instance.GAMEDATA.SetServerInfo(Webs.Data);
 
             // State 0 lets the intro continue to patching. State 1 shows the server's own notice
