@@ -675,7 +675,7 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
             Debug.Log("Success RecvSCRouletteReward");
             // Both roulette reward replies send the same event with the same data shape, so the
             // screen cannot tell a receipt-based reward from a normal spin.
-            SCSingleton<UIManager>.instance.SendUIEvent(91u, Webs.Data, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.ROULETTE_MSG_REWARD, Webs.Data, null);
         }
     }
 
@@ -935,12 +935,12 @@ public class WebNetworkRecvManager : SCSingleton<WebNetworkRecvManager>
 
             // The purchase is applied and announced before achievement checks, so the UI updates
             // even if achievement registration fails.
-            SCSingleton<UIManager>.instance.SendUIEvent(35u, Webs.Data.create_goods_data_array, null);
-            SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_POPUP_REWARD, Webs.Data.create_goods_data_array, null);
+            SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
 
             // Purchase achievements are only recorded for login type 2. Other login types skip
             // them.
-            if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2){
+            if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.LoginPlatform.GOOGLE){
                 // The thresholds are checked independently. A total of 5 with nothing recorded yet
                 // unlocks the 1, 3 and 5 entries in one reply. The local list keeps each one from
                 // being registered again.
