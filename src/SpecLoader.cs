@@ -21,10 +21,8 @@ public class SpecLoader : SCSingleton<SpecLoader>
 	/// </summary>
 	public void InitDefaultSpec_LoadAll()
 	{
-		int ncheck = 0;
-
 		// Only a nonzero result raises the error log here.
-		ncheck = SpecLoad_Text(Resources.Load( "Database/sc_front_text" ) as TextAsset);
+		int ncheck = SpecLoad_Text(Resources.Load( "Database/sc_front_text" ) as TextAsset);
 		if ( ncheck != 0 )
 		{
 			Debug.LogError("Need Error Popup");	
