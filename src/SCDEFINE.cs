@@ -234,8 +234,7 @@ public class SCDEFINE
 	/// </summary>
 	public static char[] GetDelimiterChars()
 	{
-		char[] xDelimiterChars = new char[] { '\t' };
-		return xDelimiterChars;
+		return new char[] { '\t' };
 	}
 	/// <summary>
 	/// Maps the running controller's server version to the code string sent as client version; any
