@@ -8,8 +8,6 @@ public class SC_STRUCT_BASE
     {
         // Newtonsoft serializes every public field, so DEFAULT_VALUE_FLAG and all data fields of
         // subclasses land in the JSON.
-        string jsonData = JsonConvert.SerializeObject(this);
-        
-        return jsonData;
+        return JsonConvert.SerializeObject(this);
     }
 }
