@@ -10,12 +10,11 @@ public class EffectManager : SCSingleton<EffectManager>
 	// Use this for initialization
 	void Awake () 
 	{
-		GameObject emptyObject;
-		emptyObject = new GameObject();
+		GameObject emptyObject = new GameObject();
 
 		GameObject EffectCamera = GameObject.Instantiate(emptyObject, 
 		                                                     new Vector3(0, 100,100), 
-		                                                      Quaternion.identity) as GameObject;
+		                                                      Quaternion.identity);
 		EffectCamera.name = "EffectCamera";
 		EffectCamera.transform.parent = transform;	
 		EffectCamera.AddComponent<Camera>();
@@ -40,7 +39,7 @@ public class EffectManager : SCSingleton<EffectManager>
 		GameObject effectPrefabObj = SCSingleton<ResourceManager>.instance.GetAssetLoaderEffectPrefabObject(strEffectName);
 		GameObject effectInstance= GameObject.Instantiate(effectPrefabObj, 
 		                                                  new Vector3(fPositionX, 100 + fPositionY, 110), 
-		                                                  Quaternion.identity) as GameObject;
+		                                                  Quaternion.identity);
 		effectInstance.name = strEffectName;
 		effectInstance.transform.parent = transform;
 		slistCustomEffect.Add(strEffectName, effectInstance);
