@@ -75,8 +75,6 @@ public class SCGAMEDEFINE
 	/// </summary>
 	public static Vector2 DistanceRandomPosition(Vector2 vecRef, float fDistance)
 	{
-		Vector2 vecResultPos = Vector2.zero;
-		
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
 		// 기준 좌표로부터 구한 랜덤 좌표(구하고자 하는 랜덤 원의 X값 위치)
@@ -92,9 +90,7 @@ public class SCGAMEDEFINE
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
 			nSquareY *= -1;
 
-		vecResultPos = new Vector2(nX, nSquareY) + vecRef;
-		
-		return vecResultPos;
+		return new Vector2(nX, nSquareY) + vecRef;
 	}
 
 	/// <summary>
@@ -103,8 +99,6 @@ public class SCGAMEDEFINE
 	/// </summary>
 	public static Vector2 DistanceRandomPositionRange(Vector2 vecRef, float fDistance)
 	{
-		Vector2 vecResultPos = Vector2.zero;
-		
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
 		// 기준 좌표로부터 구한 랜덤 좌표(구하고자 하는 랜덤 원의 X값 위치)
@@ -117,9 +111,7 @@ public class SCGAMEDEFINE
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
 			nSquareY *= -1;
 
-		vecResultPos = new Vector2(nX, nSquareY) + vecRef;
-		
-		return vecResultPos;
+		return new Vector2(nX, nSquareY) + vecRef;
 	}
 
 	/// <summary>
@@ -129,7 +121,6 @@ public class SCGAMEDEFINE
 	public static Vector2 DistanceRandomPosition(Vector3 vec3Ref, float fDistance)
 	{
 		Vector2 vecRef = new Vector2(vec3Ref.x, vec3Ref.y);
-		Vector2 vecResultPos = Vector2.zero;
 		
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
@@ -143,7 +134,7 @@ public class SCGAMEDEFINE
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
 			nSquareY *= -1;
 		
-		vecResultPos = new Vector2(nX, nSquareY) + vecRef;
+		Vector2 vecResultPos = new Vector2(nX, nSquareY) + vecRef;
 		
 		Debug.Log(string.Format("===== {0} / {1} / {2} / {3} / {4}", vecRef, rndX, vecResultPos.x, vecResultPos.y, Vector2.Distance(vecRef, vecResultPos)));
 
