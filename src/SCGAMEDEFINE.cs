@@ -78,19 +78,19 @@ public class SCGAMEDEFINE
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
 		// 기준 좌표로부터 구한 랜덤 좌표(구하고자 하는 랜덤 원의 X값 위치)
-		float nX = rndX;
+		float fX = rndX;
 			
 		// 랜덤 원과 기준 원의 Y축 좌표차를 빗변으로 구함
-		float nSquareAddX = (float)System.Math.Sqrt((fDistance * fDistance) - (nX * nX));
-		// The argument of Sqrt is never negative because |nX| never exceeds fDistance.
-		float nSquareY = nSquareAddX;
+		float fCircleY = (float)System.Math.Sqrt((fDistance * fDistance) - (fX * fX));
+		// The argument of Sqrt is never negative because |fX| never exceeds fDistance.
+		float fY = fCircleY;
 
 		// An even roll out of 0..99 flips to the lower half of the circle, so each half has a 50%
 		// chance.
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
-			nSquareY *= -1;
+			fY *= -1;
 
-		return new Vector2(nX, nSquareY) + vecRef;
+		return new Vector2(fX, fY) + vecRef;
 	}
 
 	/// <summary>
@@ -102,16 +102,16 @@ public class SCGAMEDEFINE
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
 		// 기준 좌표로부터 구한 랜덤 좌표(구하고자 하는 랜덤 원의 X값 위치)
-		float nX = rndX;
+		float fX = rndX;
 			
 		// 랜덤 원과 기준 원의 Y축 좌표차를 빗변으로 구함
-		float nSquareAddX = (float)System.Math.Sqrt((fDistance * fDistance) - (nX * nX));
-		float nSquareY = UnityEngine.Random.Range(0, nSquareAddX);
+		float fCircleY = (float)System.Math.Sqrt((fDistance * fDistance) - (fX * fX));
+		float fY = UnityEngine.Random.Range(0, fCircleY);
 
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
-			nSquareY *= -1;
+			fY *= -1;
 
-		return new Vector2(nX, nSquareY) + vecRef;
+		return new Vector2(fX, fY) + vecRef;
 	}
 
 	/// <summary>
@@ -125,16 +125,16 @@ public class SCGAMEDEFINE
 		float rndX = UnityEngine.Random.Range(-fDistance, fDistance);
 		
 		// 기준 좌표로부터 구한 랜덤 좌표(구하고자 하는 랜덤 원의 X값 위치)
-		float nX = rndX;
+		float fX = rndX;
 			
 		// 랜덤 원과 기준 원의 Y축 좌표차를 빗변으로 구함
-		float nSquareAddX = (float)System.Math.Sqrt((fDistance * fDistance) - (nX * nX));
-		float nSquareY = nSquareAddX;
+		float fCircleY = (float)System.Math.Sqrt((fDistance * fDistance) - (fX * fX));
+		float fY = fCircleY;
 		
 		if (UnityEngine.Random.Range(0, 100) % 2 == 0)
-			nSquareY *= -1;
+			fY *= -1;
 		
-		Vector2 vecResultPos = new Vector2(nX, nSquareY) + vecRef;
+		Vector2 vecResultPos = new Vector2(fX, fY) + vecRef;
 		
 		Debug.Log(string.Format("===== {0} / {1} / {2} / {3} / {4}", vecRef, rndX, vecResultPos.x, vecResultPos.y, Vector2.Distance(vecRef, vecResultPos)));
 
