@@ -12,8 +12,8 @@ public class UIFreeCoin : UIBase
 
 	public override void InputBackButtonClicked()
 	{
-		// The back key does the same as the close button by sending UI event 23.
-		SCSingleton<UIManager>.instance.SendUIEvent(23u, null, null);
+		// The back key does the same as the close button by sending SCENE_MSG_RENEWAL_DATA.
+		SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
 	}
 
 
@@ -152,6 +152,6 @@ public class UIFreeCoin : UIBase
 
     private void btn_freecoin_close_onClick()
     {
-		SCSingleton<UIManager>.instance.SendUIEvent(23u, null, null);
+		SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
     }
 }
