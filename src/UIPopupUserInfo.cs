@@ -81,7 +81,7 @@ public class UIPopupUserInfo : UIBase {
     {
         // Sends the shop event with the weapon lottery tab first, then closes so the shop is not
         // hidden behind the popup.
-        SCSingleton<UIManager>.instance.SendUIEvent(26u, ShopType.WEAPON_LOTTERY, null);
+        SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_MOVE_TO_SHOP, ShopType.WEAPON_LOTTERY, null);
         this.ClosePopup();
     }
     void btn_achieve_onClicked()
