@@ -87,7 +87,7 @@ public class UILogin : UIBase
         SCSingleton<AudioManager>.instance.SetSoundVolume(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.fSoundVolume);
         ////////////////////////////////////////////
 
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 0)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_NONE)
         {
             // m_btnStart is set only if btn_start exists. Without that button this line throws.
             m_btnStart.gameObject.SetActive(false);
@@ -144,7 +144,7 @@ public class UILogin : UIBase
     {
         // Login types used in this file: 1 Facebook, 2 Google, 3 guest, 4 Game Center. The server
         // login reads the type and user id from SC_LOGINDATA.
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 1;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_FACEBOOK;
         SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.strUserID = AccessToken.CurrentAccessToken.UserId;
 
         m_xCheckLogin.SetActive(false);
@@ -154,7 +154,7 @@ public class UILogin : UIBase
     //////////////////////////////////////////////////////////////////////
     public void SendGoogleLogin()
     {
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 2;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GOOGLE;
         SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.strUserID = SCSingleton<GPGSManager>.instance.GetUserID();
 
         m_xCheckLogin.SetActive(false);
@@ -164,7 +164,7 @@ public class UILogin : UIBase
     //////////////////////////////////////////////////////////////////////
     public void SendGameCenterLogin()
     {
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 4;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GAMECENTER;
         SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.strUserID = SCSingleton<GameCenterManager>.instance.GetUserID();
 
         m_xCheckLogin.SetActive(false);
@@ -175,7 +175,7 @@ public class UILogin : UIBase
     public void SendGuestLogin()
     {
         // A guest login sets only the type and sends no user id.
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 3;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GUEST;
 
         m_xCheckLogin.SetActive(false);
         
@@ -186,19 +186,19 @@ public class UILogin : UIBase
     {
         // 로그인 여부를 저장하고 있다 배치는게 옳다...
         // 그래야 게스트/페북 등 로그인 꼬이는 현상을 방지할 수 있다.
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 1)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_FACEBOOK)
         {
             btn_facebook_onClick();
         }
-        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2)
+        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GOOGLE)
         {
             btn_google_onClick();
         }
-        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 3)
+        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GUEST)
         {
             btn_guest_onClick();
         }
-        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 4)
+        else if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GAMECENTER)
         {
             btn_gamecenter_onClick();
         }
@@ -221,13 +221,13 @@ public class UILogin : UIBase
     //////////////////////////////////////////////////////////////////////
     void btn_gamecenter_onClick()
     {
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 4;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GAMECENTER;
         SCSingleton<GameCenterManager>.instance.Login();
     }
     //////////////////////////////////////////////////////////////////////
     void btn_google_onClick()
     {
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = 2;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOGINDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GOOGLE;
         SCSingleton<GPGSManager>.instance.GPGSLogin();
     }
     //////////////////////////////////////////////////////////////////////
