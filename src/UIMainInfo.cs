@@ -195,7 +195,7 @@ public class UIMainInfo : UIBase
 
     public void CheckFaceBookButton()
     {
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 1)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_FACEBOOK)
         {
             SetChildActive("btn_maininfo_facebook", true);
             SetChildActive("btn_maininfo_gift", true);
