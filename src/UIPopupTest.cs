@@ -200,7 +200,7 @@ public class UIPopupTest : UIBase
     {
         // Resetting the login type to 0 and saving makes the next launch behave as if no login
         // method had been chosen.
-        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType = 0;
+        SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType = (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_NONE;
         SCSingleton<FileIOManager>.instance.SaveLocalData();
 
         this.m_labelDescription.text = "LOCALDATA LOGINTYPE SET ZERO.";
