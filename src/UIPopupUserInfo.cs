@@ -54,7 +54,7 @@ public class UIPopupUserInfo : UIBase {
     {
         // Achievements open only when login type 2 is active and the profile belongs to the local
         // player; any other profile hides the button.
-        if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 2 && (tUserInfo.user_index == SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_index))
+        if(SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_GOOGLE && (tUserInfo.user_index == SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_index))
         {
             SetChildActive("btn_achieve", true);
         }
