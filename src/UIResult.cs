@@ -150,7 +150,7 @@ public class UIResult : UIBase
         // RegisterControl.
         if (m_specWorld != null && m_specWorld.nEnterPrice < 25001 && m_specWorld.nEnterPrice > 0 && m_eWinFlag == SCGAMEDEFINE.GameResult.WIN)
         {
-            if (MainApp.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 1)
+            if (MainApp.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_FACEBOOK)
             {
                 FindObject("btn_Facebook").SetActive(true);
             }
