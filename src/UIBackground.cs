@@ -102,7 +102,7 @@ public class UIBackground : UIBase
         for (int i = 0; i < spec.Count; i++)
         {
             SPEC_SCWORLD item = spec.GetByIndex(i) as SPEC_SCWORLD;
-            if (item.nGameType == 1)
+            if (item.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
             {
                 listData.Add(item.nIndex, item);
             }
