@@ -382,14 +382,14 @@ public class UIResult : UIBase
         // on the weapon for this world's game type. Any other game type never shows the button.
         if ( m_specWorld.nEnterPrice < MainApp.instance.GAMEDATA.GetUserData().user_gold)
         {
-            if (m_specWorld.nGameType == 2)
+            if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.SNIPER)
             {
                 if (5 <= MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.SNIPER).item_durability)
                 {
                     SetChildActive("btn_rematch", true);
                 }
             }
-            else if (m_specWorld.nGameType == 1)
+            else if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
             {
                 if (5 <= MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE).item_durability)
                 {
@@ -493,7 +493,7 @@ public class UIResult : UIBase
 
         // The durability check matches the one that decided whether to show the button, because
         // durability may have changed since then. An unknown game type does nothing.
-        if (m_specWorld.nGameType == 2)
+        if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.SNIPER)
         {
             if (5 > MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.SNIPER).item_durability)
             {
@@ -504,7 +504,7 @@ public class UIResult : UIBase
                 return;
             }
         }
-        else if (m_specWorld.nGameType == 1)
+        else if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
         {
             if (5 > MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE).item_durability)
             {
@@ -801,7 +801,7 @@ public class UIResult : UIBase
             return;
         }
 
-        if (m_specWorld.nGameType == 2)
+        if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.SNIPER)
         {
             if (5 > MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.SNIPER).item_durability)
             {
@@ -812,7 +812,7 @@ public class UIResult : UIBase
                 return;
             }
         }
-        else if (m_specWorld.nGameType == 1)
+        else if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
         {
             if (5 > MainApp.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE).item_durability)
             {
