@@ -541,9 +541,9 @@ public class UIResult : UIBase
 
         // Shop type 12 plays a movie before the buy request is sent. Price type 3 picks the
         // special movie.
-        if (m_listGoodsShopItem[nBuyIndex].shop_type == 12)
+        if (m_listGoodsShopItem[nBuyIndex].shop_type == (int)T_SHOP_TYPE.WEAPON)
         {
-            if ( m_listGoodsShopItem[nBuyIndex].price_goods_type == 3)
+            if ( m_listGoodsShopItem[nBuyIndex].price_goods_type == (int)T_PAYMENT_TYPE.DIA)
             {
                 Handheld.PlayFullScreenMovie("special_gacha.mp4", Color.black, FullScreenMovieControlMode.Hidden);
             }
@@ -554,9 +554,9 @@ public class UIResult : UIBase
         }
 
         // A type-9 item that is already owned is equipped, not bought again.
-        if (m_listGoodsShopItem[nBuyIndex].goods_type == 9 && IsHaveInventory(m_listGoodsShopItem[nBuyIndex]))
+        if (m_listGoodsShopItem[nBuyIndex].goods_type == (int)T_REWARD_TYPE.TITLE && IsHaveInventory(m_listGoodsShopItem[nBuyIndex]))
         {
-            WebNetworkSendManager.instance.SCEquipUserItem(9, m_listGoodsShopItem[nBuyIndex].goods_index);
+            WebNetworkSendManager.instance.SCEquipUserItem((int)T_REWARD_TYPE.TITLE, m_listGoodsShopItem[nBuyIndex].goods_index);
             return;
         }
 
@@ -569,7 +569,7 @@ public class UIResult : UIBase
     /// </summary>
     private bool IsAbleBuyItem(T_SHOP_ITEM t_ShopItem)
     {
-        if (t_ShopItem.price_goods_type == 2)
+        if (t_ShopItem.price_goods_type == (int)T_PAYMENT_TYPE.GOLD)
         {
             if (MainApp.instance.GAMEDATA.GetUserData().user_gold < t_ShopItem.price_goods_index)
             {
@@ -580,7 +580,7 @@ public class UIResult : UIBase
                 return true;
             }
         }
-        else if (t_ShopItem.price_goods_type == 3)
+        else if (t_ShopItem.price_goods_type == (int)T_PAYMENT_TYPE.DIA)
         {
             if (MainApp.instance.GAMEDATA.GetUserData().user_diamond < t_ShopItem.price_goods_index)
             {
@@ -591,7 +591,7 @@ public class UIResult : UIBase
                 return true;
             }
         }
-        else if (t_ShopItem.price_goods_type == 10)
+        else if (t_ShopItem.price_goods_type == (int)T_PAYMENT_TYPE.FREE)
         {
             return true;
         }
@@ -603,7 +603,7 @@ public class UIResult : UIBase
 
     private bool IsHaveInventory(T_SHOP_ITEM t_ShopItem)
     {
-        if (t_ShopItem.goods_type == 9)
+        if (t_ShopItem.goods_type == (int)T_REWARD_TYPE.TITLE)
         {
             if(MainApp.instance.GAMEDATA.GetUserItemData(t_ShopItem.goods_index) != null)
             {
@@ -681,7 +681,7 @@ public class UIResult : UIBase
             // This check comes after the price check, so an owned title overrides it. An owned
             // title shows an equip button, and the title currently equipped shows a disabled
             // button.
-            if (m_listGoodsShopItem[i].goods_type == 9 && IsHaveInventory(m_listGoodsShopItem[i]))
+            if (m_listGoodsShopItem[i].goods_type == (int)T_REWARD_TYPE.TITLE && IsHaveInventory(m_listGoodsShopItem[i]))
             {
                 btn.enabled = true;
                 btn.normalSprite = "sc_common_btn_13";
