@@ -433,8 +433,8 @@ public class UIResult : UIBase
 
         // The values run from 0 to 11. The 5 values below 5 make the opponent decline, so the
         // chance of declining is 5 in 12.
-        int nRandomTimeSecond = Random.Range(0, 12);
-        if (nRandomTimeSecond < 5)
+        int nRandomValue = Random.Range(0, 12);
+        if (nRandomValue < 5)
         {
             SetLabelText("label_rematch_notice", string.Format(SCSingleton<UIManager>.instance.GetGameString(900000212), m_BattleNpc.nickname));
             SetChildActive("btn_rematch", false);
@@ -794,10 +794,10 @@ public class UIResult : UIBase
         // as pressing back.
         if (m_specWorld.nEnterPrice > MainApp.instance.GAMEDATA.GetUserData().user_gold)
         {
-            string sss = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000225));
+            string strPopupNoticeText = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000225));
             SCSingleton<UIManager>.instance.OpenPopup("UIPopupNotice");
             T_POPUP_CALLBACK t_popup_call = new T_POPUP_CALLBACK("callback", btn_back_onClicked);
-            (SCSingleton<UIManager>.instance.GetCurrentPopup() as UIPopupNotice).InitNoticePopup(t_popup_call, sss, string.Empty, null, string.Empty, SCDEFINE.NOTICEPOPUPTYPE.OEN_BUTTON);
+            (SCSingleton<UIManager>.instance.GetCurrentPopup() as UIPopupNotice).InitNoticePopup(t_popup_call, strPopupNoticeText, string.Empty, null, string.Empty, SCDEFINE.NOTICEPOPUPTYPE.OEN_BUTTON);
             return;
         }
 
