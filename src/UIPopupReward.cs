@@ -134,7 +134,7 @@ public class UIPopupReward : UIBase {
 
                 if (showWeapon == true)
                 {
-                    SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+                    SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
                     ClosePopup();
                 }
             }
@@ -157,7 +157,7 @@ public class UIPopupReward : UIBase {
             {
                 // Any other single goods type cannot be shown here, so it is passed on as event 22
                 // and the popup closes.
-                SCSingleton<UIManager>.instance.SendUIEvent(22u, null, null);
+                SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
                 ClosePopup();
             }
         }
