@@ -49,7 +49,7 @@ public class UIPopupReward : UIBase {
         // A zero-length array takes the package branch and shows both empty markers.
         if (tGoodsArray.Length == 1)
         {
-            if (tGoodsArray[0].goods_type == 1)
+            if (tGoodsArray[0].goods_type == (int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_WEAPON)
             {
                 // Stays true when the spec lookup fails or the player has no item data for the
                 // weapon; the popup then fires UI event 22 and closes instead of showing an empty
@@ -138,7 +138,7 @@ public class UIPopupReward : UIBase {
                     ClosePopup();
                 }
             }
-            else if (tGoodsArray[0].goods_type == 2)
+            else if (tGoodsArray[0].goods_type == (int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_GOLD)
             {
                 m_xGoodsBox.SetActive(true);
                 strIcon = SCSingleton<SpecManager>.instance.GetMoneyIcon(tGoodsArray[0].goods_index, 1);
@@ -146,7 +146,7 @@ public class UIPopupReward : UIBase {
                 // N0 formats the count with group separators and no decimals.
                 SetLabelText("txt_reward_confirm_goods", String.Format("{0:N0}", tGoodsArray[0].goods_count));
             }
-            else if (tGoodsArray[0].goods_type == 3)
+            else if (tGoodsArray[0].goods_type == (int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_DIAMOND)
             {
                 m_xGoodsBox.SetActive(true);
                 strIcon = SCSingleton<SpecManager>.instance.GetMoneyIcon(tGoodsArray[0].goods_index, 1);
@@ -177,7 +177,7 @@ public class UIPopupReward : UIBase {
             FindObject("widget_reward_event_weapon").SetActive(false);
             for (int i = 0; i < tGoodsArray.Length; i++)
             {
-                if (tGoodsArray[i].goods_type == 1)
+                if (tGoodsArray[i].goods_type == (int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_WEAPON)
                 {
                     // Only the first weapon entry is shown; later weapons are skipped, but they
                     // still count as found.
