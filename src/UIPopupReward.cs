@@ -54,7 +54,7 @@ public class UIPopupReward : UIBase {
                 // Stays true when the spec lookup fails or the player has no item data for the
                 // weapon; the popup then fires UI event 22 and closes instead of showing an empty
                 // card.
-                bool showWeapon = true;
+                bool bWeaponMissing = true;
 
                 SPEC_SCWEAPONITEM tWeaponItemSpec = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCWEAPONITEM", tGoodsArray[0].goods_index) as SPEC_SCWEAPONITEM;
                 if( tWeaponItemSpec != null )
@@ -63,7 +63,7 @@ public class UIPopupReward : UIBase {
                     T_USER_ITEM_DATA tWeaponItemData = SCSingleton<MainApp>.instance.GAMEDATA.GetUserWeaponItemData(tWeaponItemSpec.nIndex, tWeaponItemSpec.nType);
                     if (tWeaponItemData != null)
                     {
-                        showWeapon = false;
+                        bWeaponMissing = false;
 						FindSpriteObject("img_getweapon_weapon").spriteName = tWeaponItemSpec.strIcon;
 						SetSpriteName("img_getweapon_grade", String.Format("item_level{0}", tWeaponItemSpec.nWeaponGrade));
 						SetLabelText("txt_getweapon_name", SCSingleton<UIManager>.instance.GetGameString(tWeaponItemSpec.nName));
@@ -132,7 +132,7 @@ public class UIPopupReward : UIBase {
                     }
                 }
 
-                if (showWeapon == true)
+                if (bWeaponMissing == true)
                 {
                     SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
                     ClosePopup();
