@@ -38,18 +38,18 @@ public class UIPopupEventshop : UIBase
     {
         for (int i = 0; i < tShopArray.Length; i++)
         {
-            bool bAlready = true;
+            bool bNotListed = true;
             
             for (int j = 0; j < m_listShopArray.Count; j++)
             {
                 if(tShopArray[i].shop_index == m_listShopArray[j].shop_index)
                 {
-                    bAlready = false;
+                    bNotListed = false;
                     break;
                 }
             }
 
-            if(bAlready)
+            if(bNotListed)
             {
                 m_listShopArray.Add(tShopArray[i]);
             }
