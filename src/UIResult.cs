@@ -457,7 +457,7 @@ public class UIResult : UIBase
 
             yield return new WaitForSeconds(2f);
             SCSingleton<EffectManager>.instance.DeleteCustomEffect("fx_UI_Battle_Start");
-            SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.EVENT_ID.EVENT_WORLD_SELECT, m_specWorld.nIndex, null);
+            SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.EVENT_ID.EVENT_WORLD_SELECT, m_specWorld.nIndex, null);
         }
     }
 
@@ -472,16 +472,16 @@ public class UIResult : UIBase
         // This stops every coroutine started on UIManager, including the gold count and the
         // rematch coroutines of this screen, so none of them writes to the UI after leaving.
         SCSingleton<UIManager>.instance.StopAllCoroutines();
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.EVENT_ID.EVENT_WORLD_BACK, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.EVENT_ID.EVENT_WORLD_BACK, null, null);
     }
 
     void MoveWeaponinvenTorySNIPER()
     {
-        SCSingleton<UIManager>.instance.OnEvent((uint)SCDEFINE.EVENT_ID.EVENT_WEAPON_INVENTORY_OPEN, (int)SCDEFINE.WeaponType.SNIPER, null);
+        SCSingleton<UIManager>.instance.OnEvent(SCDEFINE.EVENT_ID.EVENT_WEAPON_INVENTORY_OPEN, (int)SCDEFINE.WeaponType.SNIPER, null);
     }
     void MoveWeaponinvenToryRIFLE()
     {
-        SCSingleton<UIManager>.instance.OnEvent((uint)SCDEFINE.EVENT_ID.EVENT_WEAPON_INVENTORY_OPEN, (int)SCDEFINE.WeaponType.RIFLE, null);
+        SCSingleton<UIManager>.instance.OnEvent(SCDEFINE.EVENT_ID.EVENT_WEAPON_INVENTORY_OPEN, (int)SCDEFINE.WeaponType.RIFLE, null);
     }
 
     void btn_rematch_onClicked()
@@ -837,7 +837,7 @@ public class UIResult : UIBase
         // Coroutines are stopped before the world is selected, so a pending count or rematch
         // coroutine cannot change this screen after the new match starts.
         SCSingleton<UIManager>.instance.StopAllCoroutines();
-		SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.EVENT_ID.EVENT_WORLD_SELECT, m_specWorld.nIndex, null);
+		SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.EVENT_ID.EVENT_WORLD_SELECT, m_specWorld.nIndex, null);
     }
 
     void btn_buy_goods_slot_1_onClick()
