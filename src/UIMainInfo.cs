@@ -263,12 +263,12 @@ public class UIMainInfo : UIBase
 
     void btn_maininfo_dia_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.DIAMOND, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.DIAMOND, null);
     }
 
     void btn_maininfo_gold_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.GOLD, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.GOLD, null);
     }
 
     void btn_maininfo_portrait_onClick()
@@ -294,17 +294,17 @@ public class UIMainInfo : UIBase
 
     void btn_maininfo_gift_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_GIFT_SHOW, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_GIFT_SHOW, null, null);
     }
 
     void btn_maininfo_ranking_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_RANKING_SHOW, 1, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_RANKING_SHOW, 1, null);
     }
 
     void btn_maininfo_freegold_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_FREEGOLD_SHOW, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_FREEGOLD_SHOW, null, null);
     }
     void btn_maininfo_option_onClick()
     {
@@ -319,12 +319,12 @@ public class UIMainInfo : UIBase
     
     void btn_maininfo_inventory_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_INVENTORY_SHOW, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_INVENTORY_SHOW, null, null);
     }
 
     void btn_maininfo_shop_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent( (uint)Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.WEAPON_LOTTERY, null);
+        SCSingleton<UIManager>.instance.SendUIEvent( Define.EUIEVENT.EUIEVENT_MAINMENU_SHOW, ShopType.WEAPON_LOTTERY, null);
     }
 
     void btn_maininfo_facebook_onClick()
