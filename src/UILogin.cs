@@ -238,7 +238,7 @@ public class UILogin : UIBase
     //////////////////////////////////////////////////////////////////////
     void btn_Close_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.LOGINEVENT.FOURCE_CLOSE, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.LOGINEVENT.FOURCE_CLOSE, null, null);
     }
     //////////////////////////////////////////////////////////////////////
 };
