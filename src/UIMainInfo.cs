@@ -49,8 +49,7 @@ public class UIMainInfo : UIBase
         if (bRegisterControls == true)
             return;
 
-        UnityEngine.GameObject xObj = null;
-        xObj = FindObject("btn_maininfo_dia");
+        UnityEngine.GameObject xObj = FindObject("btn_maininfo_dia");
         if (xObj != null)
             EventDelegate.Add(xObj.GetComponent<UIButton>().onClick, btn_maininfo_dia_onClick);
 
@@ -233,9 +232,7 @@ public class UIMainInfo : UIBase
         // 닉네임, 레벨갱신
         m_labelUserNickname.text = string.Format("{0}",SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.nickname );
         m_labelUserLevel.text = string.Format("{0}", SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level);
-        string strSprite = string.Empty;
-        strSprite = SCDEFINE.GetPortraitSpriteName( SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.equip_photo_title);
-        m_btnUserPortrait.normalSprite = strSprite;
+        m_btnUserPortrait.normalSprite = SCDEFINE.GetPortraitSpriteName( SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.equip_photo_title);
 
         // 게이지 갱신
         SPEC_SCUSERLEVEL specLevel = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCUSERLEVEL",SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level + 100100000 ) as SPEC_SCUSERLEVEL;
