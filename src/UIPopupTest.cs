@@ -25,82 +25,70 @@ public class UIPopupTest : UIBase
     {
         GameObject xObject = null;
 
-        xObject = null;
         xObject = FindObject("btn_test_facebook_init");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_facebook_init_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_facebook_login");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_facebook_login_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_facebook_invite");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_facebook_invite_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_facebook_logout");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_facebook_logout_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_adsmob_video");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_adsmob_video_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_unityads");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_unityads_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_buy_product");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_buy_product_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_google_login");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_google_login_onClick));
         }
-        xObject = null;
         xObject = FindObject("btn_test_google_logout");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_google_logout_onClick));
         }
-        xObject = null;
         xObject = FindObject("btn_test_solmemex_notice");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_solmemex_notice_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_logout");
         if (xObject != null)
         {
             EventDelegate.Add(xObject.GetComponent<UIButton>().onClick, new EventDelegate.Callback(this.btn_test_logout_onClick));
         }
 
-        xObject = null;
         xObject = FindObject("btn_test_gamerecord");
         if (xObject != null)
         {
@@ -111,7 +99,6 @@ public class UIPopupTest : UIBase
         // run.
         m_labelDescription = FindLabelObject("txt_test_description");
 
-        xObject = null;
         xObject = FindObject("btn_test_close");
         if (xObject != null)
         {
