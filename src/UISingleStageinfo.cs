@@ -109,11 +109,11 @@ public class UISingleStageinfo : UIBase
     // 이동
     private void MoveWeaponinvenTorySNIPER()
     {
-        SCSingleton<UIManager>.instance.OnEvent((int)EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 2);
+        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 2);
     }
     private void MoveWeaponinvenToryRIFLE()
     {
-        SCSingleton<UIManager>.instance.OnEvent((int)EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 1);
+        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 1);
     }
 
     private void MoveGoldShop()
