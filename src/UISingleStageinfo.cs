@@ -73,11 +73,11 @@ public class UISingleStageinfo : UIBase
                 // 3 times nItemIndex.
                 int nBuyCount = m_tStaminaInfo.nCount - SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.stage_stamina;
                 m_labelBuyStaminaCount.text = string.Format ("X {0}", nBuyCount);
-                if (m_tStaminaInfo.nItemType == 2)
+                if (m_tStaminaInfo.nItemType == (int)SCDEFINE.E_PROD_TYPE.GOLD)
                 {
                     m_labelBuyStaminaAmount.text = string.Format("{0:N0} Gold", (nBuyCount * m_tStaminaInfo.nItemIndex));
                 }
-                else if(m_tStaminaInfo.nItemType == 3)
+                else if(m_tStaminaInfo.nItemType == (int)SCDEFINE.E_PROD_TYPE.GEM)
                 {
                     m_labelBuyStaminaAmount.text = string.Format("{0:N0} Dia", (nBuyCount * m_tStaminaInfo.nItemIndex));
                 }
@@ -109,16 +109,16 @@ public class UISingleStageinfo : UIBase
     // 이동
     private void MoveWeaponinvenTorySNIPER()
     {
-        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 2);
+        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, (int)E_WEAPON_CLASS.SNIPER);
     }
     private void MoveWeaponinvenToryRIFLE()
     {
-        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, 1);
+        SCSingleton<UIManager>.instance.OnEvent(EVENT_TYPE.EVENT_27_CALLWEAPONINVENTORY, (int)E_WEAPON_CLASS.RIFLE);
     }
 
     private void MoveGoldShop()
     {
-        SCSingleton<WebNetworkSendManager>.instance.SCGetShopList(4);
+        SCSingleton<WebNetworkSendManager>.instance.SCGetShopList((int)SCDEFINE.E_SHOP_TYPE.GOLD);
     }
 
     //--------------------------------------------------------------------------
@@ -155,7 +155,7 @@ public class UISingleStageinfo : UIBase
         }
 		T_USER_ITEM_DATA xWeaponData = null;
         // nUseRifel 1 needs an equipped rifle; any other value needs a sniper rifle.
-        if (m_specSingleStage.nUseRifel == 1)
+        if (m_specSingleStage.nUseRifel == (int)SCGAMEDEFINE.StageType.RIFLE)
         {
             xWeaponData = SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE);
             if (xWeaponData == null) //장착무기 없음 메시지 
@@ -238,12 +238,12 @@ public class UISingleStageinfo : UIBase
             int nNeedAmount = nBuyCount * m_tStaminaInfo.nItemIndex;
             // Price type 2 is gold and 3 is diamonds; other types never allow the purchase and
             // show the shop notice.
-            if (m_tStaminaInfo.nItemType == 2)
+            if (m_tStaminaInfo.nItemType == (int)SCDEFINE.E_PROD_TYPE.GOLD)
             {
                 if (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_gold >= nNeedAmount)
                     bCheckBuy = true;
             }
-            else if (m_tStaminaInfo.nItemType == 3)
+            else if (m_tStaminaInfo.nItemType == (int)SCDEFINE.E_PROD_TYPE.GEM)
             {
                 if (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_diamond >= nNeedAmount)
                     bCheckBuy = true;
