@@ -215,7 +215,7 @@ public class UISingleResult : UIBase
                 }
 
                 FindObject(string.Format("img_buy_goods_slot_{0}", idx)).SetActive(true);
-                FindObject(string.Format("img_buy_goods_slot_{0}", idx)).GetComponent<UISprite>().spriteName = SCSingleton<MainApp>.instance.GAMEDATA.GetGoodsTypeSmailliconString((int)m_listBuyGoodsItem[i].price_goods_type, 0);
+                FindObject(string.Format("img_buy_goods_slot_{0}", idx)).GetComponent<UISprite>().spriteName = SCSingleton<MainApp>.instance.GAMEDATA.GetGoodsTypeSmailliconString(m_listBuyGoodsItem[i].price_goods_type, 0);
                 // The price label shows price_goods_index, formatted with thousands separators.
                 FindObject(string.Format("txt_buy_goods_slot_{0}", idx)).GetComponent<UILabel>().text = string.Format("{0:N0}", m_listBuyGoodsItem[i].price_goods_index);
 
