@@ -139,7 +139,7 @@ public class UISingleResult : UIBase
 				m_sprClearGrade.spriteName = "single_entry_gold_icon";
 			}
             // The share bonus is offered only for login type 1.
-            if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == 1)
+            if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLoginType == (int)SCDEFINE.ACCOUNTBINDINGTYPE.TYPE_FACEBOOK)
             {
                 SetLabelText("txt_stageresult_facebookgold", SCSingleton<UIManager>.instance.GetGameString(900820138));
                 FindObject("btn_stageresult_facebook").SetActive(true);
@@ -260,12 +260,12 @@ public class UISingleResult : UIBase
             bool bCanAddRound = false;
             // Cost type 2 is checked against gold and 3 against diamonds; any other type never
             // allows the extra round.
-            if (m_specSingleStage.nAddRoundCostIndex == 2)
+            if (m_specSingleStage.nAddRoundCostIndex == (int)SCDEFINE.E_PROD_TYPE.GOLD)
             {
                 if (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_gold >= m_specSingleStage.nAddRoundCost)
                     bCanAddRound = true;
             }
-            else if (m_specSingleStage.nAddRoundCostIndex == 3)
+            else if (m_specSingleStage.nAddRoundCostIndex == (int)SCDEFINE.E_PROD_TYPE.GEM)
             {
                 if (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_diamond >= m_specSingleStage.nAddRoundCost)
                     bCanAddRound = true;
