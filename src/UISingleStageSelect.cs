@@ -221,8 +221,7 @@ public class UISingleStageSelect : UIBase
 				{
 					m_btnStage[i].normalSprite = "single_boss_stage_icon";
 				}
-				int nClearLevel = -1;
-				nClearLevel = SCSingleton<MainApp>.instance.GAMEDATA.SingleStageClearCount(nIndex);
+				int nClearLevel = SCSingleton<MainApp>.instance.GAMEDATA.SingleStageClearCount(nIndex);
 				// Clear level 0 is the stage that is currently playable. Below 0 it is locked and
 				// shows the close image. From 1 to 3 it is cleared with a bronze, silver or gold
 				// medal.
