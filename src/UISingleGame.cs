@@ -357,12 +357,12 @@ public class UISingleGame : UIBase
         float maxValue = 200.0f;
         float multifly = 0.02f;
 
-        Vector2 v1 = new Vector2(m_fOldPositionX , m_fOldPositionY);
-        Vector2 v2 = new Vector2(fTouchPositionX, fTouchPositionY);
-        Vector2 v3 = v1 - v2;
-        if (v3 != Vector2.zero)
+        Vector2 vecOld = new Vector2(m_fOldPositionX , m_fOldPositionY);
+        Vector2 vecTouch = new Vector2(fTouchPositionX, fTouchPositionY);
+        Vector2 vecGap = vecOld - vecTouch;
+        if (vecGap != Vector2.zero)
         {
-            m_vecMove += v3;
+            m_vecMove += vecGap;
         }
 
         // When x is clamped first and the rescaled y still exceeds 200, y is clamped next and x
@@ -1280,13 +1280,13 @@ public class UISingleGame : UIBase
     /// </summary>
     private IEnumerator CoroutineLimitTimeDirection()
     {
-        System.DateTime StartDate = System.DateTime.UtcNow.AddSeconds((double)m_fLimitTime);
-        long longGapSecond = StartDate.Ticks - System.DateTime.UtcNow.Ticks;
+        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds((double)m_fLimitTime);
+        long longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
 
-        while (longGapSecond > 0)
+        while (longGapTick > 0)
         {
-            longGapSecond = StartDate.Ticks - System.DateTime.UtcNow.Ticks;
-            float fValue = (float)longGapSecond / 10000000f;
+            longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
+            float fValue = (float)longGapTick / 10000000f;
 
             if (fValue < 0f)
             {
@@ -1323,13 +1323,13 @@ public class UISingleGame : UIBase
     /// </summary>
     private IEnumerator SetRemainTimeGague()
     {
-        System.DateTime StartDate = System.DateTime.UtcNow.AddSeconds((double)m_fAimTime);
-        long longGapSecond = StartDate.Ticks - System.DateTime.UtcNow.Ticks;
+        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds((double)m_fAimTime);
+        long longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
 
-        while (longGapSecond > 0)
+        while (longGapTick > 0)
         {
-            longGapSecond = StartDate.Ticks - System.DateTime.UtcNow.Ticks;
-            float fValue = (float)longGapSecond / 10000000f;
+            longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
+            float fValue = (float)longGapTick / 10000000f;
             // The slider is set before the clamp below, so it can briefly go slightly negative on
             // the last frame.
             m_xSlider.value = fValue / m_fAimTime;
