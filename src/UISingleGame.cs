@@ -672,7 +672,7 @@ public class UISingleGame : UIBase
         SetSpriteName("img_bg", m_specStage.strImgBGAtlasName, m_specStage.strImgBGName);
 
         GameObject oBackgroundPrefab = Resources.Load<GameObject>("Prefab/world/" + m_specStage.strBFName2);
-        GameObject oInstance = GameObject.Instantiate(oBackgroundPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject oInstance = GameObject.Instantiate(oBackgroundPrefab, Vector3.zero, Quaternion.identity);
         oInstance.name = m_specStage.strBFName2;
         oInstance.transform.parent = GetTargetObject().transform;
 
@@ -1076,7 +1076,7 @@ public class UISingleGame : UIBase
                 float fMarkPosX = -195;
                 float fMarkTotalSizeX = System.Math.Abs(fMarkPosX * 2);
                 float fMarkValue = 0f;
-                fMarkValue = fMarkPosX + ((float)m_specStage.nClearPoint[i] / (float)m_specStage.nClearPoint[2] * fMarkTotalSizeX);
+                fMarkValue = fMarkPosX + ((float)m_specStage.nClearPoint[i] / m_specStage.nClearPoint[2] * fMarkTotalSizeX);
                 m_sprBoardPointMark[i].transform.localPosition = new Vector3(fMarkValue, 0f, 0f);
             }
         }
@@ -1280,13 +1280,13 @@ public class UISingleGame : UIBase
     /// </summary>
     private IEnumerator CoroutineLimitTimeDirection()
     {
-        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds((double)m_fLimitTime);
+        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds(m_fLimitTime);
         long longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
 
         while (longGapTick > 0)
         {
             longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
-            float fValue = (float)longGapTick / 10000000f;
+            float fValue = longGapTick / 10000000f;
 
             if (fValue < 0f)
             {
@@ -1323,13 +1323,13 @@ public class UISingleGame : UIBase
     /// </summary>
     private IEnumerator SetRemainTimeGague()
     {
-        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds((double)m_fAimTime);
+        System.DateTime EndDate = System.DateTime.UtcNow.AddSeconds(m_fAimTime);
         long longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
 
         while (longGapTick > 0)
         {
             longGapTick = EndDate.Ticks - System.DateTime.UtcNow.Ticks;
-            float fValue = (float)longGapTick / 10000000f;
+            float fValue = longGapTick / 10000000f;
             // The slider is set before the clamp below, so it can briefly go slightly negative on
             // the last frame.
             m_xSlider.value = fValue / m_fAimTime;
