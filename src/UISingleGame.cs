@@ -438,21 +438,16 @@ public class UISingleGame : UIBase
         // Counts every shot fired, hit or miss.
         m_nUseDurability += 1;
 
-        float fShotPositionX = 0f;
-        float fShotPositionY = 0f;
-
-        fShotPositionX = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
-        fShotPositionY = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
+        float fShotPositionX = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
+        float fShotPositionY = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
         Vector2 vecMOA = GetGameMOA();
         fShotPositionX += vecMOA.x;
         fShotPositionY += vecMOA.y;
 
         SetObjectPosition("img_shot", fShotPositionX, fShotPositionY);
 
-        T_GAME_HIT_INFO tHitInfo = null;
-
         // Returns null on a miss, and nothing is added to the score then.
-        tHitInfo = GetHitTargetIndex();
+        T_GAME_HIT_INFO tHitInfo = GetHitTargetIndex();
         if (tHitInfo != null)
         {
             tHitInfo.fScore = GetScore(tHitInfo);
@@ -1075,8 +1070,7 @@ public class UISingleGame : UIBase
             {
                 float fMarkPosX = -195;
                 float fMarkTotalSizeX = System.Math.Abs(fMarkPosX * 2);
-                float fMarkValue = 0f;
-                fMarkValue = fMarkPosX + ((float)m_specStage.nClearPoint[i] / m_specStage.nClearPoint[2] * fMarkTotalSizeX);
+                float fMarkValue = fMarkPosX + ((float)m_specStage.nClearPoint[i] / m_specStage.nClearPoint[2] * fMarkTotalSizeX);
                 m_sprBoardPointMark[i].transform.localPosition = new Vector3(fMarkValue, 0f, 0f);
             }
         }
