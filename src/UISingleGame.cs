@@ -430,7 +430,7 @@ public class UISingleGame : UIBase
 
         SCSingleton<AudioManager>.instance.StopLoopSfx();
 
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == 1)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == (int)SCDEFINE.VIBRATE_USE.USE)
         {
             Handheld.Vibrate();
         }
@@ -589,7 +589,7 @@ public class UISingleGame : UIBase
 
     public bool IsSnipeMode()
     {
-        if (m_specStage != null && m_specStage.nUseRifel == 2)
+        if (m_specStage != null && m_specStage.nUseRifel == (int)SCGAMEDEFINE.StageType.SNIPER)
         {
             return true;
         }
@@ -598,7 +598,7 @@ public class UISingleGame : UIBase
 
     private void InitUserWeaponData()
     {
-        if (m_specStage.nUseRifel == 1)
+        if (m_specStage.nUseRifel == (int)SCGAMEDEFINE.StageType.RIFLE)
         {
             m_tUserWeapon = SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE);
         }
@@ -622,13 +622,13 @@ public class UISingleGame : UIBase
         // Zoom size is the aiming distance divided by 10000, kept between 0.01 and 0.25. For
         // example, 1000 gives 0.1 and 5000 is capped at 0.25.
         float fZoomScale = (m_specUserWeapon.fAimingDistance / 10000.0f);
-        if (fZoomScale > 0.25f)
+        if (fZoomScale > SCGAMEDEFINE.MAX_ZOOM_VALUE)
         {
-            fZoomScale = 0.25f;
+            fZoomScale = SCGAMEDEFINE.MAX_ZOOM_VALUE;
         }
-        else if (fZoomScale < 0.01f)
+        else if (fZoomScale < SCGAMEDEFINE.MIN_ZOOM_VALUE)
         {
-            fZoomScale = 0.01f;
+            fZoomScale = SCGAMEDEFINE.MIN_ZOOM_VALUE;
         }
         m_cameraZoom.orthographicSize = fZoomScale;
 
@@ -1081,7 +1081,7 @@ public class UISingleGame : UIBase
     /// </summary>
     public void ZoomActive(bool bActive)
     {
-        if (m_xZoomCamera != null && m_specUserWeapon.nType == 2)
+        if (m_xZoomCamera != null && m_specUserWeapon.nType == (int)SCDEFINE.WeaponType.SNIPER)
         {
             m_xZoomScopeCamera.SetActive(bActive);
             m_xZoomCamera.SetActive(bActive);
@@ -1105,7 +1105,7 @@ public class UISingleGame : UIBase
         StopRemainTimeGuague();
 
         m_eSingleGameState = SCGAMEDEFINE.SingleGameState.CLOSE;
-        SCSingleton<UIManager>.instance.SendUIEvent(30u, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(EVENT_TYPE.EVENT_24_SINGLEGAME_INFOCLOSED, null, null);
     }
 
     private void btn_continue_onClick()
