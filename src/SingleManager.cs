@@ -106,11 +106,11 @@ public class SingleManager : SCSingleton<SingleManager>
 		m_boxTarget = gameObject.GetComponent<BoxCollider>();
 
 		m_dicTargetTexture.Clear();
-		Texture2D[] texture = Resources.LoadAll<Texture2D>("Target");
-		foreach(var e in texture)
+		Texture2D[] arrTexture = Resources.LoadAll<Texture2D>("Target");
+		foreach(var xTexture in arrTexture)
 		{
 			// Dictionary.Add throws if two textures under Target share a name.
-			m_dicTargetTexture.Add(e.name, e);
+			m_dicTargetTexture.Add(xTexture.name, xTexture);
 		}
 
 	}
@@ -449,7 +449,7 @@ public class SingleManager : SCSingleton<SingleManager>
 				// Rates are scores times ten, kept within 0 to 109, so the final target lies
 				// between 0.0 and 10.9.
 				int nUpRate = 109;
-				int nDurability = SCSingleton<MainApp>.instance.GAMEDATA.GetContinuousResult();
+				int nContinuousResult = SCSingleton<MainApp>.instance.GAMEDATA.GetContinuousResult();
 
 				if(SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level <= 3)
 				{
@@ -492,10 +492,10 @@ public class SingleManager : SCSingleton<SingleManager>
 						int nDownRateRatio = 5000;
 						if(m_xGame.IsEnemyWin() == false) { nDownRateRatio = 3400; }
 						
-						int nDownRateDurability = 100;
-						if(nDurability > 0) { nDownRateDurability = 500; }
+						int nDownRateStep = 100;
+						if(nContinuousResult > 0) { nDownRateStep = 500; }
 
-						nDownRateRatio -= nDurability * nDownRateDurability;
+						nDownRateRatio -= nContinuousResult * nDownRateStep;
 
 						Debug.Log(string.Format("===== DOWNRATE : {0} {1} =====", nDownRateRatio, nDownRateLevel));
 
@@ -733,31 +733,31 @@ public class SingleManager : SCSingleton<SingleManager>
 
 	public void StartGame() 
 	{
-		GameObject tempPrefab;
+		GameObject xBGPrefab;
 
-		tempPrefab = Resources.Load<GameObject>("Prefab/world/" + m_xGame.GetSpecWorld().strPrefabBGName);
-		GameObject BGPrefab = Instantiate
+		xBGPrefab = Resources.Load<GameObject>("Prefab/world/" + m_xGame.GetSpecWorld().strPrefabBGName);
+		GameObject xBGObject = Instantiate
 		(
-			tempPrefab, 
+			xBGPrefab, 
 			Vector3.zero, 
 			Quaternion.identity
 		) as GameObject;
 
-		BGPrefab.name = m_xGame.GetSpecWorld().strPrefabBGName;
-		BGPrefab.transform.parent = m_xGame.GetTargetObject().transform;
+		xBGObject.name = m_xGame.GetSpecWorld().strPrefabBGName;
+		xBGObject.transform.parent = m_xGame.GetTargetObject().transform;
 
 		//--- Game start Background Map Sky Manage Variable
 
-		m_xMapSky = BGPrefab.transform.FindChild("sky").gameObject;
+		m_xMapSky = xBGObject.transform.FindChild("sky").gameObject;
 		
 		// Screen.width and Screen.height are ints, so these divisions truncate. They compare the
 		// screen with a 9:16 portrait ratio and scale the sky up uniformly to cover whichever side
 		// is relatively longer.
-		float fScreenHeight = Screen.width / 9;
-		float fScreenWidth = Screen.height / 16;
+		float fWidthRatio = Screen.width / 9;
+		float fHeightRatio = Screen.height / 16;
 
-		if( fScreenHeight > fScreenWidth ) { m_xMapSky.transform.localScale = new Vector3(m_xMapSky.transform.localScale.y * (fScreenHeight / fScreenWidth), m_xMapSky.transform.localScale.y * (fScreenHeight / fScreenWidth), 1.0f); }
-		else { m_xMapSky.transform.localScale = new Vector3(m_xMapSky.transform.localScale.x * (fScreenWidth / fScreenHeight), m_xMapSky.transform.localScale.x * (fScreenWidth / fScreenHeight), 1.0f); }
+		if( fWidthRatio > fHeightRatio ) { m_xMapSky.transform.localScale = new Vector3(m_xMapSky.transform.localScale.y * (fWidthRatio / fHeightRatio), m_xMapSky.transform.localScale.y * (fWidthRatio / fHeightRatio), 1.0f); }
+		else { m_xMapSky.transform.localScale = new Vector3(m_xMapSky.transform.localScale.x * (fHeightRatio / fWidthRatio), m_xMapSky.transform.localScale.x * (fHeightRatio / fWidthRatio), 1.0f); }
 
 
 
@@ -995,8 +995,8 @@ public class SingleManager : SCSingleton<SingleManager>
 
 		if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == 1) Handheld.Vibrate();
 
-		float xValue; 
-		float yValue;
+		float fShotPositionX; 
+		float fShotPositionY;
 
 		int nRoundValue = 0;
 		if(m_enumTurnFlag == SCGAMEDEFINE.GameTurn.MY_TURN)
@@ -1006,24 +1006,24 @@ public class SingleManager : SCSingleton<SingleManager>
 
 			// The shot lands at the aim centre's offset from the moved background, plus the
 			// current MOA.
-			xValue = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
-			yValue = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;	
+			fShotPositionX = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
+			fShotPositionY = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;	
 
 			nRoundValue = m_nUserRound;
 		}
 		else // 상대편이 쏠 때
 		{
-			xValue = m_fEnemyAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
-			yValue = m_fEnemyAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;	
+			fShotPositionX = m_fEnemyAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
+			fShotPositionY = m_fEnemyAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;	
 
 			nRoundValue = m_nEnemyRound;
 		}
 
-		Vector2 vecTemp = m_xGame.GetGameMOA();
-		xValue += vecTemp.x;
-		yValue += vecTemp.y;
+		Vector2 vecMOA = m_xGame.GetGameMOA();
+		fShotPositionX += vecMOA.x;
+		fShotPositionY += vecMOA.y;
 
-		m_xGame.SetObjectPosition("img_shot", xValue, yValue);
+		m_xGame.SetObjectPosition("img_shot", fShotPositionX, fShotPositionY);
 		float fShotScore = m_xGame.GetScore();
 		m_xGame.SetScore(m_enumTurnFlag, fShotScore);
 
@@ -1194,27 +1194,27 @@ public class SingleManager : SCSingleton<SingleManager>
 			imgAim = m_xGame.FindObject("img_enemy_aim");
 		}
 
-		Vector3 tempVector3 = imgBG.transform.localPosition;	
-		Vector3 tempVector32 = m_xMapSky.transform.position;
+		Vector3 vecBG = imgBG.transform.localPosition;	
+		Vector3 vecSky = m_xMapSky.transform.position;
 
-		float xValue = m_vecMove.x * fControlSpeed;
-		float yValue = m_vecMove.y * fControlSpeed;
+		float fMoveX = m_vecMove.x * fControlSpeed;
+		float fMoveY = m_vecMove.y * fControlSpeed;
 
 		// A step that would put the background beyond ±300 on an axis is dropped for that axis
 		// only. The accumulated motion itself is kept.
-		if(Math.Abs(tempVector3.x + (m_vecMove.x * fControlSpeed)) > 300)
+		if(Math.Abs(vecBG.x + (m_vecMove.x * fControlSpeed)) > 300)
 		{
-			xValue = 0;
+			fMoveX = 0;
 		}
 
-		if(Math.Abs(tempVector3.y + (m_vecMove.y * fControlSpeed)) > 300)
+		if(Math.Abs(vecBG.y + (m_vecMove.y * fControlSpeed)) > 300)
 		{
-			yValue = 0;
+			fMoveY = 0;
 		}
 		
 		// The sky moves by a small fraction of the background step for a parallax effect.
-		m_xMapSky.transform.position = new Vector3(tempVector32.x + (xValue) * 0.001f, tempVector32.y + (yValue) * 0.0005f, tempVector32.z);					
-		imgBG.transform.localPosition = new Vector3(tempVector3.x + xValue, tempVector3.y + yValue, tempVector3.z);	
+		m_xMapSky.transform.position = new Vector3(vecSky.x + (fMoveX) * 0.001f, vecSky.y + (fMoveY) * 0.0005f, vecSky.z);					
+		imgBG.transform.localPosition = new Vector3(vecBG.x + fMoveX, vecBG.y + fMoveY, vecBG.z);	
 
 		m_fOldPositionX = fTouchPositionX; 
 		m_fOldPositionY = fTouchPositionY;
