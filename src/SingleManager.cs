@@ -453,8 +453,7 @@ public class SingleManager : SCSingleton<SingleManager>
 
 				if(SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level <= 3)
 				{
-					float fPreUserScore = 0;
-					fPreUserScore = m_xGame.GetLastUserScore();
+					float fPreUserScore = m_xGame.GetLastUserScore();
 					if(fPreUserScore == 0)
 					{
 						nDownRate = 60;
@@ -473,8 +472,7 @@ public class SingleManager : SCSingleton<SingleManager>
 				}
 				else
 				{
-					float fPreUserScore = 0;
-					fPreUserScore = m_xGame.GetLastUserScore();
+					float fPreUserScore = m_xGame.GetLastUserScore();
 					if(fPreUserScore == 0)
 					{
 						nDownRate = 60;
@@ -733,9 +731,7 @@ public class SingleManager : SCSingleton<SingleManager>
 
 	public void StartGame() 
 	{
-		GameObject xBGPrefab;
-
-		xBGPrefab = Resources.Load<GameObject>("Prefab/world/" + m_xGame.GetSpecWorld().strPrefabBGName);
+		GameObject xBGPrefab = Resources.Load<GameObject>("Prefab/world/" + m_xGame.GetSpecWorld().strPrefabBGName);
 		GameObject xBGObject = Instantiate
 		(
 			xBGPrefab, 
