@@ -737,7 +737,7 @@ public class SingleManager : SCSingleton<SingleManager>
 			xBGPrefab, 
 			Vector3.zero, 
 			Quaternion.identity
-		) as GameObject;
+		);
 
 		xBGObject.name = m_xGame.GetSpecWorld().strPrefabBGName;
 		xBGObject.transform.parent = m_xGame.GetTargetObject().transform;
