@@ -715,7 +715,7 @@ public class SingleManager : SCSingleton<SingleManager>
 
 		// Rounds run 1 to 5 for each side. Reaching 6 ends the match without the end being chosen
 		// by the player.
-		if(m_nUserRound > 5 || m_nEnemyRound > 5)
+		if(m_nUserRound > SCDEFINE.MAX_GAME_ROUND || m_nEnemyRound > SCDEFINE.MAX_GAME_ROUND)
 		{		
 			EndGame(false);
 			return;
@@ -989,7 +989,7 @@ public class SingleManager : SCSingleton<SingleManager>
 		m_xGame.SetChildActive("img_shot", true);
 		SCSingleton<AudioManager>.instance.StopLoopSfx();
 
-		if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == 1) Handheld.Vibrate();
+		if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == (int)SCDEFINE.VIBRATE_USE.USE) Handheld.Vibrate();
 
 		float fShotPositionX; 
 		float fShotPositionY;
