@@ -49,7 +49,7 @@ public class UIMatch : UIBase
         // screen, and the spin's looping sound, which only the spin's end would stop.
         SCSingleton<UIManager>.instance.StopAllCoroutines();
         SCSingleton<AudioManager>.instance.StopLoopSfx();
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_UIMAP_SHOW, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_UIMAP_SHOW, null, null);
     }
 
     public override void RegisterControl()
@@ -207,7 +207,7 @@ public class UIMatch : UIBase
         // Holds the final prize on screen for 2 seconds before the battle starts.
         yield return new WaitForSeconds(2.0f);
         SCSingleton<EffectManager>.instance.DeleteCustomEffect("fx_UI_Battle_Start");
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)Define.EUIEVENT.EUIEVENT_GAMESTART, m_specWorld.nIndex, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(Define.EUIEVENT.EUIEVENT_GAMESTART, m_specWorld.nIndex, null);
     }
 
     void Counter(int moneyNum)

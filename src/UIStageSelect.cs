@@ -130,11 +130,11 @@ public class UIStageSelect : UIBase
 
     private void MoveWeaponinvenTorySNIPER()
     {
-        SCSingleton<UIManager>.instance.OnEvent((uint)UIEvent.MOVE_WEAPON_INVENTORY, (int)SCDEFINE.WeaponType.SNIPER, null);
+        SCSingleton<UIManager>.instance.OnEvent(UIEvent.MOVE_WEAPON_INVENTORY, (int)SCDEFINE.WeaponType.SNIPER, null);
     }
     private void MoveWeaponinvenToryRIFLE()
     {
-        SCSingleton<UIManager>.instance.OnEvent((uint)UIEvent.MOVE_WEAPON_INVENTORY, (int)SCDEFINE.WeaponType.RIFLE, null);
+        SCSingleton<UIManager>.instance.OnEvent(UIEvent.MOVE_WEAPON_INVENTORY, (int)SCDEFINE.WeaponType.RIFLE, null);
     }
 
     /// <summary>
@@ -246,7 +246,7 @@ public class UIStageSelect : UIBase
 
     public override void InputBackButtonClicked()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)UIEvent.BACK, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(UIEvent.BACK, null);
     }
 
     public override void OnUpdate()
@@ -488,7 +488,7 @@ public class UIStageSelect : UIBase
 
     private void btn_back_onClicked()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)UIEvent.BACK, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(UIEvent.BACK, null);
     }
 
     /// <summary>
