@@ -21,7 +21,7 @@ public class UIMatch : UIBase
     /// <summary>
     /// Set to false by StopScroll to end the spin loop in ScrollImg.
     /// </summary>
-    bool m_bFlag = true;
+    bool m_bScrolling = true;
 
     /// <summary>
     /// Set to false once the wager animation starts, so back cannot interrupt the match.
@@ -63,7 +63,7 @@ public class UIMatch : UIBase
         SetLabelText("label_my_name", SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().nickname);
     }
 
-    public void InitUIMatch( T_NPC_DATA[] arraySPECBATTILENPC,SPEC_SCWORLD spec_world)
+    public void InitUIMatch( T_NPC_DATA[] arrayBattleNpc,SPEC_SCWORLD spec_world)
     {
 		// Moves tutorial progress up to step 3 locally and on the server; it never lowers a later
 		// step.
@@ -77,7 +77,7 @@ public class UIMatch : UIBase
 
         // Stored before the null checks, so it may hold a world even when the NPC list is null.
         m_specWorld = spec_world;
-        if (arraySPECBATTILENPC == null)
+        if (arrayBattleNpc == null)
         {
             Debug.Log("InitUIMatch param is null ");
             return;
@@ -91,7 +91,7 @@ public class UIMatch : UIBase
 
         SetLabelText("label_user_betting_money", string.Format("{0:N0}", spec_world.nEnterPrice));
         SetLabelText("label_enemy_betting_money", string.Format("{0:N0}", spec_world.nEnterPrice));
-        m_arraysBattleNpc = arraySPECBATTILENPC;
+        m_arraysBattleNpc = arrayBattleNpc;
 
         // Needs at least 10 NPCs, one for each spr_enemy_/label_enemy_name_ slot, 0 to 9.
         for (int i = 0; i < 10; i++ )
@@ -100,7 +100,7 @@ public class UIMatch : UIBase
             SetSpriteName(strSpriteName, m_arraysBattleNpc[i].photo_name);
 
             string strLabelName = string.Format("label_enemy_name_{0}", i);
-            SetLabelText(strLabelName, arraySPECBATTILENPC[i].nickname);
+            SetLabelText(strLabelName, arrayBattleNpc[i].nickname);
         }
 
         SCSingleton<UIManager>.instance.StartCoroutine(ScrollImg());
@@ -116,7 +116,7 @@ public class UIMatch : UIBase
         // The clip offset y marks the centre of the scroll view; the active portrait closest to it
         // is the chosen rival.
         float fCenterY = FindObject("scrollview_enemy_photo").GetComponent<UIPanel>().clipOffset.y;
-        float fResult = float.MaxValue;
+        float fMinDistance = float.MaxValue;
         for (int i = 0; i < 10; ++i)
         {
             string strObjName = string.Format("spr_enemy_{0}", i);
@@ -124,11 +124,11 @@ public class UIMatch : UIBase
             if (xObj.activeSelf == false)
                 continue;
 
-            float nTemp = UnityEngine.Mathf.Abs(fCenterY - xObj.transform.localPosition.y);
-            if (fResult > nTemp)
+            float fDistance = UnityEngine.Mathf.Abs(fCenterY - xObj.transform.localPosition.y);
+            if (fMinDistance > fDistance)
             {
                 nIndex = i;
-                fResult = nTemp;
+                fMinDistance = fDistance;
             }
         }
 
@@ -139,7 +139,7 @@ public class UIMatch : UIBase
     IEnumerator ScrollImg()
     {
         SCSingleton<AudioManager>.instance.PlaySfxLoop("efs_enemy_select_Loop");
-        while (m_bFlag)
+        while (m_bScrolling)
         {
             float fDelta = Time.deltaTime * 4;
             m_xScroll.Scroll(fDelta);
@@ -219,7 +219,7 @@ public class UIMatch : UIBase
     {
         // The spin keeps running until this delay passes and the flag is cleared.
         yield return new WaitForSeconds(StopSecond);
-        m_bFlag = false;
+        m_bScrolling = false;
         yield return null;
     }
 
