@@ -501,9 +501,7 @@ public class GameManager : SCSingleton<GameManager>
                 int nContinuousResult = SCSingleton<MainApp>.instance.GAMEDATA.GetContinuousResult();
                 if (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level <= 3)
                 {
-                    float fUserLastScore = 0f;
-
-                    fUserLastScore = m_xGame.GetLastUserScore();
+                    float fUserLastScore = m_xGame.GetLastUserScore();
 
                     if (fUserLastScore == 0f)
                     {
@@ -526,9 +524,7 @@ public class GameManager : SCSingleton<GameManager>
                 }
                 else
                 {
-                    float fUserLastScore = 0f;
-
-                    fUserLastScore = m_xGame.GetLastUserScore();
+                    float fUserLastScore = m_xGame.GetLastUserScore();
 
                     if (fUserLastScore == 0f)
                     {
