@@ -516,7 +516,7 @@ public class GameManager : SCSingleton<GameManager>
                         // points below them. For example, a last score of 8.5 gives a range of 65
                         // to 85, so the roll is 6.5 to 8.4.
                         nMinValue = (int)((fUserLastScore * 10.0f) - 20.0f);
-                        nMaxValue = (int)((fUserLastScore * 10.0f));
+                        nMaxValue = (int)(fUserLastScore * 10.0f);
 
                         nMinValue = nMinValue < 0 ? 0 : nMinValue;
                         nMaxValue = nMaxValue > 109 ? 109 : nMaxValue;
@@ -561,12 +561,12 @@ public class GameManager : SCSingleton<GameManager>
                         {
                             Debug.Log(string.Format("===== LOW SCORE ====="));
                             nMinValue = (int)((fUserLastScore * 10.0f) - 20.0f);
-                            nMaxValue = (int)((fUserLastScore * 10.0f));
+                            nMaxValue = (int)(fUserLastScore * 10.0f);
                         }
                         else
                         {
                             Debug.Log(string.Format("===== HIGH SCORE ====="));
-                            nMinValue = (int)((fUserLastScore * 10.0f));
+                            nMinValue = (int)(fUserLastScore * 10.0f);
                             nMaxValue = (int)((fUserLastScore * 10.0f) + 20.0f);
                         }
 
@@ -579,13 +579,13 @@ public class GameManager : SCSingleton<GameManager>
 
                 if (nMinValue == nMaxValue)
                 {
-                    fScore = (float)nMinValue / 10.0f;
+                    fScore = nMinValue / 10.0f;
                 }
                 else
                 {
                     // Integer Range excludes the maximum, so the top tenth is never rolled. The
                     // result of that Range is an int divided by a float, so fractions are kept.
-                    fScore = (float)(UnityEngine.Random.Range(nMinValue, nMaxValue) / 10.0f);
+                    fScore = UnityEngine.Random.Range(nMinValue, nMaxValue) / 10.0f;
                 }
             }
 
@@ -668,16 +668,16 @@ public class GameManager : SCSingleton<GameManager>
                         // The first frame makes one large fake drag of twice the remaining
                         // distance, which gets the scope moving fast. The aim point is also stored
                         // as an overshoot point to be passed before fine steering starts.
-                        MoveControl(m_fOldPositionX + ((float)(xRateValue)) * 2f * Mathf.Abs(m_xGame.BG_POSITION.x - targetPosition.x),
-                            m_fOldPositionY + ((float)(yRateValue)) * 2f * Mathf.Abs(m_xGame.BG_POSITION.y - targetPosition.y));
+                        MoveControl(m_fOldPositionX + xRateValue * 2f * Mathf.Abs(m_xGame.BG_POSITION.x - targetPosition.x),
+                            m_fOldPositionY + yRateValue * 2f * Mathf.Abs(m_xGame.BG_POSITION.y - targetPosition.y));
                         m_vecTempTarget = new Vector2(targetPosition.x, targetPosition.y);
                     }
                     else
                     {
                         // For a moving target the jump aims 150 units to the right of the aim
                         // point, so the target can come back into the scope.
-                        MoveControl(m_fOldPositionX + ((float)(xRateValue)) * 2f * Mathf.Abs(m_xGame.BG_POSITION.x - targetPosition.x - 150f),
-                            m_fOldPositionY + ((float)(yRateValue)) * 2f * Mathf.Abs(m_xGame.BG_POSITION.y - targetPosition.y));
+                        MoveControl(m_fOldPositionX + xRateValue * 2f * Mathf.Abs(m_xGame.BG_POSITION.x - targetPosition.x - 150f),
+                            m_fOldPositionY + yRateValue * 2f * Mathf.Abs(m_xGame.BG_POSITION.y - targetPosition.y));
                         m_vecTempTarget = new Vector2(targetPosition.x + 150f, targetPosition.y);
                     }
                 }
@@ -718,14 +718,14 @@ public class GameManager : SCSingleton<GameManager>
                     }
                     else if(m_xGame.IsMovingTarget() == false)
                     {
-                        MoveControl(m_fOldPositionX + ((float)(xRateValue)) * 1f,
-                                    m_fOldPositionY + ((float)(yRateValue)) * 1f);
+                        MoveControl(m_fOldPositionX + xRateValue * 1f,
+                                    m_fOldPositionY + yRateValue * 1f);
                     }
                     else
                     {
                         // The moving-target drag is ten times stronger horizontally than
                         // vertically, so the opponent mostly tracks sideways.
-                        MoveControl(m_fOldPositionX + ((float)(xRateValue)) * 2f, m_fOldPositionY + ((float)(yRateValue)) * 0.2f);
+                        MoveControl(m_fOldPositionX + xRateValue * 2f, m_fOldPositionY + yRateValue * 0.2f);
                     }
                 }
             }
@@ -817,7 +817,7 @@ public class GameManager : SCSingleton<GameManager>
         // background instance and scales the sky again from its current size, so repeated calls
         // make it bigger each time.
         GameObject xGameObject = Resources.Load<GameObject>("Prefab/world/" + m_xGame.GetSpecWorld().strPrefabBGName);
-        GameObject instObject = Instantiate(xGameObject, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject instObject = Instantiate(xGameObject, Vector3.zero, Quaternion.identity);
         instObject.name = m_xGame.GetSpecWorld().strPrefabBGName;
         instObject.transform.parent = m_xGame.GetTargetObject().transform;
 
@@ -1120,7 +1120,7 @@ public class GameManager : SCSingleton<GameManager>
                 float fWidthScale = 720.0f / Screen.width;
                 float fHeightScale = 1280.0f / Screen.height;
 
-                m_xGame.SetObjectPosition("img_ravalpointer", ((float)(GetTouchPositionX()) - Screen.width / 2f) * fWidthScale, ((float)(GetTouchPositionY()) - Screen.height / 2f) * fHeightScale);
+                m_xGame.SetObjectPosition("img_ravalpointer", (GetTouchPositionX() - Screen.width / 2f) * fWidthScale, (GetTouchPositionY() - Screen.height / 2f) * fHeightScale);
                 m_xGame.SetChildActive("img_ravalpointer", true);
                 return;
             }
