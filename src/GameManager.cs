@@ -626,12 +626,12 @@ public class GameManager : SCSingleton<GameManager>
             // Besides being within range, the opponent must steer for at least this many frames
             // before it fires. This gives a visible approach: 400 frames, or 100 for a moving
             // target or a planned score below 8.
-            int nRandCount = 400;
+            int nMinMoveCount = 400;
             if(m_xGame.IsMovingTarget() == true || m_fTargetScore < 8f)
             {
-                nRandCount = 100;
+                nMinMoveCount = 100;
             }
-            if (Vector2.Distance(m_xGame.BG_POSITION, targetPosition) < m_fRandomDistance && m_nOtherMoveCount > nRandCount)
+            if (Vector2.Distance(m_xGame.BG_POSITION, targetPosition) < m_fRandomDistance && m_nOtherMoveCount > nMinMoveCount)
             {
                 m_nOtherStep = m_nOtherStep + 1;
             }
@@ -778,7 +778,7 @@ public class GameManager : SCSingleton<GameManager>
     {
         m_vecTurnMOA = m_xGame.GetGameMOA();
         m_xGame.SetChildActive("img_dragmark", false);
-        int arrayIndex = 0;
+        int nRound = 0;
 
         if (m_enumTurnFlag == SCGAMEDEFINE.GameTurn.MY_TURN)
         {
@@ -787,7 +787,7 @@ public class GameManager : SCSingleton<GameManager>
             // never reached through here.
             m_nOtherStep = 2;
             m_nEnemyRound = m_nEnemyRound + 1;
-            arrayIndex = m_nEnemyRound;
+            nRound = m_nEnemyRound;
             m_xGame.SetChildActive("img_dragmark", false);
         }
         else
@@ -795,7 +795,7 @@ public class GameManager : SCSingleton<GameManager>
             m_enumTurnFlag = SCGAMEDEFINE.GameTurn.MY_TURN;
             m_xGame.SetChildActive("img_ravalpointer", false);
             m_nUserRound = m_nUserRound + 1;
-            arrayIndex = m_nUserRound;
+            nRound = m_nUserRound;
         }
 
         // Five rounds each. The match ends as soon as either side's counter would pass 5, before
@@ -808,7 +808,7 @@ public class GameManager : SCSingleton<GameManager>
 
         m_xGame.ZoomActive(false, m_enumTurnFlag);
 
-        StartCoroutine(m_xGame.SetTurn(m_enumTurnFlag, arrayIndex));
+        StartCoroutine(m_xGame.SetTurn(m_enumTurnFlag, nRound));
     }
 
     public void StartGame()
@@ -1068,29 +1068,29 @@ public class GameManager : SCSingleton<GameManager>
         {
             Handheld.Vibrate();
         }
-        float mx, my;
+        float fShotPositionX, fShotPositionY;
         int nNowRound = 0;
         if (m_enumTurnFlag == SCGAMEDEFINE.GameTurn.MY_TURN)
         {
             // Durability is used only for the player's own shots.
             m_nUseDurability = m_nUseDurability + 1;
-            mx = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
-            my = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
+            fShotPositionX = m_fAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
+            fShotPositionY = m_fAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
             nNowRound = m_nUserRound;
         }
         else
         {
-            mx = m_fEnemyAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
-            my = m_fEnemyAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
+            fShotPositionX = m_fEnemyAimCenterPositionX - m_xMoveObjectTransform.localPosition.x;
+            fShotPositionY = m_fEnemyAimCenterPositionY - m_xMoveObjectTransform.localPosition.y;
             nNowRound = m_nEnemyRound;
         }
 
         Vector2 vecMOA = m_xGame.GetGameMOA();
 
-        mx = mx + vecMOA.x;
-        my = my + vecMOA.y;
+        fShotPositionX = fShotPositionX + vecMOA.x;
+        fShotPositionY = fShotPositionY + vecMOA.y;
 
-        m_xGame.SetObjectPosition("img_shot", mx, my);
+        m_xGame.SetObjectPosition("img_shot", fShotPositionX, fShotPositionY);
 
         float fScore = m_xGame.GetScore();
         m_xGame.SetScore(m_enumTurnFlag, fScore);
@@ -1209,10 +1209,10 @@ public class GameManager : SCSingleton<GameManager>
                 targetPosition = m_xGame.TARGET_POSITION - m_vecEnemyTargetGap;
             }
 
-            float fTempDistance = Vector2.Distance(m_xGame.BG_POSITION, targetPosition);
+            float fTargetDistance = Vector2.Distance(m_xGame.BG_POSITION, targetPosition);
             if (m_xGame.IsMovingTarget() == false)
             {
-                if (fTempDistance < 150f * m_xGame.fTargetScale)
+                if (fTargetDistance < 150f * m_xGame.fTargetScale)
                 {
                     fMaxValue = 200f * m_xGame.fTargetScale;
                     if (fMaxValue < 30f)
@@ -1232,7 +1232,7 @@ public class GameManager : SCSingleton<GameManager>
             }
             else
             {
-                if (m_vecTempTarget == Vector2.zero && fTempDistance < 150f * m_xGame.fTargetScale)
+                if (m_vecTempTarget == Vector2.zero && fTargetDistance < 150f * m_xGame.fTargetScale)
                 {
                     fMaxValue = 200f * m_xGame.fTargetScale;
                     if (fMaxValue < 50f)
