@@ -618,7 +618,7 @@ public class GameManager : SCSingleton<GameManager>
         {
             m_nOtherMoveCount = m_nOtherMoveCount + 1;
             Vector2 targetPosition = m_xGame.TARGET_POSITION;
-            if (m_nOtherMoveCount > 0)
+            if (m_nOtherMoveCount > SCGAMEDEFINE.CHANGE_TARGET_MOVECOUNT)
             {
                 targetPosition = m_xGame.TARGET_POSITION - m_vecEnemyTargetGap;
             }
@@ -800,7 +800,7 @@ public class GameManager : SCSingleton<GameManager>
 
         // Five rounds each. The match ends as soon as either side's counter would pass 5, before
         // that turn is set up.
-        if (m_nUserRound > 5 || m_nEnemyRound > 5)
+        if (m_nUserRound > SCDEFINE.MAX_GAME_ROUND || m_nEnemyRound > SCDEFINE.MAX_GAME_ROUND)
         {
                 EndGame();
             return;
@@ -1064,7 +1064,7 @@ public class GameManager : SCSingleton<GameManager>
     {
         m_xGame.SetChildActive("img_shot", true);
         SCSingleton<AudioManager>.instance.StopLoopSfx();
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == 1)
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == (int)SCDEFINE.VIBRATE_USE.USE)
         {
             Handheld.Vibrate();
         }
@@ -1204,7 +1204,7 @@ public class GameManager : SCSingleton<GameManager>
             // 타겟 근접시 속도 감소
             fMaxValue = 400f;
             Vector2 targetPosition = m_xGame.TARGET_POSITION;
-            if (m_nOtherMoveCount > 0)
+            if (m_nOtherMoveCount > SCGAMEDEFINE.CHANGE_TARGET_MOVECOUNT)
             {
                 targetPosition = m_xGame.TARGET_POSITION - m_vecEnemyTargetGap;
             }
