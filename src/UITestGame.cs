@@ -805,7 +805,7 @@ public class UITestGame : UIBase
         // A non-zero controller shot limit overrides the weapon's aim time for both sides.
         if (SCSingleton<GameController>.instance.nShotLimitSecond != 0)
         {
-            m_fAimTime = (float)SCSingleton<GameController>.instance.nShotLimitSecond;
+            m_fAimTime = SCSingleton<GameController>.instance.nShotLimitSecond;
         }
 
 
