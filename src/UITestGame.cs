@@ -848,8 +848,7 @@ public class UITestGame : UIBase
         // so old holes are not drawn on a different target.
         if (FindSpriteObject("img_target_direct_shot").spriteName != m_specWorld.strImgTargetName[nRound - 1])
         {
-            int nIndex = 0;
-            nIndex = SCSingleton<GameManager>.instance.GetRoundArrayIndex();
+            int nIndex = SCSingleton<GameManager>.instance.GetRoundArrayIndex();
 
             if (nIndex >= 0 && nIndex < m_vecShotPositionList.Length)
             {
