@@ -222,18 +222,18 @@ public class UITestGame : UIBase
         SetSpriteName("img_enemy_shoot", m_specNpcWeapon.strShotEffect);
 
         //카메라
-        float Value = m_specNpcWeapon.fAimingDistance / 10000.0f;
+        float fZoomSize = m_specNpcWeapon.fAimingDistance / 10000.0f;
 
-        if (Value > 0.25f)
+        if (fZoomSize > 0.25f)
         {
-            Value = 0.25f;
+            fZoomSize = 0.25f;
         }
-        else if (Value < 0.01f)
+        else if (fZoomSize < 0.01f)
         {
-            Value = 0.01f;
+            fZoomSize = 0.01f;
         }
 
-        m_cameraEnemyZoom.orthographicSize = Value;
+        m_cameraEnemyZoom.orthographicSize = fZoomSize;
 
         SetObjectPosition("img_enemy_aim", 0, m_specNpcWeapon.nAimPositionY);
     }
@@ -260,18 +260,18 @@ public class UITestGame : UIBase
         else
         {
             m_specWeapon = SCSingleton<SpecManager>.instance.GetSpecData(typeof(SPEC_SCWEAPONITEM).Name, 200100001) as SPEC_SCWEAPONITEM;
-            T_USER_ITEM_DATA TempData = new T_USER_ITEM_DATA();
-            TempData.item_master_id = m_specWeapon.nIndex;
-            TempData.item_durability = m_specWeapon.nDurabilityMax;
-            TempData.item_equip_flag = 1;
-            TempData.item_master_type = m_specWeapon.nType;
-            TempData.auto_repair = 0;
-            TempData.item_aim_time = m_specWeapon.fAimTime;
-            TempData.item_stability = m_specWeapon.fStability;
-            TempData.item_moa = m_specWeapon.fMOA;
-            TempData.item_aiming_distance = m_specWeapon.fAimingDistance;
-            TempData.item_durability_max = m_specWeapon.nDurabilityMax;
-            m_tUserItem = TempData;
+            T_USER_ITEM_DATA tTutorialItem = new T_USER_ITEM_DATA();
+            tTutorialItem.item_master_id = m_specWeapon.nIndex;
+            tTutorialItem.item_durability = m_specWeapon.nDurabilityMax;
+            tTutorialItem.item_equip_flag = 1;
+            tTutorialItem.item_master_type = m_specWeapon.nType;
+            tTutorialItem.auto_repair = 0;
+            tTutorialItem.item_aim_time = m_specWeapon.fAimTime;
+            tTutorialItem.item_stability = m_specWeapon.fStability;
+            tTutorialItem.item_moa = m_specWeapon.fMOA;
+            tTutorialItem.item_aiming_distance = m_specWeapon.fAimingDistance;
+            tTutorialItem.item_durability_max = m_specWeapon.nDurabilityMax;
+            m_tUserItem = tTutorialItem;
         }
 
         SetSpriteName("img_user_shoot", m_specWeapon.strShotEffect);
@@ -279,18 +279,18 @@ public class UITestGame : UIBase
         SetSpriteName("img_scope", m_specWeapon.strAimAtlas, m_specWeapon.strAimImage);
 
         //카메라
-        float Value = m_specWeapon.fAimingDistance / 10000.0f;
+        float fZoomSize = m_specWeapon.fAimingDistance / 10000.0f;
 
-        if (Value > 0.25f)
+        if (fZoomSize > 0.25f)
         {
-            Value = 0.25f;
+            fZoomSize = 0.25f;
         }
-        else if (Value < 0.01f)
+        else if (fZoomSize < 0.01f)
         {
-            Value = 0.01f;
+            fZoomSize = 0.01f;
         }
 
-        m_cameraZoom.orthographicSize = Value;
+        m_cameraZoom.orthographicSize = fZoomSize;
 
         SetObjectPosition("img_aim", 0, m_specWeapon.nAimPositionY);
     }
@@ -724,22 +724,22 @@ public class UITestGame : UIBase
         return m_vecStageMOA;
     }
 
-    public void SetTutorialMoa(float value1, float value2)
+    public void SetTutorialMoa(float fMoaX, float fMoaY)
     {
-        m_vecStageMOA = new Vector2(value1, value2);
+        m_vecStageMOA = new Vector2(fMoaX, fMoaY);
         // Tutorial MOA is shown without dividing by the target scale, unlike SetNewMOA.
         m_labelMOA.text = string.Format("{0}", (Mathf.Floor(Vector2.Distance(Vector2.zero, m_vecStageMOA) / 1f * 100f) / 100f));
 
-        float nDirect = 1f;
+        float fDirect = 1f;
 
         if (m_vecStageMOA.x < 0)
         {
-            nDirect = -1f;
+            fDirect = -1f;
         }
 
         // The indicator rotates by the angle from straight down, signed by the drift's x so left
         // and right drift point opposite ways.
-        m_xMOA.transform.eulerAngles = new Vector3(0, 0, nDirect * Vector2.Angle(Vector2.down, m_vecStageMOA));
+        m_xMOA.transform.eulerAngles = new Vector3(0, 0, fDirect * Vector2.Angle(Vector2.down, m_vecStageMOA));
     }
 
     public void SetNewMOA(float fWeaponMOA)
@@ -747,22 +747,22 @@ public class UITestGame : UIBase
         // Drift magnitude is a random whole hundredth between world MOAMin and (MOAMax - weapon
         // MOA), upper bound exclusive: min 0.5, max 2.0, weapon 0.3 gives 0.50 to 1.69. A better
         // weapon MOA narrows the top end.
-        float Value = UnityEngine.Random.Range((int)(m_specWorld.fMOAMin * 100.0f), (int)((m_specWorld.fMOAMax - fWeaponMOA) * 100.0f)) / 100.0f;
+        float fMOADistance = UnityEngine.Random.Range((int)(m_specWorld.fMOAMin * 100.0f), (int)((m_specWorld.fMOAMax - fWeaponMOA) * 100.0f)) / 100.0f;
 
-        m_vecStageMOA = SCGAMEDEFINE.DistanceRandomPosition(Vector2.zero, Value);
+        m_vecStageMOA = SCGAMEDEFINE.DistanceRandomPosition(Vector2.zero, fMOADistance);
 
         // Shown in target units: the drift is divided by the target scale and floored to two
         // decimals.
         m_labelMOA.text = string.Format("{0}", (Mathf.Floor(Vector2.Distance(Vector2.zero, m_vecStageMOA) / m_fTargetScale * 100f) / 100f));
 
-        float nDirect = 1f;
+        float fDirect = 1f;
 
         if (m_vecStageMOA.x < 0)
         {
-            nDirect = -1f;
+            fDirect = -1f;
         }
 
-        m_xMOA.transform.eulerAngles = new Vector3(0, 0, nDirect * Vector2.Angle(Vector2.down, m_vecStageMOA));
+        m_xMOA.transform.eulerAngles = new Vector3(0, 0, fDirect * Vector2.Angle(Vector2.down, m_vecStageMOA));
     }
 
     public IEnumerator SetTurn(SCGAMEDEFINE.GameTurn eTurn, int nRound)
@@ -1066,12 +1066,12 @@ public class UITestGame : UIBase
     IEnumerator SetRemainTimeGague()
     {
         // Countdown runs on wall-clock UTC ticks, so it keeps time regardless of frame rate.
-        DateTime StartDate = DateTime.UtcNow.AddSeconds(m_fAimTime);
-        long longGapSecond = StartDate.Ticks - DateTime.UtcNow.Ticks;
+        DateTime EndDate = DateTime.UtcNow.AddSeconds(m_fAimTime);
+        long longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
         while (longGapSecond > 0)
         {
-            longGapSecond = StartDate.Ticks - DateTime.UtcNow.Ticks;
+            longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
             // 10,000,000 ticks per second convert the gap to seconds; the slider is set before the
             // clamp, so it may read slightly below zero on the last frame.
@@ -1192,15 +1192,15 @@ public class UITestGame : UIBase
         int nNpcConfirmValue = UnityEngine.Random.Range(3, 12);
 
         DateTime NpcConfirmDate = DateTime.UtcNow.AddSeconds(nNpcConfirmValue);
-        DateTime StartDate = DateTime.UtcNow.AddSeconds(10);
-        long longGapSecond = StartDate.Ticks - DateTime.UtcNow.Ticks;
+        DateTime EndDate = DateTime.UtcNow.AddSeconds(10);
+        long longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
         long longNpcCheckSecond = NpcConfirmDate.Ticks - DateTime.UtcNow.Ticks;
 
         bool bNpcCheck = false;
 
         while (longGapSecond > 0)
         {
-            longGapSecond = StartDate.Ticks - DateTime.UtcNow.Ticks;
+            longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
             if (bNpcCheck == false)
             {
