@@ -167,7 +167,7 @@ public class UITestGame : UIBase
     {
         if (m_specWorld != null)
         {
-            if (m_specWorld.nGameType == 2)
+            if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.SNIPER)
             {
                 return true;
             }
@@ -188,7 +188,7 @@ public class UITestGame : UIBase
     {
         m_BattleNpc = BattleNpc;
 
-        if (m_specWorld.nGameType == 1)
+        if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
         {
             m_specNpcWeapon = SCSingleton<SpecManager>.instance.GetSpecData(typeof(SPEC_SCWEAPONITEM).Name, m_BattleNpc.game_type1_equip_weapon) as SPEC_SCWEAPONITEM;
         }
@@ -224,13 +224,13 @@ public class UITestGame : UIBase
         //카메라
         float fZoomSize = m_specNpcWeapon.fAimingDistance / 10000.0f;
 
-        if (fZoomSize > 0.25f)
+        if (fZoomSize > SCGAMEDEFINE.MAX_ZOOM_VALUE)
         {
-            fZoomSize = 0.25f;
+            fZoomSize = SCGAMEDEFINE.MAX_ZOOM_VALUE;
         }
-        else if (fZoomSize < 0.01f)
+        else if (fZoomSize < SCGAMEDEFINE.MIN_ZOOM_VALUE)
         {
-            fZoomSize = 0.01f;
+            fZoomSize = SCGAMEDEFINE.MIN_ZOOM_VALUE;
         }
 
         m_cameraEnemyZoom.orthographicSize = fZoomSize;
@@ -245,7 +245,7 @@ public class UITestGame : UIBase
         // spec so the rest of the turn code can read m_tUserItem the same way.
         if (m_bIsTutorial == false)
         {
-            if (m_specWorld.nGameType == 1)
+            if (m_specWorld.nGameType == (int)SCGAMEDEFINE.StageType.RIFLE)
             {
                 m_tUserItem = SCSingleton<MainApp>.instance.GAMEDATA.GetUserEquipWeapon(SCDEFINE.WeaponType.RIFLE);
             }
@@ -281,13 +281,13 @@ public class UITestGame : UIBase
         //카메라
         float fZoomSize = m_specWeapon.fAimingDistance / 10000.0f;
 
-        if (fZoomSize > 0.25f)
+        if (fZoomSize > SCGAMEDEFINE.MAX_ZOOM_VALUE)
         {
-            fZoomSize = 0.25f;
+            fZoomSize = SCGAMEDEFINE.MAX_ZOOM_VALUE;
         }
-        else if (fZoomSize < 0.01f)
+        else if (fZoomSize < SCGAMEDEFINE.MIN_ZOOM_VALUE)
         {
-            fZoomSize = 0.01f;
+            fZoomSize = SCGAMEDEFINE.MIN_ZOOM_VALUE;
         }
 
         m_cameraZoom.orthographicSize = fZoomSize;
@@ -585,7 +585,7 @@ public class UITestGame : UIBase
             {
                 // Zoom cameras turn on only for weapons of type 2; other weapons keep the view
                 // unzoomed.
-                if (m_specWeapon.nType == 2)
+                if (m_specWeapon.nType == (int)SCDEFINE.WeaponType.SNIPER)
                 {
                     m_xZoomScopeCamera.SetActive(bActive);
                     m_xZoomCamera.SetActive(bActive);
@@ -596,7 +596,7 @@ public class UITestGame : UIBase
         {
             if (m_xEnemyZoomCamera != null)
             {
-                if (m_specNpcWeapon.nType == 2)
+                if (m_specNpcWeapon.nType == (int)SCDEFINE.WeaponType.SNIPER)
                 {
                     m_xEnemyZoomScopeCamera.SetActive(bActive);
                     m_xEnemyZoomCamera.SetActive(bActive);
@@ -864,7 +864,7 @@ public class UITestGame : UIBase
 
         // The background starts up to 50 units either side of lining the target up with the aim; a
         // moving target instead starts opposite its spec X.
-        int nRandom = UnityEngine.Random.Range(0, 101);
+        int nRandom = UnityEngine.Random.Range(0, SCDEFINE.MAX_START_RANDOM_POSITION);
         float fStartX = TARGET_POSITION.x + (nRandom - 50);
 
         if (m_xTargetTweenPosition.enabled == true)
