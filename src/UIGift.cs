@@ -46,7 +46,7 @@ public class UIGift : UIBase
 	public override void InputBackButtonClicked()
 	{
 		// Same UI event as the close button, so back and close behave alike.
-		SCSingleton<UIManager>.instance.SendUIEvent(23, null, null);
+		SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
 	}
 
 
@@ -414,7 +414,7 @@ public class UIGift : UIBase
 
 	void btn_gift_close_onClick()
 	{
-		SCSingleton<UIManager>.instance.SendUIEvent(23, null, null);
+		SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
 	}
 
 	void btn_gift_gift_onClick()
