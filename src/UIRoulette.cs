@@ -351,7 +351,7 @@ public class UIRoulette : UIBase
     private void btn_roulette_propose_cancel_onClick()
     {
         //  종료
-        SCSingleton<UIManager>.instance.SendUIEvent(23u, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_RENEWAL_DATA, null, null);
     }
 
     private void btn_roulette_propose_spin_onClick()
