@@ -550,7 +550,7 @@ public class UIManager : SCSingleton<UIManager>
             case SceneMsgID.SHOP_GET_LIST:
                 if (CurrentUI() is UIShop)
                     (CurrentUI() as UIShop).InitUIShop((int)param1, (WebSCGetShopList)param2);
-                else if (CurrentUI() is UILobby && param1 != null && param2 is WebSCGetShopList && (int)param1 == 6)
+                else if (CurrentUI() is UILobby && param1 != null && param2 is WebSCGetShopList && (int)param1 == (int)T_SHOP_TYPE.PACKAGE)
                     (CurrentUI() as UILobby).SetPackageData((param2 as WebSCGetShopList).Data.shop_list);
                 return true;
 
