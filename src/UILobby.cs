@@ -108,7 +108,7 @@ public class UILobby : UIBase
         
         // Asks the server for shop list 6 whenever the lobby is built. The answer arrives later
         // through a separate callback, not as a return value here.
-        SCSingleton<WebNetworkSendManager>.instance.SCGetShopList(6);
+        SCSingleton<WebNetworkSendManager>.instance.SCGetShopList((int)T_SHOP_TYPE.PACKAGE);
 
     }
     //////////////////////////////////////////////////////////////////////
