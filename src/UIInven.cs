@@ -200,7 +200,7 @@ public class UIInven : UIBase
 		string strWeaponGradeInven = "";
 		string strWeaponName = "";
 		
-		int nDurability = 0;
+		int nEquipWeaponID = 0;
 
 		if( tWPKeyList != null )
 		{
@@ -208,22 +208,21 @@ public class UIInven : UIBase
 			if(m_nCurrentTab == INVENTORY_WEAPON_TYPE.AR_WEAPON)
 			{
 				m_btnARTab.normalSprite = "shop_tab_focus";
-				nDurability = SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().equip_weapon;
+				nEquipWeaponID = SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().equip_weapon;
 			}
 			else
 			{
 				m_btnSRTab.normalSprite = "shop_tab_focus";
 				weaponType = SCDEFINE.WeaponType.SNIPER;
-				nDurability = SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().equip_sniper;
+				nEquipWeaponID = SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().equip_sniper;
 			}
 			for(int i=0;i<tWPKeyList.Count;i++)
 			{
-				// The value read into nDurability above is the equipped item's master id, not a
-				// durability. The matching entry is swapped into position 0 so the equipped weapon
-				// always fills the first slot. SetByIndex swaps only the values; the nIndex keys
-				// stay where they were, so after the swap the keys no longer follow the value
-				// order.
-				if((tWPKeyList.GetByIndex (i) as SPEC_SCWEAPONITEM).nIndex == nDurability)
+				// nEquipWeaponID above holds the equipped item's master id. The matching entry is
+				// swapped into position 0 so the equipped weapon always fills the first slot.
+				// SetByIndex swaps only the values; the nIndex keys stay where they were, so after
+				// the swap the keys no longer follow the value order.
+				if((tWPKeyList.GetByIndex (i) as SPEC_SCWEAPONITEM).nIndex == nEquipWeaponID)
 				{
 					// If the equipped weapon is already first, there is nothing to swap. Breaking
 					// here also ends the search early.
