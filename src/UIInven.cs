@@ -157,7 +157,7 @@ public class UIInven : UIBase
 				// The "as" cast yields null for a spec that is not a SPEC_SCWEAPONITEM, and
 				// reading nType would then throw.
 				SPEC_SCWEAPONITEM tItem = SCSingleton<SpecManager>.instance.GetSpecData( SPEC_RC.SPEC_SCWEAPONITEM, SCSingleton<MainApp>.instance.GAMEDATA.GetNewWeaponIDList()[i]) as SPEC_SCWEAPONITEM;
-				if(tItem.nType == 1)
+				if(tItem.nType == INVENTORY_WEAPON_TYPE.AR_WEAPON)
 					SetChildActive("img_inven_tab_1_new",true);
 				else
 					SetChildActive("img_inven_tab_2_new",true);
@@ -379,7 +379,7 @@ public class UIInven : UIBase
 	void EquipWeaponItems( int nIndex )
 	{
 		SCSingleton<AudioManager>.instance.PlaySfx (SCDEFINE.UI_CLICK_BUTTON);
-		SCSingleton<WebNetworkSendManager>.instance.SCEquipUserItem(1, m_listWeapon[nIndex].nIndex);
+		SCSingleton<WebNetworkSendManager>.instance.SCEquipUserItem((int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_WEAPON, m_listWeapon[nIndex].nIndex);
 		
 	}
 
@@ -599,7 +599,7 @@ public class UIInven : UIBase
 	void btn_inven_tab_1_onClick()
 	{
 		SCSingleton<AudioManager>.instance.PlaySfx (SCDEFINE.UI_CLICK_BUTTON);
-		InitUIInven(1);
+		InitUIInven(INVENTORY_WEAPON_TYPE.AR_WEAPON);
 	}
 
 	void btn_inven_tab_2_onClick()
