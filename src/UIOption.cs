@@ -13,8 +13,8 @@ public class UIOption : UIBase
     /// Last volume sent to the audio manager; -1 lies outside the slider's 0..1 range, so the first
     /// comparison cannot match before RegisterControl seeds these from the sliders.
     /// </summary>
-    float m_fTempBGM = -1.0f;
-    float m_fTempSound = -1.0f;
+    float m_fLastBGM = -1.0f;
+    float m_fLastSound = -1.0f;
 
     UIButton m_btnVibrateOn;
     UIButton m_btnVibrateOff;
@@ -45,21 +45,21 @@ public class UIOption : UIBase
     void SetBGM()
     {
         // A drag that ends on the same value as before makes no call to the audio manager.
-        if (m_sliderBGM.value == m_fTempBGM)
+        if (m_sliderBGM.value == m_fLastBGM)
             return;
 
-        m_fTempBGM = m_sliderBGM.value;
-        SCSingleton<AudioManager>.instance.SetBGMVolume(m_fTempBGM);
+        m_fLastBGM = m_sliderBGM.value;
+        SCSingleton<AudioManager>.instance.SetBGMVolume(m_fLastBGM);
     }
 
     void SetSound()
     {
-        if (m_sliderSound.value == m_fTempSound)
+        if (m_sliderSound.value == m_fLastSound)
             return;
 
-        m_fTempSound = m_sliderSound.value;
+        m_fLastSound = m_sliderSound.value;
 
-        SCSingleton<AudioManager>.instance.SetSoundVolume(m_fTempSound);
+        SCSingleton<AudioManager>.instance.SetSoundVolume(m_fLastSound);
     }
 
 	public override void Destroy()
@@ -136,12 +136,12 @@ public class UIOption : UIBase
         m_sliderBGM.onDragFinished = SetBGM;
         m_sliderSound.onDragFinished = SetSound;
 
-        // The temp values are seeded after the saved volumes load, so a drag that ends unchanged
-        // does not re-send the stored volume.
+        // The last-sent values are seeded after the saved volumes load, so a drag that ends
+        // unchanged does not re-send the stored volume.
         m_sliderBGM.value = SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.fBgmVolume;
         m_sliderSound.value = SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.fSoundVolume;
-        m_fTempBGM = m_sliderBGM.value;
-        m_fTempSound = m_sliderSound.value;
+        m_fLastBGM = m_sliderBGM.value;
+        m_fLastSound = m_sliderSound.value;
 
         m_btnVibrateOn = FindButtonObject("btn_vibrate_on");
         m_btnVibrateOff = FindButtonObject("btn_vibrate_off");
