@@ -183,8 +183,8 @@ public class UIOption : UIBase
 
         // Language names are consecutive string ids starting at 900820106, so language index 2
         // reads string 900820108.
-        int languageIndex = 900820106 + SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLanguage;
-        SetLabelText("label_language", SCSingleton<UIManager>.instance.GetGameString(languageIndex));
+        int nLanguageStringID = 900820106 + SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nLanguage;
+        SetLabelText("label_language", SCSingleton<UIManager>.instance.GetGameString(nLanguageStringID));
 
     }
 
