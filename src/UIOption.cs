@@ -154,9 +154,9 @@ public class UIOption : UIBase
     }
 	public override void RefreshUI()
     {
-        // Only the value 1 counts as on; any other stored value shows vibration as off. The "on"
-        // handler stores VIBRATE_USE.USE, so USE is assumed to equal 1.
-        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == 1)
+        // Only VIBRATE_USE.USE, the value the "on" handler stores, counts as on; any other stored
+        // value shows vibration as off.
+        if (SCSingleton<MainApp>.instance.GAMEDATA.SC_LOCALDATA.nVibrate == (int)SCDEFINE.VIBRATE_USE.USE)
         {
             m_btnVibrateOn.normalSprite = "sc_common_btn_4";
             m_btnVibrateOff.normalSprite = "sc_common_btn_7";
