@@ -52,8 +52,8 @@ public class UIFreeCoin : UIBase
         m_labelAdvertisingTime = FindLabelObject("txt_freecoin_advertising_time");
 
         // 무료코인 정보
-        tFreecoinInfo01 = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", 200700001);
-        tFreecoinInfo02 = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", 200700002);
+        tFreecoinInfo01 = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", SCDEFINE.MASTER_FREECOINUI_INDEX_01);
+        tFreecoinInfo02 = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", SCDEFINE.MASTER_FREECOINUI_INDEX_02);
 
         if (tFreecoinInfo01 == null || tFreecoinInfo02 == null)
         {

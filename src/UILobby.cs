@@ -208,7 +208,7 @@ public class UILobby : UIBase
             }
             else
             {
-                if (SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_level == 3 && SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_review == 0)
+                if (SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_level == SCDEFINE.USER_REVIEW_LEVEL && SCSingleton<MainApp>.instance.GAMEDATA.GetUserData().user_review == 0)
                 {
                     string reviewText = string.Format(SCSingleton<UIManager>.instance.GetGameString(900000259));
 

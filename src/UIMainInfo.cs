@@ -235,9 +235,9 @@ public class UIMainInfo : UIBase
         m_btnUserPortrait.normalSprite = SCDEFINE.GetPortraitSpriteName( SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.equip_photo_title);
 
         // 게이지 갱신
-        SPEC_SCUSERLEVEL specLevel = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCUSERLEVEL",SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level + 100100000 ) as SPEC_SCUSERLEVEL;
+        SPEC_SCUSERLEVEL specLevel = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCUSERLEVEL",SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_level + SCDEFINE.UI_LEVEL_TABLE_BASE_INDEX ) as SPEC_SCUSERLEVEL;
         // Full gauge width in pixels; it stays full if no spec row exists for the level.
-        int nGaugeWith = 120;
+        int nGaugeWith = SCDEFINE.UI_LEVEL_GAGE_MAX;
         if ( specLevel != null )
         {
             // Integer math scaled by 12000 and then divided by 100 keeps precision: exp 50 in a
@@ -246,9 +246,9 @@ public class UIMainInfo : UIBase
             nGaugeWith = 12000 * (SCSingleton<MainApp>.instance.GAMEDATA.SC_USERDATA.user_exp - specLevel.nMinEXP) / (specLevel.nMaxEXP - specLevel.nMinEXP) / 100;
         }
         // Only the upper end is clamped; exp below nMinEXP gives a negative width.
-        if ( nGaugeWith > 120 )
+        if ( nGaugeWith > SCDEFINE.UI_LEVEL_GAGE_MAX )
         {
-            nGaugeWith = 120;
+            nGaugeWith = SCDEFINE.UI_LEVEL_GAGE_MAX;
         }
         m_sprUserLevelGage.width = nGaugeWith;
     }

@@ -40,7 +40,7 @@ public class UISingleStageSelect : UIBase
 		// These stamina rules come from the spec table. nCount is the maximum, nAppearCycle is the
 		// regeneration time, and nItemType with nItemIndex give the purchase currency and price
 		// per point.
-		m_tStaminaInfo = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", 200700003);
+		m_tStaminaInfo = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", SCDEFINE.MASTER_STAMINA_DATA_INDEX);
 
 		m_xStagePrev = FindObject("btn_singlestage_Previous");
 		m_xStageNext = FindObject("btn_singlestage_next");

@@ -30,7 +30,7 @@ public class UISingleStageinfo : UIBase
 	public override void RegisterControl()
 	{
         // The stamina cap, refill cycle and purchase price all come from this single spec row.
-        m_tStaminaInfo = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", 200700003);
+        m_tStaminaInfo = (SPEC_SCFREECOIN)SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCFREECOIN", SCDEFINE.MASTER_STAMINA_DATA_INDEX);
 
         EventDelegate.Add(FindObject("btn_stageinfo_start").GetComponent<UIButton>().onClick, btn_stageinfo_start_onClicked);
         EventDelegate.Add(FindObject("btn_stageinfo_close").GetComponent<UIButton>().onClick, btn_stageinfo_close_onClicked);
