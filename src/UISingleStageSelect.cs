@@ -51,11 +51,11 @@ public class UISingleStageSelect : UIBase
 
 		// The screen holds exactly 20 slots, so the scene objects must be named from btn_stage_1
 		// to btn_stage_20 along with their matching label and sprite names.
-		m_btnStage      = new UIButton[20];
-		m_labelStage    = new UILabel[20];
-		m_sprStageClose = new UISprite[20];
-		m_sprStageClear = new UISprite[20];
-		for(int i = 0;i < 20;i++)
+		m_btnStage      = new UIButton[SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT];
+		m_labelStage    = new UILabel[SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT];
+		m_sprStageClose = new UISprite[SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT];
+		m_sprStageClear = new UISprite[SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT];
+		for(int i = 0;i < SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT;i++)
 		{
 			m_btnStage[i]      = FindButtonObject(string.Format("btn_stage_{0}", i + 1));
 			m_labelStage[i]    = FindLabelObject(string.Format("txt_stage_{0}", i + 1));
@@ -183,18 +183,18 @@ public class UISingleStageSelect : UIBase
 		{
 			// With no page given, the page holding the highest cleared stage opens. For example,
 			// CLEAR_SINGLE_INDEX 47 gives page start 40, so stages 41 to 60 are shown.
-			nStartStage = (SCSingleton<MainApp>.instance.GAMEDATA.CLEAR_SINGLE_INDEX / 20) * 20;
+			nStartStage = (SCSingleton<MainApp>.instance.GAMEDATA.CLEAR_SINGLE_INDEX / SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT) * SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT;
 		}
 		else
 		{
 			// Any stage number is rounded down to the start of its page of 20. For example, 27
 			// becomes 20 and 1 becomes 0. A value of 0 cannot be passed to reach the first page,
 			// because 0 means "use the clear index" above.
-			nStartStage = (nStartStage / 20) * 20;
+			nStartStage = (nStartStage / SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT) * SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT;
 		}
 		m_nStartStage = nStartStage;
 
-		for(int i = 0;i < 20;i++)
+		for(int i = 0;i < SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT;i++)
 		{
 			// The 20 slots are reused on every page, so each one is hidden and reset first. Slots
 			// with no spec data, such as on a short last page, stay hidden.
@@ -275,14 +275,14 @@ public class UISingleStageSelect : UIBase
 		m_xStageNext.SetActive(false);
 
 		// Previous is shown on every page except the first.
-		if(m_nStartStage >= 20)
+		if(m_nStartStage >= SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT)
 		{
 			m_xStagePrev.SetActive(true);
 		}
 
 		// Next is shown only while stages remain beyond this page. For example, with 45 specs and
 		// start 40, 60 is not below 45, so Next stays hidden.
-		if(m_nStartStage + 20 < SCSingleton<SpecManager>.instance.GetSpecListCount("SPEC_SCSINGLESTAGE"))
+		if(m_nStartStage + SCGAMEDEFINE.SINGLE_STAGE_SELECT_COUNT < SCSingleton<SpecManager>.instance.GetSpecListCount("SPEC_SCSINGLESTAGE"))
 		{
 			m_xStageNext.SetActive(true);
 		}
