@@ -530,7 +530,7 @@ public class UIResult : UIBase
     {
         // The slot index 0 to 5 becomes an index into the whole list. For example, slot 2 on page
         // 3 is item 14.
-        nBuyIndex += (m_nCurrentPage - 1) * 6;
+        nBuyIndex += (m_nCurrentPage - 1) * SCDEFINE.SHOP_PAGE_OBJECT_COUNT;
         // A store product id other than "0" marks an item sold through the store purchase flow
         // instead of the game server.
         if(m_listGoodsShopItem[nBuyIndex].google_goods_id != "0")
@@ -632,12 +632,12 @@ public class UIResult : UIBase
     {
         // This is a ceiling division into pages of 6. For example, 6 items make 1 page and 7 items
         // make 2.
-        m_nTotalPage = ((m_listGoodsShopItem.Length - 1) / 6) + 1;
+        m_nTotalPage = ((m_listGoodsShopItem.Length - 1) / SCDEFINE.SHOP_PAGE_OBJECT_COUNT) + 1;
         SetLabelText("label_page_index", string.Format("{0}/{1}", m_nCurrentPage, m_nTotalPage));
 
         // All six slots are reset first, so slots left over from a fuller page do not stay visible
         // on a short last page.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < SCDEFINE.SHOP_PAGE_OBJECT_COUNT; i++)
         {
             FindObject(string.Format("img_goods_slot_{0}", i + 1)).SetActive(false);
             FindObject(string.Format("img_goods_sale_{0}", i + 1)).SetActive(false);
@@ -646,16 +646,16 @@ public class UIResult : UIBase
             btn.normalSprite = "sc_common_btn_14";
         }
 
-        int nStartIndex = (m_nCurrentPage - 1) * 6;
+        int nStartIndex = (m_nCurrentPage - 1) * SCDEFINE.SHOP_PAGE_OBJECT_COUNT;
 
         for (int i = nStartIndex; i < m_listGoodsShopItem.Length; i++)
         {
             // Only six items are shown per page.
-            if (i >= 6 + nStartIndex)
+            if (i >= SCDEFINE.SHOP_PAGE_OBJECT_COUNT + nStartIndex)
             {
                 break;
             }
-            int nRealEnableIndex = (i % 6) + 1;
+            int nRealEnableIndex = (i % SCDEFINE.SHOP_PAGE_OBJECT_COUNT) + 1;
             FindObject(string.Format("txt_count_goods_slot_{0}", nRealEnableIndex)).GetComponent<UILabel>().text = SCSingleton<UIManager>.instance.GetGameString(m_listGoodsShopItem[i].title_string_id);
             FindObject(string.Format("img_goods_slot_{0}", nRealEnableIndex)).SetActive(true);
             FindObject(string.Format("img_goods_icon_{0}", nRealEnableIndex)).GetComponent<UISprite>().spriteName = m_listGoodsShopItem[i].shop_icon;

@@ -313,12 +313,12 @@ public class UIShop : UIBase
     public void SetGoodsUIObject()
     {
         // Ceiling division. 13 items give 12 / 6 + 1 = 3 pages, and exactly 6 give 1.
-        m_nTotalPage = (m_listGoodsShopItem.Length - 1) / 6 + 1;
+        m_nTotalPage = (m_listGoodsShopItem.Length - 1) / SCDEFINE.SHOP_PAGE_OBJECT_COUNT + 1;
         SetLabelText("label_page_index", string.Format("{0}/{1}", m_nCurrentPage, m_nTotalPage));
 
         // All six slots are first reset to hidden and disabled. On a short last page, the slots
         // with no item keep nothing from the previous page.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < SCDEFINE.SHOP_PAGE_OBJECT_COUNT; i++)
         {
             FindObject(string.Format("img_goods_slot_{0}", i + 1)).SetActive(false);
             FindObject(string.Format("img_goods_sale_{0}", i + 1)).SetActive(false);
@@ -329,17 +329,17 @@ public class UIShop : UIBase
         }
 
         // Index of the first item on the current page. Page 2 starts at 6.
-        int first_inext = (m_nCurrentPage - 1) * 6;
+        int first_inext = (m_nCurrentPage - 1) * SCDEFINE.SHOP_PAGE_OBJECT_COUNT;
         for (int i = first_inext; i < m_listGoodsShopItem.Length; i++)
         {
-            if (i >= 6 + first_inext)
+            if (i >= SCDEFINE.SHOP_PAGE_OBJECT_COUNT + first_inext)
             {
                 break;
             }
 
             // Slot widgets are numbered 1 to 6. Because pages start at multiples of six, i % 6
             // gives the slot number minus one.
-            int index = (i % 6) + 1;
+            int index = (i % SCDEFINE.SHOP_PAGE_OBJECT_COUNT) + 1;
 
             FindObject(string.Format("txt_count_goods_slot_{0}", index)).GetComponent<UILabel>().text = SCSingleton<UIManager>.instance.GetGameString(m_listGoodsShopItem[i].title_string_id);
             FindObject(string.Format("img_goods_slot_{0}", index)).SetActive(true);
@@ -481,7 +481,7 @@ public class UIShop : UIBase
         SCSingleton<AudioManager>.instance.PlaySfx("ui_click_button");
         // Turns the slot number into a list index on the current page. Slot 2 on page 3 gives 2 +
         // 12 = 14.
-        nBuyIndex += ((m_nCurrentPage - 1) * 6);
+        nBuyIndex += ((m_nCurrentPage - 1) * SCDEFINE.SHOP_PAGE_OBJECT_COUNT);
 
         // A Google id other than "0" marks a real-money product. It goes to the store flow with
         // both platform ids, and no server buy request is sent from here.
