@@ -1,7 +1,5 @@
 /// <summary>
-/// Event ids routed by UIManager.OnEvent. The network handlers send most of them as literals
-/// (22, 23, 24, 26, 30, 35, 87, 89-97, 99, 100, 102, 103), which fixes those values; 0 is sent after
-/// login and matches no case.
+/// Event ids routed by UIManager.OnEvent. The 0 sent after login matches no case.
 /// </summary>
 public enum SceneMsgID
 {

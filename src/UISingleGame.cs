@@ -1105,7 +1105,7 @@ public class UISingleGame : UIBase
         StopRemainTimeGuague();
 
         m_eSingleGameState = SCGAMEDEFINE.SingleGameState.CLOSE;
-        SCSingleton<UIManager>.instance.SendUIEvent(EVENT_TYPE.EVENT_24_SINGLEGAME_INFOCLOSED, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_MOVE_TO_CHALLENGE, null, null);
     }
 
     private void btn_continue_onClick()

@@ -1067,15 +1067,15 @@ public class UITestGame : UIBase
     {
         // Countdown runs on wall-clock UTC ticks, so it keeps time regardless of frame rate.
         DateTime EndDate = DateTime.UtcNow.AddSeconds(m_fAimTime);
-        long longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
+        long longGapTick = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
-        while (longGapSecond > 0)
+        while (longGapTick > 0)
         {
-            longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
+            longGapTick = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
             // 10,000,000 ticks per second convert the gap to seconds; the slider is set before the
             // clamp, so it may read slightly below zero on the last frame.
-            float fValue = longGapSecond / 10000000f;
+            float fValue = longGapTick / 10000000f;
             m_xSlider.value = fValue / m_fAimTime;
 
             if (fValue < 0)
@@ -1193,20 +1193,20 @@ public class UITestGame : UIBase
 
         DateTime NpcConfirmDate = DateTime.UtcNow.AddSeconds(nNpcConfirmValue);
         DateTime EndDate = DateTime.UtcNow.AddSeconds(10);
-        long longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
-        long longNpcCheckSecond = NpcConfirmDate.Ticks - DateTime.UtcNow.Ticks;
+        long longGapTick = EndDate.Ticks - DateTime.UtcNow.Ticks;
+        long longNpcCheckTick = NpcConfirmDate.Ticks - DateTime.UtcNow.Ticks;
 
         bool bNpcCheck = false;
 
-        while (longGapSecond > 0)
+        while (longGapTick > 0)
         {
-            longGapSecond = EndDate.Ticks - DateTime.UtcNow.Ticks;
+            longGapTick = EndDate.Ticks - DateTime.UtcNow.Ticks;
 
             if (bNpcCheck == false)
             {
-                longNpcCheckSecond = NpcConfirmDate.Ticks - DateTime.UtcNow.Ticks;
+                longNpcCheckTick = NpcConfirmDate.Ticks - DateTime.UtcNow.Ticks;
 
-                if (longNpcCheckSecond < 0)
+                if (longNpcCheckTick < 0)
                 {
                     bNpcCheck = true;
 
@@ -1222,7 +1222,7 @@ public class UITestGame : UIBase
                 }
             }
 
-            float fValue = longGapSecond / 10000000f;
+            float fValue = longGapTick / 10000000f;
             m_xChanceSlider.value = fValue / 10f;
 
             if (fValue < 0)
