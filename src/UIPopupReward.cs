@@ -52,8 +52,8 @@ public class UIPopupReward : UIBase {
             if (tGoodsArray[0].goods_type == (int)SCDEFINE.GOODS_TYPE.GOODS_TYPE_WEAPON)
             {
                 // Stays true when the spec lookup fails or the player has no item data for the
-                // weapon; the popup then fires UI event 22 and closes instead of showing an empty
-                // card.
+                // weapon; the popup then sends SCENE_MSG_REFRESH_UI and closes instead of showing
+                // an empty card.
                 bool bWeaponMissing = true;
 
                 SPEC_SCWEAPONITEM tWeaponItemSpec = SCSingleton<SpecManager>.instance.GetSpecData("SPEC_SCWEAPONITEM", tGoodsArray[0].goods_index) as SPEC_SCWEAPONITEM;
@@ -155,8 +155,8 @@ public class UIPopupReward : UIBase {
             }
             else
             {
-                // Any other single goods type cannot be shown here, so it is passed on as event 22
-                // and the popup closes.
+                // Any other single goods type cannot be shown here, so it is passed on as
+                // SCENE_MSG_REFRESH_UI and the popup closes.
                 SCSingleton<UIManager>.instance.SendUIEvent((uint)SceneMsgID.SCENE_MSG_REFRESH_UI, null, null);
                 ClosePopup();
             }
