@@ -204,7 +204,7 @@ public class UILobby : UIBase
             //case 3: // 상점
             if (tRenewal.shop_list.Length > 0)
             {
-                SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.LOBBYEVENT.DAILY_POPUP, tRenewal.shop_list, null);
+                SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.LOBBYEVENT.DAILY_POPUP, tRenewal.shop_list, null);
             }
             else
             {
@@ -225,7 +225,7 @@ public class UILobby : UIBase
                 if (nEndTime <= 0)
                 {
                     // 무료 룰렛 가능.
-                    SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.LOBBYEVENT.ROULETTE_POPUP, null, null);
+                    SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.LOBBYEVENT.ROULETTE_POPUP, null, null);
                 }
                 else
                 {
@@ -344,12 +344,12 @@ public class UILobby : UIBase
     //////////////////////////////////////////////////////////////////////
     void btn_lobby_minigame_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.LOBBYEVENT.ROULETTE_POPUP, null, null);   
+        SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.LOBBYEVENT.ROULETTE_POPUP, null, null);   
     }
     //////////////////////////////////////////////////////////////////////
     void btn_lobby_single_onClick()
     {
-        SCSingleton<UIManager>.instance.SendUIEvent((uint)SCDEFINE.LOBBYEVENT.CASINO_POPUP, null, null);
+        SCSingleton<UIManager>.instance.SendUIEvent(SCDEFINE.LOBBYEVENT.CASINO_POPUP, null, null);
     }
     //////////////////////////////////////////////////////////////////////
     void btn_lobby_package_onClick()
